@@ -1,0 +1,38 @@
+using LitJson;
+using Pathfinding.Serialization.JsonFx;
+using UnityEngine;
+using UnityEngine.Networking;
+
+namespace AssemblyCSharp
+{
+    public class SOLRIVANJsonUtils
+    {
+        public SOLRIVANJsonUtils()
+        {
+        }
+
+        public static T Deserialize<T>(JsonData data) {
+            object obj = JsonReader.Deserialize<T>(data.ToJson());
+            if (obj == null) {
+                obj = new BaseBean();
+            }
+            return (T)obj;
+        }
+
+        public static T DeserializeWithString<T>(string dataString) {
+            var obj = JsonReader.Deserialize<T>(dataString);
+            return (T)obj;
+        }
+
+        public static string UnDeserialize(object data) {
+            string str = JsonWriter.Serialize(data);
+            return str;
+        }
+
+        public static JsonData UnDeserializeToJsonData(object data) {
+            string str=JsonWriter.Serialize(data);
+            return JsonMapper.ToObject(str);
+        }
+    }
+
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace BestHTTP
+{
+    /// <summary>
+    /// For header enumeration.
+    /// </summary>
+    public delegate void OnHeaderEnumerationDelegate(string header, List<string> values);
+}

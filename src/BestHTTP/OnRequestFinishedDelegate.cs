@@ -1,0 +1,9 @@
+using System;
+
+namespace BestHTTP
+{
+    /// <summary>
+    /// Delegate type for request events.
+    /// </summary>
+    public delegate void OnRequestFinishedDelegate(HTTPRequest originalRequest, HTTPResponse response);
+}

@@ -1,0 +1,7 @@
+namespace BestHTTP.SignalR
+{
+    /// <summary>
+    /// Called when the connection is closed.
+    /// </summary>
+    public delegate void OnClosedDelegate(Connection connection);
+}

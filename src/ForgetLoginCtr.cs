@@ -1,0 +1,61 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System;
+/**
+ * 忘记密码登陆界面
+ **/
+public class ForgetLoginCtr : MonoBehaviour {
+    public string mAccount;
+    public GameObject mForgetPwd;
+    public InputField mPassword;
+	// Use this for initialization
+	void Start () {
+	
+	}
+	
+	// Update is called once per frame
+	void Update () {
+	
+	}
+
+    // 登陆
+    public void OnLogin() {
+        string password = mPassword.text.ToString().Trim();
+
+        AccountManager.Instance.SwitchAccount(mAccount, password, "misafen", (bool success, AssemblyCSharp.ErrorBean errCode) => {
+            if (success)
+            {
+                SceneStateCtrl.instance.Back(null);
+            }
+            else if (errCode.errorCode == 5002005)
+            {
+                ToolsUtils.ShowHintMessage(errCode.errMsg);
+            }
+            else if (errCode.errorCode == 5002003)
+            {
+                ToolsUtils.ShowHintMessage(errCode.errMsg);
+            }
+            else if (errCode.errorCode == 5002009)
+            {
+                ToolsUtils.ShowHintMessage(errCode.errMsg);
+            }
+            else if (errCode.errorCode == 5002013)
+            {
+                ToolsUtils.ShowHintMessage(errCode.errMsg);
+            }
+        });
+    }
+
+    public void OnCloseDialog() {
+    }
+
+    // 返回
+    public void OnBackScene() {
+        gameObject.SetActive(false);
+        mForgetPwd.SetActive(true);
+    }
+
+    public void SetAccount(string _account) {
+        mAccount = _account;
+    }
+}

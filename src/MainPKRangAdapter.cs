@@ -1,0 +1,21 @@
+using MisaFen.UI;
+using UnityEngine;
+
+public class MainPKRangAdapter :  BaseScrollAdapter<BattleRankBean>
+{
+    public override void onBindItem (ScrollItem item, int index)
+	{
+		var data = _data [index];
+		item.initData (data);
+	}
+
+    public override ScrollItem getItem(Transform parent, int index)
+    {
+		var prefab = Resources.Load ("Prefabs/MainPKRankItem");
+		return GameTools.AddChild (parent, prefab as GameObject).GetComponent<ScrollItem> ();
+	}
+
+    public override Vector2 getItemSize(int index){
+		return new Vector2(271,46);
+	}
+}

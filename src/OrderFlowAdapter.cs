@@ -1,0 +1,23 @@
+using MisaFen.UI;
+using UnityEngine;
+
+public class OrderFlowAdapter : BaseScrollAdapter<StoreToyDetailBean>
+{
+    public override void onBindItem(ScrollItem item, int index)
+    {
+        StoreToyDetailBean toy = _data[index];
+        item.initData(toy);
+    }
+
+    public override ScrollItem getItem(Transform parent, int index)
+    {
+        GameObject t = (GameObject)Resources.Load("Prefabs/ToyFlowItem");
+        GameObject obj = GameTools.AddChild(parent, t);
+        return obj.GetComponent<ScrollItem>();
+    }
+
+    public override Vector2 getItemSize(int index)
+    {
+        return new Vector2(701, 101);
+    }
+}

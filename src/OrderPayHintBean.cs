@@ -1,0 +1,9 @@
+using System;
+using LitJson;
+
+[Serializable]
+public class OrderPayHintBean : BaseBean
+{
+    public StoreOrderFormDto orderInfo;
+
+}

@@ -1,0 +1,164 @@
+using UnityEngine;
+using UnityEngine.UI;
+public class PowerCtr : MonoBehaviour {
+	public Toggle OneHun;
+	public Toggle TwoHun;
+	public Toggle ThreeHun;
+	public Toggle ForeHun;
+	private Image mOneImg;
+	private Image mTwoImg;
+	private Image mThreeImg;
+	private Image mForeImg;
+	private Material img;
+	public OneVsOneCtr mCtrl;
+	void Start()
+	{
+
+	}
+	public void SelectPower(int mLeftOnePower,int mRightOnePower)
+	{
+		OneHun.isOn = true;
+		TwoHun.isOn = false;
+		ThreeHun.isOn = false;
+		ForeHun.isOn = false;
+
+		mOneImg = OneHun.GetComponent<Image> ();
+		mTwoImg = TwoHun.GetComponent<Image> ();
+		mThreeImg = ThreeHun.GetComponent<Image> ();
+		mForeImg = ForeHun.GetComponent<Image> ();
+		img = (Material)Resources.Load ("Materials/GrayGUI");
+		int[] num = { mLeftOnePower, mRightOnePower };
+		int min = this.min (num, 2);
+		if (min < 100) {
+			mOneImg.material = img;
+			mTwoImg.material = img;
+			mThreeImg.material = img;
+			mForeImg.material = img;
+			HasUnSelectAll ();
+		} else if (min >= 100 && min < 200) {
+			mOneImg.material = null;
+			mTwoImg.material = img;
+			mThreeImg.material = img;
+			mForeImg.material = img;
+			HasSelectOne ();
+		} else if (min >= 200 && min < 300) {
+			mOneImg.material = null;
+			mTwoImg.material = null;
+			mThreeImg.material = img;
+			mForeImg.material = img;
+			HasSelectTwo ();
+		} else if (min >= 300 && min < 400) {
+			mOneImg.material = null;
+			mTwoImg.material = null;
+			mThreeImg.material = null;
+			mForeImg.material = img;
+			HasSelectThree ();
+		} else if (min >= 400) {
+			mOneImg.material = null;
+			mTwoImg.material = null;
+			mThreeImg.material = null;
+			mForeImg.material = null;
+			HasSelectAll ();
+		}
+
+		OneHun.onValueChanged.AddListener (
+			delegate(bool isOn) {
+				this.OneHunClick(isOn);
+			});
+
+		TwoHun.onValueChanged.AddListener (
+			delegate(bool isOn) {
+				this.TwoHunClick(isOn);
+			});
+
+		ThreeHun.onValueChanged.AddListener (
+			delegate(bool isOn) {
+				this.ThreeHunClick(isOn);
+			});
+
+		ForeHun.onValueChanged.AddListener (
+			delegate(bool isOn) {
+				this.ForeHunClick(isOn);
+			});
+	}
+	private int min(int[] num,int n)
+	{
+		int min = num [0];
+		for (int i = 0; i < n; i++) {
+			if (num [i] < min) {
+				min = num [i];
+			}
+		}
+
+		return min;
+	}
+	private void HasUnSelectAll()
+	{
+		OneHun.interactable = false;
+		TwoHun.interactable = false;
+		ThreeHun.interactable = false;
+		ForeHun.interactable = false;
+			
+	}
+	private void HasSelectAll()
+	{
+		OneHun.interactable = true;
+		TwoHun.interactable = true;
+		ThreeHun.interactable = true;
+		ForeHun.interactable = true;
+	}
+	private void HasSelectOne()
+	{
+		OneHun.interactable = true;
+		TwoHun.interactable = false;
+		ThreeHun.interactable = false;
+		ForeHun.interactable = false;
+	}
+	private void HasSelectTwo()
+	{
+		OneHun.interactable = true;
+		TwoHun.interactable = true;
+		ThreeHun.interactable = false;
+		ForeHun.interactable = false;
+	}
+	private void HasSelectThree()
+	{
+		OneHun.interactable = true;
+		TwoHun.interactable = true;
+		ThreeHun.interactable = true;
+		ForeHun.interactable = false;
+	}
+	void Update()
+	{
+		
+	}
+
+	public void OneHunClick(bool isOn)
+	{
+		if (isOn) {
+			mCtrl.StartBattle (100);
+		}
+
+	}
+	public void TwoHunClick(bool isOn)
+	{
+		if (isOn) {
+			mCtrl.StartBattle (200);
+		}
+
+	}
+	public void ThreeHunClick(bool isOn)
+	{
+		if (isOn) {
+			mCtrl.StartBattle (300);
+		}
+
+	}
+	public void ForeHunClick(bool isOn)
+	{
+		if (isOn) {
+			mCtrl.StartBattle (400);
+		}
+
+	}
+}

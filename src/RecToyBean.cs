@@ -1,0 +1,18 @@
+public class RecToyBean : BaseBean
+{
+	//The id.
+	public int id {
+		get;
+		set;
+	}
+
+	public string name {
+		get;
+		set;
+	}
+
+	public string pic { 
+		get;
+		set;
+	}
+}

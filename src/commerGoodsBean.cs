@@ -1,0 +1,13 @@
+public class StoreToyDetailBean : BaseBean
+{
+    public ToyDetailDto detail;
+}
+
+
+public class ToyDetailDto : BaseBean
+{
+    public int id;
+    public string name;
+    public PicsBean pics;
+    public decimal price;
+}
