@@ -1,6 +1,5 @@
 using Pathfinding.Serialization.JsonFx;
 using LitJson;
-using Model;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityImageLoader;

@@ -1,7 +1,6 @@
 using Pathfinding.Serialization.JsonFx;
 using System.Collections.Generic;
 using LitJson;
-using Model;
 using UnityEngine;
 using UnityImageLoader;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using AssemblyCSharp;
 
 public class BattleCtr : MonoBehaviour
 {

@@ -9,6 +9,8 @@ public partial class CameraShake : MonoBehaviour
 {
 	public Transform camTransform;
 
+	Vector3 originalPos;
+
 	public float shake = 0.2f;
 	public float shakeAmount = 0.3f;
 	public float decreaseFactor = 0.3f;

@@ -13,16 +13,6 @@ public enum EnvType
 		TemProductionEnv
 }
 
-/// <summary>
-/// 运行场景 通过deepLink进入 or 通过用户大厅
-/// </summary>
-public interface IJumpMainScene
-{
-    int propertyId { get; set; }
-
-    string fromScene { get; set; }
-}
-
 public enum PlayMovieAlbumType
 {
     PlayMovieAlbumMovieType = 0,//动画
@@ -86,4 +76,33 @@ public enum hookType
 	/// </summary>
 	hooksMovieType = 1,//钩子视频
 	hooksGameType = 2,//钩子游戏
+}
+
+//订单页面板
+public enum OrderType
+{
+	BuyPay = 0,
+	AddressPanel = 1,
+	BuySuccess = 2,
+	MyOrder = 3,
+	CancleOrder = 4,
+}
+
+//订单状态
+public enum C_OrderStatus
+{
+	STATUS_0, STATUS_1, STATUS_2, STATUS_3, STATUS_4, STATUS_5,
+	STATUS_6, STATUS_7, STATUS_8, STATUS_9, STATUS_10, STATUS_11,
+}
+
+//娱乐区页签
+public enum ENTZoneIndexType
+{
+	MTMyOrder = 3,//玩具商城
+}
+
+//场景数据的type
+public enum SceneState
+{
+	BuyToy = 3,
 }

@@ -30,7 +30,7 @@ public static class GameTools
         return AddChild(parent, prefab);
 	}
 
-    public static  GameObject AddPrefabs(Transform parent, GameObject prefab, int PosX, int PosY)
+    public static  GameObject AddPrefabs(Transform parent, GameObject prefab, float PosX, float PosY)
     {
         GameObject go = GameObject.Instantiate(prefab) as GameObject;
         if (go != null && parent != null)
@@ -46,7 +46,7 @@ public static class GameTools
     }
 
     //动态加载预制件并且修改预制件位置
-    public static GameObject ModifyTransformPrefabs(Transform parent, string path, int PosX, int PosY)
+    public static GameObject ModifyTransformPrefabs(Transform parent, string path, float PosX, float PosY)
     {
         GameObject prefab = Resources.Load(path) as GameObject;
         return AddPrefabs(parent, prefab, PosX, PosY);

@@ -8,6 +8,7 @@ using UnityEngine;
 
 public partial class HandMove : MonoBehaviour {
 	private float moveSpeed;
+	private Vector3 world;
 	void Update(){
 
 		Vector3 point = Camera.main.WorldToScreenPoint(this.transform.position);

@@ -140,7 +140,7 @@ public class LoginOtherAccount : MonoBehaviour {
             }
             else if (errCode.errorCode == 5002003)
             {
-                UserDialog.Show(Resources.Load("Prefabs/SingleDialog"), "这个名字还没有注册喔\n 是否要只用这个名字注册新账号", this.OnCloseDialog);
+                DialogAlert.Show(Resources.Load("Prefabs/SingleDialog"), "这个名字还没有注册喔\n 是否要只用这个名字注册新账号", this.OnCloseDialog);
             }
             else if (errCode.errorCode == 5002009)
             {

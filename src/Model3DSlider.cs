@@ -15,6 +15,7 @@ public partial class Model3DSlider : MonoBehaviour
 {
 	public bool mIsDeformation = true;
 	private Animator anm;
+	private Quaternion defaultRotation;
 
 	/// <summary>
 	/// Set once the drag passes the threshold; it keeps PicSliderMoveStart to one post per touch

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using AssemblyCSharp;
 using LitJson;
-using Model;
 using UnityEngine;
 public class MovieHistoryModel : BaseModel {
 

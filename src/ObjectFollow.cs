@@ -3,7 +3,6 @@
  * physics step.
  */
 using UnityEngine;
-using UnityStandardAssets.Cameras;
 
 
 public partial class ObjectFollow : MonoBehaviour {
@@ -14,6 +13,8 @@ public partial class ObjectFollow : MonoBehaviour {
 	public bool ignoreGameTime;
 
 	private float lastRealTime;
+
+	private Vector3 offset;
 
 
 	void Start () {

@@ -5,12 +5,6 @@ using UnityEngine.UI;
 using MisaFen.UI;
 using AssemblyCSharp;
 
-public enum movieFromType
-{
-    movieFromAnimationType, //影片来自动画
-    movieFromToyMovieType   //影片来自玩法
-}
-
 public class PlayMovieCtrl : MonoBehaviour {
 
     public Text mTitleText;

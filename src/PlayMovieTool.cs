@@ -67,9 +67,9 @@ public class PlayMovieTool : MonoBehaviour
         if (!string.IsNullOrEmpty(jsonStr))
         {
             var json = LitJson.JsonMapper.ToObject(jsonStr);
-            if (json.Inst_Object.ContainsKey(id.ToString()))
+            if (json.ContainsKey(id.ToString()))
             {
-                int playIndex = (int)json.Inst_Object[id.ToString()][PlayIndex];
+                int playIndex = (int)json[id.ToString()][PlayIndex];
                 return playIndex;
             }
             else

@@ -28,7 +28,7 @@ public class PositionTools : MonoBehaviour
     /// <summary>
     /// 改变Transform的引导特效
     /// </summary>
-    public static GameObject ModifyTransformPrefabs(Transform parent, int PosX, int PosY)
+    public static GameObject ModifyTransformPrefabs(Transform parent, int PosX = 0, int PosY = 0)
     {
         GameObject prefab = Resources.Load("Prefabs/GuideAnimation") as GameObject;
         return AddPrefabs(parent, prefab, PosX, PosY);

@@ -20,7 +20,7 @@ public class SOLRIVANNetworkErrorManager
 
     public static ErrorBean CreateErrorBean(JsonData jsonData) {
         ErrorBean err = null;
-        if (jsonData.Inst_Object.ContainsKey("state")) {
+        if (jsonData.IsObject && jsonData.ContainsKey("state")) {
             JsonData data = jsonData["state"];
             int errorCode = (int)data["code"];
             err = new ErrorBean(errorCode, (string)data["msg"]);

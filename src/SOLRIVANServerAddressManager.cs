@@ -21,7 +21,7 @@ public class SOLRIVANServerAddressManager
         }
         else if (type == EnvType.ProductionEnv)
         {
-            address = "http://api.app-backend.example";
+            address = System.Environment.GetEnvironmentVariable("SOLRIVAN_SERVER") ?? "http://api.app-backend.example";
         }
        else if (type == EnvType.TemProductionEnv)
         {

@@ -13,6 +13,7 @@ public class SOLRIVANTool : MonoBehaviour {
             if (!instance) {
                 GameObject app = new GameObject("SOLRIVANTool");
                 instance = app.AddComponent<SOLRIVANTool>();
+                DontDestroyOnLoad(app);
             }
             return instance;
         }

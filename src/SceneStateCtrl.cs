@@ -172,7 +172,7 @@ public class SceneStateCtrl
         Application.Quit();
     }
 
-    public void ShowENTZone(object bean)
+    public void ShowENTZone(object bean = null)
     {
         GotoState(SceneState.ENTZone);
 		var data = new SceneData(bean, "ENTZone");
@@ -228,7 +228,7 @@ public class SceneStateCtrl
         SceneManager.LoadScene("Battle");
     }
 
-    public void ShowScanScene(object bean)
+    public void ShowScanScene(object bean = null)
     {
         var data = new SceneData(bean, "QRScanScene");
         _stack.Push(data);

@@ -69,4 +69,24 @@ public class ShareUtils
 				PlayerPrefs.SetInt (Share_TouchModelTaskFinishedNumber, num + 1);
 		}
 
+
+		//微信是否安装
+		public static bool CheckWXInstalled ()
+		{
+				return JumpAppTool.hasInstalledAppWithName ("com.tencent.mm");
+		}
+
+		//QQ是否安装
+		public static bool CheckQQInstalled ()
+		{
+				return JumpAppTool.hasInstalledAppWithName ("com.tencent.mobileqq");
+		}
+
+		//调用原生分享，结果回调给callbackObject的callbackMethod
+		public static void SetContentToShare (int platform, string callbackObject, string callbackMethod, string title, string text, string imageUrl, string url)
+		{
+				AndroidJavaClass jc = new AndroidJavaClass ("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject> ("currentActivity");
+				jo.Call ("shareContent", platform, callbackObject, callbackMethod, title, text, imageUrl, url);
+		}
 }

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 using MisaFen.UI;
+using AssemblyCSharp;
 
 public class SignInCtr : MonoBehaviour {
 

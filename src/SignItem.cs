@@ -26,7 +26,7 @@ public class SignItem : ScrollItem
             backImage.gameObject.SetActive(conf.items[0].isNextDay);
             if (conf.items[0].signBgType == SignBgImageType.signBgImageLastType) {
                 bgImage.sprite = Resources.Load("UI/Sign/sign_six_dikuang", typeof(Sprite)) as Sprite;
-            } else if (conf.items[0].signBgType == SignBgImageType.signBgImageOneType) {
+            } else if (conf.items[0].signBgType == SignBgImageType.signBgImageFirstType) {
                 bgImage.sprite = Resources.Load("UI/Sign/sign_one_dikuang", typeof(Sprite)) as Sprite;
             } else if (conf.items[0].signBgType == SignBgImageType.signBgImageFourthType) {
                 bgImage.sprite = Resources.Load("UI/Sign/sign_four_dikuang", typeof(Sprite)) as Sprite;

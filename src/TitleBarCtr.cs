@@ -5,7 +5,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
-using ZenreNex.SOLRIVAN.BigImageCanvas;
 
 public class TitleBarCtr : MonoBehaviour
 {

@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using AssemblyCSharp;
 using LitJson;
-using Model;
 using UnityEngine;
 public class ToyOrderModel : BaseModel
 {

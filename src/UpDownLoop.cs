@@ -3,7 +3,7 @@
  * speed per second, scaled by kb.k and shifted by kb.b, while x and z are set to zero.
  */
 using UnityEngine;
-using BMath;
+using static BMath;
 
 public class UpDownLoop : MonoBehaviour {
 

@@ -56,7 +56,7 @@ namespace AssemblyCSharp
             Debug.Log(responeText);
             if (type == SOLRIVANNetworkRequestManager.ResultType.NoNetwork)
             {
-                GameObject app = GameObject.Find("AppGlobal");
+                GameObject app = AppGlobal.Instance.gameObject;
                 app.SendMessage("NetworkErrorAlert");
                 tempAction(ResultType.NoNetwork, responeText);
                 return;
@@ -82,7 +82,7 @@ namespace AssemblyCSharp
                 }
                 else if ((int)scode == SessionIdMissing || (int)scode == SessionIdExpire || (int)scode == SeesionIdIsNull)
                 {
-                    GameObject app = GameObject.Find("AppGlobal");
+                    GameObject app = AppGlobal.Instance.gameObject;
                     app.SendMessage("SessionIdExpectionAlert");
                     tempAction(ResultType.Failure, r);
                 }

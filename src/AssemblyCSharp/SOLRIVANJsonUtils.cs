@@ -12,7 +12,7 @@ namespace AssemblyCSharp
         }
 
         public static T Deserialize<T>(JsonData data) {
-            object obj = JsonReader.Deserialize<T>(data.ToJson());
+            object obj = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(data.ToJson());
             if (obj == null) {
                 obj = new BaseBean();
             }
@@ -20,17 +20,17 @@ namespace AssemblyCSharp
         }
 
         public static T DeserializeWithString<T>(string dataString) {
-            var obj = JsonReader.Deserialize<T>(dataString);
+            var obj = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(dataString);
             return (T)obj;
         }
 
         public static string UnDeserialize(object data) {
-            string str = JsonWriter.Serialize(data);
+            string str = Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(data);
             return str;
         }
 
         public static JsonData UnDeserializeToJsonData(object data) {
-            string str=JsonWriter.Serialize(data);
+            string str=Pathfinding.Serialization.JsonFx.JsonWriter.Serialize(data);
             return JsonMapper.ToObject(str);
         }
     }

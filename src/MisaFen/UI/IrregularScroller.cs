@@ -10,6 +10,9 @@ namespace MisaFen.UI
         //所有项目大小
         private Vector2[] _itemSizes;
 
+        //所有项目位置
+        private Vector3[] _itemPositions;
+
         //项目列索引
         private int[] _itemPosIndexes;
         #region 对外接口

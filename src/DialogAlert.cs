@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using MisaFen.UI;
 
-public class UserDialog : MonoBehaviour
+public class DialogAlert : MonoBehaviour
 {
     internal delegate void Delegate();
     Delegate OnCloseEvent;
@@ -11,66 +11,66 @@ public class UserDialog : MonoBehaviour
     public Text texContent;
 
     static bool autoDestroy = false;
-    internal static UserDialog Show(UnityEngine.Object prefab, string content)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string content)
     {
         return Show(prefab, string.Empty, content, 0);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string content, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string content, Delegate onCloseEvent)
     {
         return Show(prefab, string.Empty, content, 0, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string title, string content)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string title, string content)
     {
         return Show(prefab, title, content, 0);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string content, float time)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string content, float time)
     {
         return Show(prefab, string.Empty, content, time);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string content, float time, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string content, float time, Delegate onCloseEvent)
     {
         return Show(prefab, string.Empty, content, time, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string title, string content, float time)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string title, string content, float time)
     {
         return Show(prefab, title, content, time, null);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string title, string content, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string title, string content, Delegate onCloseEvent)
     {
         return Show(prefab, title, content, 0, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, string title, string content, float time, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, string title, string content, float time, Delegate onCloseEvent)
     {
         CanvasScaler scaler = GameObject.FindObjectOfType<CanvasScaler>();
         if (!scaler) { Debug.LogError("There is no any canvas in the scene for parent."); return null; }
 
         return Show(prefab, scaler.transform, title, content, time, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string content)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string content)
     {
         return Show(prefab, parent, string.Empty, content, 0);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string content, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string content, Delegate onCloseEvent)
     {
         return Show(prefab, parent, string.Empty, content, 0, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string title, string content)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string title, string content)
     {
         return Show(prefab, parent, title, content, 0);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string content, float time)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string content, float time)
     {
         return Show(prefab, parent, string.Empty, content, time);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string content, float time, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string content, float time, Delegate onCloseEvent)
     {
         return Show(prefab, parent, string.Empty, content, time, onCloseEvent);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string title, string content, float time)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string title, string content, float time)
     {
         return Show(prefab, parent, title, content, time, null);
     }
-    internal static UserDialog Show(UnityEngine.Object prefab, Transform parent, string title, string content, float time, Delegate onCloseEvent)
+    internal static DialogAlert Show(UnityEngine.Object prefab, Transform parent, string title, string content, float time, Delegate onCloseEvent)
     {
         autoDestroy = time > 0f;
 
@@ -79,7 +79,7 @@ public class UserDialog : MonoBehaviour
         _dialog.localPosition = Vector3.zero;
         _dialog.localScale = Vector3.one;
 
-        UserDialog cd = _dialog.GetComponent<UserDialog>();
+        DialogAlert cd = _dialog.GetComponent<DialogAlert>();
         cd.OnCloseEvent = onCloseEvent;
         _dialog.GetComponent<RectTransform>().sizeDelta = Vector2.zero;
 

@@ -1,0 +1,32 @@
+// The player's scene table: for each scene the code loads, the root objects (named as the code finds them) and their components.
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+
+namespace Player
+{
+    public static class Scenes
+    {
+        public static void Install()
+        {
+            Engine.Scenes["Login"] = () => Canvas(typeof(Login));
+        }
+
+        // The scene's Canvas (dialogs find it through its CanvasScaler) holding the scene's controller.
+        static GameObject Canvas(Type controller, string name = null)
+        {
+            var canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler));
+            Child(canvas, name ?? controller.Name, controller);
+            return canvas;
+        }
+
+        static GameObject Child(GameObject parent, string name, params Type[] components)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent.transform, false);
+            foreach (Type t in components)
+                go.AddComponent(t);
+            return go;
+        }
+    }
+}
