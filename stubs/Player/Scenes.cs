@@ -1,16 +1,31 @@
 // The player's scene table: for each scene the code loads, the root objects (named as the code finds them) and their components.
+// Each group of scenes fills its part in its own file (Scenes.<Group>.cs).
 using System;
 using UnityEngine;
 using UnityEngine.UI;
 
 namespace Player
 {
-    public static class Scenes
+    public static partial class Scenes
     {
         public static void Install()
         {
             Engine.Scenes["Login"] = () => Canvas(typeof(Login));
+            Engine.Scenes["Main"] = () => Canvas(typeof(MainPageCtrl), "MainPageCtr");
+            Account();
+            Store();
+            Media();
+            Battle();
+            ENTZone();
+            Old();
         }
+
+        static partial void Account();
+        static partial void Store();
+        static partial void Media();
+        static partial void Battle();
+        static partial void ENTZone();
+        static partial void Old();
 
         // The scene's Canvas (dialogs find it through its CanvasScaler) holding the scene's controller.
         static GameObject Canvas(Type controller, string name = null)
