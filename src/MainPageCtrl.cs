@@ -453,6 +453,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 		//开始AB包下载队列操作
 		AssetBundleDownLoadQueue.Init ();
 		Invoke ("CheckShowShareDialog", 1f);
+		Invoke ("CheckShowPayTipsDialog", 1f);
 
 	}
 

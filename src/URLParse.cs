@@ -31,7 +31,7 @@ public class URLParse {
         if (urlArrary.Length == 1)
         {
             String subString = urlArrary[0];
-            String s = subString.Substring(15, subString.Length - 15);
+            String s = subString.Substring(16, subString.Length - 16);
             URLParse.URLDictionary().TryGetValue(s, out sceneNmae);
             if (sceneNmae == null) {
                 sceneNmae = "Main";
@@ -41,7 +41,7 @@ public class URLParse {
         {
             String subString = urlArrary[0];
             String paramString = urlArrary[1];
-            String s = subString.Substring(15, subString.Length - 15);
+            String s = subString.Substring(16, subString.Length - 16);
             URLParse.URLDictionary().TryGetValue(s, out sceneNmae);
             if (sceneNmae == null)
             {

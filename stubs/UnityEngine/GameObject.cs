@@ -122,9 +122,19 @@ namespace UnityEngine
         public Component GetComponent(Type type)
         {
             Component found = components.FirstOrDefault(c => type.IsInstanceOfType(c));
-            if (found == null && !asset && CanAdd(type))
+            if (found == null && !asset && !CanAdd(type))
+                type = ScriptNamedLikeMe(type);
+            if (found == null && !asset && type != null && CanAdd(type))
                 found = AddComponent(type);
             return found;
+        }
+
+        // A prefab is named after its script: for an abstract type, the subclass named like this object.
+        Type ScriptNamedLikeMe(Type type)
+        {
+            string script = name.Replace("(Clone)", "").Trim();
+            return AppDomain.CurrentDomain.GetAssemblies().SelectMany(a => a.GetTypes())
+                .FirstOrDefault(t => t.Name == script && type.IsAssignableFrom(t) && !t.IsAbstract);
         }
 
         public Component GetComponent(string type)

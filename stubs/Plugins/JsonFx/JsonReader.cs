@@ -15,7 +15,7 @@ namespace Pathfinding.Serialization.JsonFx
         static readonly Dictionary<Type, Dictionary<string, MemberInfo>> members = new Dictionary<Type, Dictionary<string, MemberInfo>>();
         static readonly JsonDocumentOptions options = new JsonDocumentOptions { AllowTrailingCommas = true, CommentHandling = JsonCommentHandling.Skip };
 
-        // Empty or blank text gives default(T); members the type lacks are skipped; JSON null gives the member type's default.
+        // Blank text gives default(T); JSON members the type lacks are skipped; null (or "" for a non-string) gives the member type's default.
         public static T Deserialize<T>(string value)
         {
             if (string.IsNullOrWhiteSpace(value))
@@ -33,6 +33,10 @@ namespace Pathfinding.Serialization.JsonFx
             if (e.ValueKind == JsonValueKind.Null || e.ValueKind == JsonValueKind.Undefined)
             {
                 return type.IsValueType ? Activator.CreateInstance(type) : null;
+            }
+            if (e.ValueKind == JsonValueKind.String && type != typeof(string) && type != typeof(object) && e.GetString().Trim().Length == 0)
+            {
+                return type.IsValueType && Nullable.GetUnderlyingType(type) == null ? Activator.CreateInstance(type) : null;
             }
             type = Nullable.GetUnderlyingType(type) ?? type;
             if (type == typeof(object))

@@ -60,12 +60,16 @@ namespace UnityImageLoader
             waiting[graphic] = url;
             http.Get(url, (byte[] body, int status, bool ok) =>
             {
-                Texture2D loaded = ok ? Decode(url, body) : null;
-                if (loaded != null)
+                Texture2D loaded = memoryCache.Get(url);
+                if (loaded == null && ok)
                 {
-                    discCache.Set(url, body);
+                    loaded = Decode(url, body);
+                    if (loaded != null)
+                    {
+                        discCache.Set(url, body);
+                    }
                 }
-                else if (ok)
+                if (loaded == null && ok)
                 {
                     Debug.LogWarning("ImageLoader: " + url + " is not an image");
                 }
