@@ -135,6 +135,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ExpiredSessionOfAnOfficialAccountAsksToLogInAgainAndSetsUpTheDevice()
+        {
+            StartMain();
+            int userId = PlayerPrefs.GetInt("userId");
+            App.Server.FindUser(userId).AccountName = "official" + userId;
+            Player.Commands.Run("send MainPageCtr GetUserInfo");
+            Engine.Run(1f);
+            App.Server.ExpireSession(PlayerPrefs.GetString("sessionId"));
+            Player.Commands.Run("send MainPageCtr GetUserInfo");
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetInt("userId") != userId, 10f));
+            Assert.Contains(Object.FindObjectsOfType<DialogAlert>(), d => d.texContent.text == "会话过期，请重新登录");
+        }
+
+        [Fact]
+        public void UnknownAccountOnTheIpListResetsTheStoredUser()
+        {
+            App.StartSignedIn("Main");
+            PlayerPrefs.SetInt("userId", 987654);
+            Engine.LoadScene("Main");
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetInt("userId") == -1, 10f));
+        }
+
+        [Fact]
         public void NoNetworkShowsTheAlert()
         {
             StartMain();
