@@ -25,8 +25,8 @@ public class ConfigData
     /// Single shared instance; GameData reads level thresholds and daily-task limits through it.
     /// </summary>
     public static ConfigData instance = new ConfigData();
-    public static string serverIP = "203.0.113.10";
-    public static int serverPort = 6678;
+    public static string serverIP = (System.Environment.GetEnvironmentVariable("SOLRIVAN_SOCKET") ?? "203.0.113.10:6678").Split(':')[0];
+    public static int serverPort = int.Parse((System.Environment.GetEnvironmentVariable("SOLRIVAN_SOCKET") ?? "203.0.113.10:6678").Split(':')[1]);
     public static string auth_key = "YOUR_AUTH_KEY";
     public static Language LANGUAGE = Language.ZH_CN;
     public Dictionary<int, CProduct> productsConfig = new Dictionary<int, CProduct>();

@@ -193,8 +193,16 @@ namespace Server
             AddBattleRoutes();
         }
 
-        // Starts the server on 127.0.0.1:port; port 0 picks a free port.
-        public static AppServer Start(int port)
+        // The old version's socket server, on its own port.
+        public SocketServer Socket;
+
+        public int SocketPort
+        {
+            get { return Socket.Port; }
+        }
+
+        // Starts the server on 127.0.0.1:port and the socket server on socketPort; port 0 picks a free port.
+        public static AppServer Start(int port, int socketPort = 0)
         {
             string path = Path.Combine(AppContext.BaseDirectory, "catalog.json");
             if (!File.Exists(path))
@@ -203,6 +211,7 @@ namespace Server
             }
             AppServer server = new AppServer(path);
             server.Listen(port);
+            server.Socket = SocketServer.Start(socketPort);
             return server;
         }
 
@@ -213,6 +222,7 @@ namespace Server
                 listener.Close();
                 listener = null;
             }
+            Socket.Stop();
         }
 
         // ---- what tests may call; nothing in the server calls these ----

@@ -1,4 +1,4 @@
-// Stand-in for the app's server: the command line start, `dotnet run --project stubs/Server -- [port]`.
+// Stand-in for the app's server: the command line start, `dotnet run --project stubs/Server -- [port] [socket port]`.
 using System;
 using System.Threading;
 
@@ -13,8 +13,9 @@ namespace Server
             {
                 port = int.Parse(args[0]);
             }
-            AppServer server = AppServer.Start(port);
+            AppServer server = AppServer.Start(port, args.Length > 1 ? int.Parse(args[1]) : 8091);
             Console.WriteLine("server: " + server.Url + "/");
+            Console.WriteLine("socket: 127.0.0.1:" + server.SocketPort);
             Thread.Sleep(Timeout.Infinite);
         }
     }
