@@ -36,6 +36,7 @@ namespace Tests
         public OldNetTests()
         {
             Engine.Reset();
+            Debug.unityLogger.logEnabled = true;
             new GameObject("GameManager").AddComponent<MessagePump>();
             GameData.isLoginOK = false;
             GameData.taskCnt.Clear();
