@@ -10,6 +10,13 @@ namespace Tests
     {
         static AppServer server;
 
+        // ConfigData reads SOLRIVAN_SOCKET once, so the servers start before any test can touch it.
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void StartServers()
+        {
+            _ = Server;
+        }
+
         public static AppServer Server
         {
             get
@@ -18,6 +25,7 @@ namespace Tests
                 {
                     server = AppServer.Start(0);
                     Environment.SetEnvironmentVariable("SOLRIVAN_SERVER", server.Url);
+                    Environment.SetEnvironmentVariable("SOLRIVAN_SOCKET", "127.0.0.1:" + server.SocketPort);
                 }
                 return server;
             }

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 using Xunit;
 
@@ -21,13 +20,6 @@ namespace Tests
 
     public class OldNetTests
     {
-        // ConfigData reads SOLRIVAN_SOCKET once, so it is set before any test can touch it.
-        [ModuleInitializer]
-        internal static void SetSocket()
-        {
-            Environment.SetEnvironmentVariable("SOLRIVAN_SOCKET", "127.0.0.1:" + App.Server.SocketPort);
-        }
-
         static Server.SocketServer Socket
         {
             get { return App.Server.Socket; }
