@@ -180,7 +180,7 @@ public class AddressCtrl : MonoBehaviour
         string name = mNameField.text.ToString().Trim();
         string contact = mContactField.text.ToString().Trim();
         string address = mDetailAddressField.text.ToString().Trim();
-        string location = mDetailAddressField.text.ToString().Trim();
+        string location = mLocationAddress.text.ToString().Trim();
         if (string.IsNullOrEmpty(name))
         {
             ToolsUtils.ShowHintMessage("联系人不能为空");

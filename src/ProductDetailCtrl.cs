@@ -66,7 +66,7 @@ public class ProductDetailCtrl : MonoBehaviour
         //bottom自屏幕底部向上，右侧UI底部距离屏幕底部的距离
         int bottom = PlayMovieTool.ConvertPixelToPoint(Mathf.CeilToInt(width * scale) + Mathf.CeilToInt(65 * scale));
 
-        mWebView = WebView.InitWebView(top, left, right, bottom);
+        mWebView = WebView.InitWebView(top, left, bottom, right);
 
         mWebView.autoShowWhenLoadComplete = true;
         mWebView.SetShowSpinnerWhenLoading(false);

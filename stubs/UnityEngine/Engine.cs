@@ -262,8 +262,12 @@ namespace UnityEngine
                 (c as MonoBehaviour)?.StopAllCoroutines();
                 Call(c, "OnDisable", null, false);
             }
-            if (c.awoken)
+            // Once only, even when OnDestroy loads a scene that destroys this object again.
+            if (c.awoken && !c.destroying)
+            {
+                c.destroying = true;
                 Call(c, "OnDestroy", null, false);
+            }
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();

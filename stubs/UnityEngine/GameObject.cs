@@ -250,6 +250,7 @@ namespace UnityEngine
         [NonSerialized] internal GameObject owner;
         [NonSerialized] internal bool awoken;
         [NonSerialized] internal bool running;
+        [NonSerialized] internal bool destroying;
 
         public GameObject gameObject
         {
@@ -437,7 +438,7 @@ namespace UnityEngine
                     child.Activate();
                 if (type == typeof(GameObject))
                     return child;
-                return child.GetComponent(type);
+                return child.GetComponent(type) ?? child.AddComponent(type);
             }
             return Resources.Blank(type, fieldName);
         }

@@ -439,9 +439,14 @@ namespace UnityEngine
             return default(T);
         }
 
+        // Native calls the phone answers with UnitySendMessage(args[0], args[1], reply): WeChat is not installed.
+        static readonly Dictionary<string, string> Replies = new Dictionary<string, string> { ["checkHasWX"] = "0" };
+
         public void Call(string methodName, params object[] args)
         {
             Record(methodName, args);
+            if (Replies.TryGetValue(methodName, out string reply) && args.Length >= 2)
+                GameObject.Find(args[0] as string)?.SendMessage(args[1] as string, reply);
         }
 
         public T Call<T>(string methodName, params object[] args)
