@@ -260,6 +260,7 @@ namespace UnityEngine
         [NonSerialized] internal GameObject owner;
         [NonSerialized] internal bool awoken;
         [NonSerialized] internal bool running;
+        [NonSerialized] internal bool destroying;
 
         public GameObject gameObject
         {
@@ -447,7 +448,7 @@ namespace UnityEngine
                     child.Activate();
                 if (type == typeof(GameObject))
                     return child;
-                return child.GetComponent(type);
+                return child.GetComponent(type) ?? child.AddComponent(type);
             }
             return Resources.Blank(type, fieldName);
         }
