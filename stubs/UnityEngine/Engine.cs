@@ -27,6 +27,7 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static string pendingScene;
         static bool inFrame;
+        static bool loading;
 
         // The player's scene table: scene name → builds that scene's root objects.
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
@@ -77,19 +78,22 @@ namespace UnityEngine
             timers.Clear();
             destroyQueue.Clear();
             pendingScene = null;
+            loading = false;
             ActiveScene = "";
         }
 
         public static void LoadScene(string name)
         {
-            if (inFrame)
+            if (inFrame || loading)
                 pendingScene = name;
             else
                 LoadSceneNow(name);
         }
 
+        // A load asked for while a scene loads (e.g. from OnDestroy) comes after it.
         static void LoadSceneNow(string name)
         {
+            loading = true;
             foreach (GameObject r in roots.ToList())
                 if (!r.keepOnLoad)
                     DestroyNow(r);
@@ -99,7 +103,14 @@ namespace UnityEngine
                 build();
             else
                 Debug.LogError("Scene '" + name + "' is not in the player's scene table.");
+            loading = false;
             SceneLoaded?.Invoke(name);
+            if (pendingScene != null && !inFrame)
+            {
+                string next = pendingScene;
+                pendingScene = null;
+                LoadSceneNow(next);
+            }
         }
 
         // One frame of dt seconds.

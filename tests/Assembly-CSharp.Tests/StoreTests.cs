@@ -429,8 +429,11 @@ namespace Tests
             Do("send WebView ReceivedMessage misafen://router/game/open?packageName=com.toy.game&url=http%3A%2F%2F127.0.0.1%2Fg.apk&pic=p&name=n&gameId=3");
             Assert.Equal("http://127.0.0.1/g.apk", Application.OpenedUrls.Last());
 
+            var loaded = new List<string>();
+            Engine.SceneLoaded += loaded.Add;
             Do("send WebView ReceivedMessage misafen://router/game/h5/open?packageName=&url=http%3A%2F%2F127.0.0.1%2Fh5&pic=p&name=%E6%B8%B8%E6%88%8F&gameId=7");
-            Assert.True(Wait(() => Engine.ActiveScene == "H5Game"));
+            Assert.True(Wait(() => loaded.Contains("H5Game")));
+            Engine.SceneLoaded -= loaded.Add;
         }
 
         [Fact]
@@ -439,6 +442,7 @@ namespace Tests
             App.StartSignedIn("Main");
             var done = new List<object>();
             AddressModel.getUserDefaultAress(UserId, (d, e) => done.Add(e));
+            Assert.True(Wait(() => done.Count == 1));
             AddressModel.addReceivingAddress(UserId, 2, "北京市", "海淀区", "北京市", "中关村1号", "13600000000", "赵六", (b, e) => done.Add(b));
             Assert.True(Wait(() => done.Count == 2));
             Assert.Equal(5002003, ((ErrorBean)done[0]).errorCode);
