@@ -80,6 +80,7 @@ public class GameCtrl : MonoBehaviour {
         mWebView.CleanCookie(null);
         Destroy(mWebView);
         mWebView = null;
+        PlayMovieTool.ClearRelatedGameIndexData();
     }
 
     //===============
@@ -102,6 +103,7 @@ public class GameCtrl : MonoBehaviour {
             pics = gameBean.pics;
             newBean.pics = pics;
             newBean.isH5 = gameBean.isH5;
+            newBean.packageName = gameBean.packageName;
             newBean.readyDownloadPic = gameBean.readyDownloadPic;
             mGameBean = newBean;
         } else {
@@ -298,7 +300,6 @@ public class GameCtrl : MonoBehaviour {
         Dictionary<string, object> eventDic = new Dictionary<string, object>();
         eventDic.Add("入口来源", "查看更多");
         UmengConn.UmengMutilStaticstic("Dplus_EnterGameColumnId", eventDic);
-        ReportData();
         PlayerPrefs.SetInt("ENTZoneIndex", 2);
         SceneStateCtrl.instance.ShowENTZone(null);
     }
@@ -334,8 +335,10 @@ public class GameCtrl : MonoBehaviour {
         newBean.pics = bean.pics;
         newBean.url = bean.url;
         newBean.isH5 = bean.isH5;
+        newBean.packageName = bean.packageName;
         newBean.readyDownloadPic = bean.readyDownloadPic;
         mGameBean = newBean;
+        ReportPlayGameData();
 
         mTitleText.text = mGameBean.name;
         mWebView.CleanCache();
@@ -388,7 +391,6 @@ public class GameCtrl : MonoBehaviour {
     }
 
     private void ReportData() {
-        ReportPlayGameData();
         string data = JsonMapper.ToJson(new UserGameBehavior() { seconds = (int)mPlayTime, gameId = mGameBean.id });
         int userId = PlayerPrefs.GetInt("userId");
         ReportInfoModel.ReportUserBehavior(ReportInfoModel.ReportType.ReportGameType, data, userId, (bool succ, ErrorBean errorBean) =>

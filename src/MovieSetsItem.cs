@@ -26,19 +26,20 @@ public class MovieSetsItem : ScrollItem
     }
     
     public override void OnClick(){
-        base.OnClick();
         GameObject ctrlObj = GameObject.Find("MoviePlayingCtrl");
         if (mTempMovieSetsBean != null && mSetsIndex != _index)
         {
             mSetsIndex = _index;
             ctrlObj.SendMessage("SwitchSets", mTempMovieSetsBean);
         }
+        base.OnClick();
     }
 
     public override void OnSelected(bool selected)
     {
         base.OnSelected(selected);
         playingImage.gameObject.SetActive(selected);
+        if (selected) mSetsIndex = _index;
 
     }
 

@@ -657,7 +657,6 @@ public class PlayMovieCtrl : MonoBehaviour {
         }
         MusicPlayer.Play (Resources.Load<AudioClip> ("Sounds/button001"));
 
-        ReportAllData();
         SceneStateCtrl.instance.ShowENTZone();
     }
     //记录数据
@@ -677,7 +676,7 @@ public class PlayMovieCtrl : MonoBehaviour {
     {
         MusicPlayer.Play (Resources.Load<AudioClip> ("Sounds/button001"));
 
-        ReportData (movieBean.id);
+        ReportData (GetId());
         ReportAlbumData ();
         int id = GetId();
         RecordVideoDataWithPlayIndex(GetPlayIndex(),id);
@@ -691,7 +690,7 @@ public class PlayMovieCtrl : MonoBehaviour {
     {
         MusicPlayer.Play (Resources.Load<AudioClip> ("Sounds/button001"));
 
-        ReportData (toyMovieBean.id);
+        ReportData (GetId());
         int id = GetId();
         RecordVideoDataWithPlayIndex(GetPlayIndex(),id);
         ReportAlbumData ();

@@ -31,6 +31,9 @@ namespace UnityEngine
         // The player's scene table: scene name → builds that scene's root objects.
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
+        // The player's prefab table: blank prefab name → adds what that prefab holds to each new copy of it.
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
+
         public static string ActiveScene { get; private set; } = "";
 
         public static event Action<string> SceneLoaded;
@@ -71,8 +74,10 @@ namespace UnityEngine
         // Clears every object, timer and scene: a fresh start for the host or a test.
         public static void Reset()
         {
-            foreach (GameObject r in roots.ToList())
-                DestroyNow(r);
+            // Objects made while tearing down (e.g. by an OnDestroy that posts a report) go too.
+            for (int i = 0; i < 3 && roots.Count > 0; i++)
+                foreach (GameObject r in roots.ToList())
+                    DestroyNow(r);
             roots.Clear();
             timers.Clear();
             destroyQueue.Clear();

@@ -130,6 +130,7 @@ namespace UnityEngine
     public static class PlayerPrefs
     {
         static Dictionary<string, JsonElement> values;
+        static string valuesPath;
 
         static string FilePath
         {
@@ -140,8 +141,10 @@ namespace UnityEngine
         {
             get
             {
-                if (values == null)
+                // A new data folder (UNITY_DATA) is a new device: its own file is read, not the old values.
+                if (values == null || valuesPath != FilePath)
                 {
+                    valuesPath = FilePath;
                     values = new Dictionary<string, JsonElement>();
                     if (File.Exists(FilePath))
                         values = JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(File.ReadAllText(FilePath));

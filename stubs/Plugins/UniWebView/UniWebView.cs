@@ -82,6 +82,8 @@ public class UniWebView : MonoBehaviour
         string target = url;
         Native("load", target);
         LoadedUrls.Add(target);
+        // The phone's web view logs what it loads whether or not the app's own logging is on.
+        Console.WriteLine("[webview] load " + target);
         if (loading != null)
             StopCoroutine(loading);
         loading = StartCoroutine(Loading(target));
