@@ -744,6 +744,7 @@ public class PlayMovieCtrl : MonoBehaviour {
     public void RecommandToyMovieMessage(ENTToyMovieDtoBean bean)
     {
         mToyMovieBean = bean;
+        mTempSetsId = bean.videoId;
 
         DismissAndLoadData ();
     }

@@ -41,6 +41,7 @@ namespace Player
             Engine.Prefabs["MovieSetsItem"] = go => go.AddComponent<MovieSetsItem>();
             Engine.Prefabs["RecommandItem"] = go => go.AddComponent<RecommandItem>();
             Engine.Prefabs["MainIPItem"] = go => go.AddComponent<MainIPItem>();
+            Engine.Prefabs["MainSKUItem"] = go => go.AddComponent<MainSKUItem>();
             Engine.Prefabs["IPZoomItem"] = go => go.AddComponent<IPZoomItem>();
             Engine.Prefabs["ENTCommonItem"] = go => go.AddComponent<ENTCommonItem>();
             // The dialog's alert hands the IP name and the zone to the view through the same two Texts.

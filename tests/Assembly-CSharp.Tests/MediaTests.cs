@@ -203,5 +203,223 @@ namespace Tests
             Engine.Run(0.1f);
             Assert.Equal("ENTZone", Engine.ActiveScene);
         }
+
+        // ---- Movie ----
+
+        static void OpenMovie(string command = "send MainPageCtr LoadMoive", int ipId = 1)
+        {
+            StartMain(ipId);
+            Run(command);
+            Until(() => Engine.ActiveScene == "Movie" && Active(Movie + "hScroller/_content/Item01") && Active(Movie + "vScroller/_content/Item01"));
+        }
+
+        static void OpenMovieFromCell<T>(T bean)
+        {
+            StartMain();
+            TapCell(bean);
+            Until(() => Engine.ActiveScene == "Movie" && Active(Movie + "hScroller/_content/Item01") && Active(Movie + "vScroller/_content/Item01"));
+        }
+
+        static string Play(int videoId) => Url("/web/video/play?videoId=" + videoId + "&autoplay=1&fullscreen=1");
+
+        static bool Selected(string list, int index)
+        {
+            return GameObject.Find(Movie + list + "/_content/Item0" + index).GetComponent<MisaFen.UI.ScrollItem>().IsSelected();
+        }
+
+        static UniWebView[] WebViews => GameObject.Find("WebView").GetComponents<UniWebView>();
+
+        [Fact]
+        public void MainsFilmButtonPlaysTheIPsAlbumWithEpisodesRelatedAlbumsAndToy()
+        {
+            OpenMovie();
+            Assert.Equal(Play(1101), UniWebView.LoadedUrls[0]);
+            Assert.Equal("小天马历险记 第1集 出发啦", Text(Movie + "mTitleText"));
+            Assert.Equal("第3集 回家", Text(Movie + "hScroller/_content/Item02/nameTitle"));
+            Assert.True(Selected("hScroller", 0));
+            Assert.Equal("小天马历险记", Text(Movie + "vScroller/_content/Item00/nameTitle"));
+            Assert.Equal("小天马儿歌", Text(Movie + "vScroller/_content/Item01/nameTitle"));
+            Assert.True(Selected("vScroller", 0));
+            Assert.Equal(0, PlayerPrefs.GetInt("ENTZoneIndex"));
+            Until(() => Active(Movie + "mNewToyButton") && Watches().Count == 1);
+            Assert.Equal(101, Watches()[0].AlbumId);
+
+            Run("send MoviePlayingCtrl JumpToProductDetail");
+            Engine.Run(0.1f);
+            Assert.Equal("ProductDetail", Engine.ActiveScene);
+            Assert.Equal(501, SceneStateCtrl.instance.getCurrentSceneData());
+        }
+
+        [Fact]
+        public void AnENTZoneAlbumCellPlaysThatAlbumWithoutTheMoreButton()
+        {
+            OpenMovieFromCell(new ENTVideoAlbumDtoBean { id = 104, name = "小天马儿歌", sets = 2, pics = new PicsBean() });
+            Assert.Equal("小天马儿歌 早安歌", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1401), UniWebView.LoadedUrls[0]);
+            Assert.False(Active(Movie + "mMoreButton"));
+        }
+
+        // A deep link (as the phone's native side passes it) with a play index starts at that episode.
+        [Fact]
+        public void ADeepLinkPlaysTheAlbumAtItsEpisode()
+        {
+            OpenMovie("send AppGlobal GetPullUpMeesageFromNative solrivan://host/video/album/open?albumId=101&albumName=小天马历险记&sets=3&mainImg=x&playIndex=2");
+            Assert.Equal("小天马历险记 第3集 回家", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1103), UniWebView.LoadedUrls[0]);
+            Assert.True(Selected("hScroller", 2));
+        }
+
+        [Fact]
+        public void MainsToyPlayButtonPlaysTheSkusVideoAmongItsAlbum()
+        {
+            OpenMovie("send MainPageCtr LoadToyVideo");
+            Assert.Equal("新奇玩法", Text(Movie + "mRecommandText"));
+            Assert.Equal("换装小技巧", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1511), UniWebView.LoadedUrls[0]);
+            Assert.Equal("小天马玩法", Text(Movie + "vScroller/_content/Item00/nameTitle"));
+            Assert.Equal("陀螺发射技巧", Text(Movie + "vScroller/_content/Item01/nameTitle"));
+            Assert.Equal(1, PlayerPrefs.GetInt("ENTZoneIndex"));
+        }
+
+        [Fact]
+        public void AToyPlayCellStartsAtItsVideo()
+        {
+            OpenMovieFromCell(new ENTToyMovieDtoBean { albumId = 152, videoId = 1522, name = "高手进阶", sets = 2, pics = new PicsBean() });
+            Assert.Equal("高手进阶", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1522), UniWebView.LoadedUrls[0]);
+            Assert.True(Selected("hScroller", 1));
+            Assert.Equal("新奇玩法", Text(Movie + "mRecommandText"));
+        }
+
+        // The episode index is kept per album: a later visit resumes there, and any
+        // episode but the one playing can be picked in the next album.
+        [Fact]
+        public void AnEpisodePlaysIsReportedAndResumedOnTheNextVisit()
+        {
+            OpenMovie();
+            Run("send " + Movie + "hScroller/_content/Item01 OnClick");
+            Assert.Equal("小天马历险记 第2集 彩虹桥", Text(Movie + "mTitleText"));
+            Assert.Contains(Play(1102), UniWebView.LoadedUrls);
+            Until(() => Reports(1).Count == 1 && Watches().Count == 2);
+            Assert.Contains("\"videoId\":101", Reports(1)[0].Data);
+
+            UniWebView.LoadedUrls.Clear();
+            TapCell(new ENTVideoAlbumDtoBean { id = 101, name = "小天马历险记", sets = 3, pics = new PicsBean() });
+            Engine.Run(0.1f);
+            Until(() => Active(Movie + "hScroller/_content/Item01"));
+            Assert.Equal("小天马历险记 第2集 彩虹桥", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1102), UniWebView.LoadedUrls[0]);
+
+            TapCell(new ENTVideoAlbumDtoBean { id = 104, name = "小天马儿歌", sets = 2, pics = new PicsBean() });
+            Until(() => Active(Movie + "hScroller/_content/Item01") && Text(Movie + "mTitleText") == "小天马儿歌 早安歌");
+            Run("send " + Movie + "hScroller/_content/Item01 OnClick");
+            Assert.Equal("小天马儿歌 晚安歌", Text(Movie + "mTitleText"));
+        }
+
+        // The time watched is reported under the album left, then the new album's episodes load.
+        [Fact]
+        public void ARelatedAlbumSwitchesAndReportsTheAlbumLeft()
+        {
+            OpenMovie();
+            Run("send " + Movie + "vScroller/_content/Item01 OnClick");
+            Until(() => Text(Movie + "mTitleText") == "小天马儿歌 早安歌" && Reports(1).Count == 1 && Reports(3).Count == 1);
+            Assert.Contains("\"videoId\":101", Reports(1)[0].Data);
+            Assert.Contains(Play(1401), UniWebView.LoadedUrls);
+            Assert.True(Selected("vScroller", 1));
+            Assert.Equal(1, PlayerPrefs.GetInt("mMovieIndex"));
+        }
+
+        [Fact]
+        public void ARelatedToyPlayAlbumSwitches()
+        {
+            OpenMovie("send MainPageCtr LoadToyVideo");
+            Run("send " + Movie + "vScroller/_content/Item01 OnClick");
+            Until(() => Text(Movie + "mTitleText") == "发射入门" && Reports(1).Count == 1);
+            Assert.Contains("\"videoId\":151", Reports(1)[0].Data);
+            Assert.Contains(Play(1521), UniWebView.LoadedUrls);
+        }
+
+        // The page's full-screen button sends uniwebview://fullscreen: the film fills the screen, and a second press restores it.
+        [Fact]
+        public void ThePagesFullScreenMessageTogglesTheFilmsSize()
+        {
+            OpenMovie();
+            UniWebView film = WebViews[1], button = WebViews[0];
+            int right = film.insets.right;
+            Run("send WebView ReceivedMessage uniwebview://fullscreen");
+            Assert.Equal(0, film.insets.top + film.insets.left + film.insets.bottom + film.insets.right);
+            Assert.Equal(0, button.insets.right);
+            Run("send WebView ReceivedMessage uniwebview://fullscreen");
+            Assert.NotEqual(0, film.insets.right);
+        }
+
+        [Fact]
+        public void MoreOpensENTZoneAndReportsOnce()
+        {
+            OpenMovie();
+            Run("send MoviePlayingCtrl MoreButtonClick");
+            Engine.Run(0.1f);
+            Assert.Equal("ENTZone", Engine.ActiveScene);
+            Until(() => Reports(1).Count == 1 && Reports(3).Count == 1 && Watches().Count == 2);
+            Engine.Run(0.5f);
+            Assert.Single(Reports(1));
+            Assert.Single(Reports(3));
+            Assert.Equal(2, Watches().Count);
+        }
+
+        [Fact]
+        public void LeavingTheFilmReportsItAndForgetsTheRelatedIndex()
+        {
+            OpenMovie();
+            Run("send " + Movie + "vScroller/_content/Item01 OnClick");
+            Until(() => Reports(3).Count == 1);
+            SceneStateCtrl.instance.Back();
+            Until(() => Reports(3).Count == 2 && Reports(1).Count == 2);
+            Assert.Contains("\"videoId\":104", Reports(1)[1].Data);
+            Assert.Equal(0, PlayerPrefs.GetInt("mMovieIndex"));
+            Assert.Null(GameObject.Find("WebView"));
+        }
+
+        [Fact]
+        public void AnIPWithoutToyPlayVideoSuggestsHotOnesAndPlaysThePick()
+        {
+            OpenMovieDialog("send MainPageCtr LoadToyVideo");
+            Assert.Equal("哎呦, 小奶猫的玩法视频还没有呀,\n上面这些你喜欢吗 ?", Text("Canvas/RecommandDialogView(Clone)/mTitleText"));
+            Assert.Equal("一起做手工", Text("Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01/mTitleTx"));
+            Run("send Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01 click");
+            Until(() => !Active("Canvas/RecommandDialogView(Clone)") && Text(Movie + "mTitleText") == "一起做手工");
+            Assert.Contains(Play(1512), UniWebView.LoadedUrls);
+        }
+
+        [Fact]
+        public void AnIPWithoutFilmSuggestsHotAlbumsToDismissOrBrowse()
+        {
+            ProductInfo pets = App.Server.Catalog.Products.First(p => p.Id == 3);
+            pets.AlbumId = 0;
+            try
+            {
+                OpenMovieDialog("send MainPageCtr LoadMoive");
+                Assert.Equal("哎呦, 萌宠乐园的动画还没有呀,\n上面这些动画你喜欢吗 ?", Text("Canvas/RecommandDialogView(Clone)/mTitleText"));
+                Run("send RecommandDialogView(Clone) Dismiss");
+                Until(() => Text(Movie + "mTitleText") == "小天马历险记 第1集 出发啦");
+
+                OpenMovieDialog("send MainPageCtr LoadMoive");
+                Run("send RecommandDialogView(Clone) moreButtonClick");
+                Engine.Run(0.1f);
+                Assert.Equal("ENTZone", Engine.ActiveScene);
+            }
+            finally
+            {
+                pets.AlbumId = 103;
+            }
+        }
+
+        static void OpenMovieDialog(string command)
+        {
+            StartMain(3);
+            Run(command);
+            Until(() => Active("Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01"));
+            Assert.Equal("Movie", Engine.ActiveScene);
+        }
     }
 }
