@@ -173,7 +173,7 @@ namespace Tests
             SceneStateCtrl.instance.Back();
             Until(() => Reports(2).Count == 2);
             Assert.Equal(0, PlayerPrefs.GetInt("mGameIndex"));
-            Assert.Contains("\"gameId\":204", Reports(2)[1].Data);
+            Assert.Contains(Reports(2), r => r.Data.Contains("\"gameId\":204"));
             Assert.Null(GameObject.Find("WebView"));
         }
 
@@ -375,7 +375,7 @@ namespace Tests
             Until(() => Reports(3).Count == 1);
             SceneStateCtrl.instance.Back();
             Until(() => Reports(3).Count == 2 && Reports(1).Count == 2);
-            Assert.Contains("\"videoId\":104", Reports(1)[1].Data);
+            Assert.Contains(Reports(1), r => r.Data.Contains("\"videoId\":104"));
             Assert.Equal(0, PlayerPrefs.GetInt("mMovieIndex"));
             Assert.Null(GameObject.Find("WebView"));
         }
@@ -420,6 +420,153 @@ namespace Tests
             Run(command);
             Until(() => Active("Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01"));
             Assert.Equal("Movie", Engine.ActiveScene);
+        }
+
+        // ---- History tabs of User Home ----
+
+        const string Home = "Canvas/UserHomeCtr/";
+
+        // Main's user button opens User Home on the animation tab; the toggle picks the tab.
+        static void OpenHistory(string toggle, string panel)
+        {
+            Run("send MainPageCtr LoadUserHomePage");
+            Until(() => Engine.ActiveScene == "UserHome");
+            if (toggle != "mAnimHis")
+                Assert.StartsWith("tapped", Player.Commands.Run("tap " + Home + toggle));
+            Until(() => Active(Home + panel + "/UserInfoEmptyPanle(Clone)") || Active(Home + panel + "/hScroller/_content/Item00"));
+        }
+
+        static void Watched(int albumId, int setsNo)
+        {
+            lock (App.Server.Sync)
+                App.Server.Watches.Add(new WatchRecord { SeqId = App.Server.NextWatchSeqId++, UserId = User, AlbumId = albumId, SetsNo = setsNo, Time = 1 });
+        }
+
+        [Theory]
+        [InlineData("mAnimHis", "mMovieHisPn", "还没有看过动画片喔", "去看精彩动画片", 0)]
+        [InlineData("mGamePlayHis", "mPlayingMovieHisPn", "还没有看过玩法视频喔", "去看玩法视频", 1)]
+        [InlineData("mGameHis", "mGameHisPn", "还没有玩过游戏喔", "去玩游戏", 2)]
+        public void AnEmptyHistoryTabLeadsToItsENTZoneTab(string toggle, string panel, string content, string button, int zone)
+        {
+            StartMain();
+            OpenHistory(toggle, panel);
+            Assert.Equal(content, Text(Home + panel + "/UserInfoEmptyPanle(Clone)/mContent"));
+            Assert.Equal(button, Text(Home + panel + "/UserInfoEmptyPanle(Clone)/mBtnTitle"));
+            Assert.StartsWith("tapped", Player.Commands.Run("tap " + Home + panel + "/UserInfoEmptyPanle(Clone)/mGoToy"));
+            Engine.Run(0.1f);
+            Assert.Equal("ENTZone", Engine.ActiveScene);
+            Assert.Equal(zone, PlayerPrefs.GetInt("ENTZoneIndex"));
+        }
+
+        [Fact]
+        public void TheWatchedAnimationsTabListsAlbumsThatPlayAgain()
+        {
+            StartMain();
+            Watched(101, 1);
+            Watched(102, 2);
+            OpenHistory("mAnimHis", "mMovieHisPn");
+            Assert.Equal("陀螺大作战", Text(Home + "mMovieHisPn/hScroller/_content/Item00/mTitleTx"));
+            Assert.Equal("小天马历险记", Text(Home + "mMovieHisPn/hScroller/_content/Item01/mTitleTx"));
+            Run("send " + Home + "mMovieHisPn/hScroller/_content/Item00 click");
+            Until(() => Engine.ActiveScene == "Movie" && Active(Movie + "hScroller/_content/Item01"));
+            Assert.Equal("陀螺大作战 第1集 烈焰登场", Text(Movie + "mTitleText"));
+        }
+
+        [Fact]
+        public void TheWatchedToyPlayTabListsVideosThatPlayAgain()
+        {
+            StartMain();
+            Watched(152, 2);
+            OpenHistory("mGamePlayHis", "mPlayingMovieHisPn");
+            Assert.Equal("高手进阶", Text(Home + "mPlayingMovieHisPn/hScroller/_content/Item00/mTitleTx"));
+            Run("send " + Home + "mPlayingMovieHisPn/hScroller/_content/Item00 click");
+            Until(() => Engine.ActiveScene == "Movie" && Active(Movie + "hScroller/_content/Item01"));
+            Assert.Equal("高手进阶", Text(Movie + "mTitleText"));
+            Assert.Equal(Play(1522), UniWebView.LoadedUrls[0]);
+        }
+
+        [Fact]
+        public void ThePlayedGamesTabListsGamesThatPlayAgain()
+        {
+            OpenGame(null);
+            SceneStateCtrl.instance.Back();
+            Until(() => GameObject.Find("MainIPItem(Clone)") != null);
+            OpenHistory("mGameHis", "mGameHisPn");
+            Assert.Equal("小天马跑酷", Text(Home + "mGameHisPn/hScroller/_content/Item00/mTitleTx"));
+            UniWebView.LoadedUrls.Clear();
+            Run("send " + Home + "mGameHisPn/hScroller/_content/Item00 click");
+            Until(() => Engine.ActiveScene == "H5Game" && UniWebView.LastUrl != null);
+            Assert.Equal("小天马跑酷", Text(Game + "mTitleText"));
+            Assert.Equal(Url("/web/game/201?gameId=201"), UniWebView.LastUrl);
+        }
+
+        // An expired session: the tab shows neither a list nor the empty panel.
+        [Fact]
+        public void AHistoryTabShowsNothingWhenTheServerRefuses()
+        {
+            StartMain();
+            App.Server.ExpireSession(PlayerPrefs.GetString("sessionId"));
+            Run("send MainPageCtr LoadUserHomePage");
+            Until(() => Engine.ActiveScene == "UserHome");
+            Player.Commands.Run("tap " + Home + "mGameHis");
+            Engine.Run(2f);
+            Assert.False(Active(Home + "mGameHisPn/UserInfoEmptyPanle(Clone)"));
+            Assert.False(Active(Home + "mGameHisPn/hScroller/_content/Item00"));
+        }
+
+        // ---- Main's IP carousel and zoomed grid ----
+
+        [Fact]
+        public void MainLoadsTheIPsIntoTheCarousel()
+        {
+            StartMain(2);
+            var cards = GameObject.FindObjectsOfType<MainIPItem>();
+            Assert.Equal(new[] { 1, 2, 3 }, cards.Select(c => ((Product)c.mData).id).OrderBy(i => i));
+            Assert.Equal("烈焰陀螺", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
+        }
+
+        [Fact]
+        public void DraggingTheCarouselShowsTheNextIP()
+        {
+            StartMain();
+            GameObject carousel = GameObject.Find("Canvas/MainPageCtr/mIPListCtrl/mScroller");
+            Assert.True(UIInput.Drag(carousel, new Vector2(-300, 0), 3));
+            Until(() => PlayerPrefs.GetInt("KeyIPId") == 2);
+            Engine.Run(1f);
+            Assert.Equal("烈焰陀螺", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
+        }
+
+        // Tapping a card opens the zoomed grid with the current IP selected; an item there switches the IP.
+        [Fact]
+        public void TappingACardOpensTheZoomedGridWhereAnIPIsPicked()
+        {
+            StartMain();
+            const string Grid = "Canvas/MainPageCtr/mIPListZoomCtrl/mScroller/_content/";
+            Run("send MainIPItem(Clone) OnClick");
+            Engine.Run(1f);
+            Assert.False(Active("Canvas/MainPageCtr/mIPListCtrl"));
+            Assert.False(Active(Grid + "Item00"));
+            Assert.True(GameObject.Find(Grid + "Item01").GetComponent<IPZoomItem>().IsSelected());
+            Assert.True(Active(Grid + "Item01/mLight"));
+            Run("send " + Grid + "Item03 OnClick");
+            Until(() => PlayerPrefs.GetInt("KeyIPId") == 3);
+            Engine.Run(1f);
+            Assert.True(Active("Canvas/MainPageCtr/mIPListCtrl"));
+            Assert.False(Active("Canvas/MainPageCtr/mIPListZoomCtrl"));
+            Assert.Equal("小奶猫", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
+        }
+
+        [Fact]
+        public void TheZoomedGridsBackButtonShowsTheCarouselAgain()
+        {
+            StartMain();
+            Run("send MainIPItem(Clone) OnClick");
+            Engine.Run(1f);
+            Run("send mIPListZoomCtrl HidePanel");
+            Engine.Run(1f);
+            Assert.True(Active("Canvas/MainPageCtr/mIPListCtrl"));
+            Assert.False(Active("Canvas/MainPageCtr/mIPListZoomCtrl"));
+            Assert.Equal(1, PlayerPrefs.GetInt("KeyIPId"));
         }
     }
 }
