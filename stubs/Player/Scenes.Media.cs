@@ -44,6 +44,13 @@ namespace Player
             Engine.Prefabs["MainSKUItem"] = go => go.AddComponent<MainSKUItem>();
             Engine.Prefabs["IPZoomItem"] = go => go.AddComponent<IPZoomItem>();
             Engine.Prefabs["ENTCommonItem"] = go => go.AddComponent<ENTCommonItem>();
+            Engine.Prefabs["ENTCommonHead"] = go => go.AddComponent<ENTCommonHead>().itemType = MisaFen.UI.ScrollItem.ItemType.Header;
+            Engine.Prefabs["ENTRecentItem"] = go => go.AddComponent<ENTRecentItem>().itemType = MisaFen.UI.ScrollItem.ItemType.Header1;
+            // The scroller demos (MisaFen.UI.Demo).
+            Engine.Prefabs["ScrollHeader"] = go => go.AddComponent<MyHeaderScrollItem>().itemType = MisaFen.UI.ScrollItem.ItemType.Header;
+            Engine.Prefabs["ScrollItem"] = go => go.AddComponent<MyScrollItem>();
+            Engine.Prefabs["ScrollItem2"] = go => go.AddComponent<MyScrollItem>();
+            Engine.Prefabs["CardItem"] = go => go.AddComponent<MisaFen.UI.MyCardItem>();
             // The dialog's alert hands the IP name and the zone to the view through the same two Texts.
             Engine.Prefabs["RecommandDialogView"] = go =>
             {

@@ -568,5 +568,58 @@ namespace Tests
             Assert.False(Active("Canvas/MainPageCtr/mIPListZoomCtrl"));
             Assert.Equal(1, PlayerPrefs.GetInt("KeyIPId"));
         }
+
+        // ---- ENTZone's animation tab (NETMovieCtrl), started on its own as the ENTZone scene would hold it ----
+
+        [Fact]
+        public void TheAnimationTabListsTheAlbumsByIP()
+        {
+            StartMain();
+            var tab = new GameObject("NETMovieCtrl").AddComponent<NETMovieCtrl>();
+            tab.mScroller.GetComponent<RectTransform>().sizeDelta = new Vector2(1200, 600);
+            Until(() => !tab.mPlaceholderImage.gameObject.activeSelf);
+            Engine.Run(0.2f);
+            Assert.Contains(tab.GetComponentsInChildren<ENTCommonItem>(), i => i.mTitleTx.text == "小天马历险记");
+        }
+
+        // ---- Code that no scene holds: the web view demo, image sharing and the scroller demos ----
+
+        [Fact]
+        public void TheWebViewDemoLoadsItsPageWithMargins()
+        {
+            App.Start("Login");
+            UniWebView.LoadedUrls.Clear();
+            var demo = new GameObject("demo").AddComponent<UNIWebViewManager>();
+            Engine.Run(0.2f);
+            UniWebView web = GameObject.Find("WebView").GetComponent<UniWebView>();
+            Assert.Equal(demo.mTargetURL, UniWebView.LastUrl);
+            Assert.True(web.visible);
+            Assert.Equal(5, web.insets.right);
+        }
+
+        [Fact]
+        public void SocialShareSendsImagesToWeixinThroughHandyShare()
+        {
+            AndroidJavaObject.Calls.Clear();
+            Misafen.SocialShare.Instance().ShareImageToWeixin("a.png");
+            Misafen.SocialShare.Instance().ShareImageToWeixinMoments("b.png");
+            Assert.Equal(new[] { "registerPlatform(Weixin, YOUR_WEIXIN_APP_ID)", "shareImage(Weixin, a.png, title)", "shareImage(WeixinTimeline, b.png, title)" },
+                AndroidJavaObject.Calls.Where(c => c.StartsWith("handyshare.HandyShare.") && c.Contains("Weixin")).Select(c => c.Substring(22)));
+        }
+
+        [Fact]
+        public void TheScrollerDemosListNumbersAndCards()
+        {
+            App.Start("Login");
+            var canvas = new GameObject("Canvas", typeof(Canvas));
+            var demo = new GameObject("Controller", typeof(MisaFen.UI.Demo.Controller));
+            demo.transform.SetParent(canvas.transform);
+            var cards = new GameObject("Cards", typeof(MisaFen.UI.MyCardScrollController));
+            Engine.Run(0.2f);
+            Assert.Equal("0", demo.transform.Find("vScroller/_content/Item00").GetComponent<MyScrollItem>().text.text);
+            Assert.Equal("1", demo.transform.Find("hScroller/_content/Item01").GetComponent<MyScrollItem>().text.text);
+            Assert.True(demo.transform.Find("vIreScroller/_content/Item00").GetComponent<MyHeaderScrollItem>() != null);
+            Assert.Equal(5, cards.GetComponentsInChildren<MisaFen.UI.MyCardItem>().Length);
+        }
     }
 }
