@@ -60,6 +60,7 @@ namespace Player
                 Object.DestroyImmediate(alert.texContent.gameObject);
                 alert.texTitle = view.mSourceText;
                 alert.texContent = view.mGetIndexValueText;
+                view.mGetIndexValueText.gameObject.SetActive(false);
             };
         }
 

@@ -339,18 +339,26 @@ namespace Tests
             Assert.Contains(Play(1521), UniWebView.LoadedUrls);
         }
 
-        // The page's full-screen button sends uniwebview://fullscreen: the film fills the screen, and a second press restores it.
+        // The side list slides out after 5 s; the page's full-screen button (uniwebview://fullscreen) fills the
+        // screen with the film, and a second press gives the size beside the list back.
         [Fact]
-        public void ThePagesFullScreenMessageTogglesTheFilmsSize()
+        public void TheFilmsSideListHidesAndThePagesFullScreenMessageTogglesItsSize()
         {
             OpenMovie();
             UniWebView film = WebViews[1], button = WebViews[0];
             int right = film.insets.right;
+            Engine.Run(5.5f);
+            Assert.True(Active(Movie + "mShowListButton"));
+            Assert.Equal(25, film.insets.right);
+            Run("send MoviePlayingCtrl ShowListButtonClick");
+            Engine.Run(0.1f);
+            Assert.Equal(right, film.insets.right);
             Run("send WebView ReceivedMessage uniwebview://fullscreen");
             Assert.Equal(0, film.insets.top + film.insets.left + film.insets.bottom + film.insets.right);
             Assert.Equal(0, button.insets.right);
             Run("send WebView ReceivedMessage uniwebview://fullscreen");
-            Assert.NotEqual(0, film.insets.right);
+            Engine.Run(0.1f);
+            Assert.Equal(right, film.insets.right);
         }
 
         [Fact]
