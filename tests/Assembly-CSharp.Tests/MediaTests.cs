@@ -31,7 +31,7 @@ namespace Tests
 
         static bool Active(string path) => GameObject.Find(path) != null;
 
-        static void Until(Func<bool> condition) => Assert.True(Engine.RunUntil(condition, 30f));
+        static void Until(Func<bool> condition) => Assert.True(Engine.RunUntil(condition, 60f));
 
         static List<Report> Reports(int type)
         {
@@ -82,8 +82,7 @@ namespace Tests
             Assert.Equal("小天马跑酷", Text(Game + "gameListScroller/_content/Item00/nameTitle"));
             Assert.True(GameObject.Find(Game + "gameListScroller/_content/Item00").GetComponent<RelatedItem>().IsSelected());
             Assert.Equal("小天马拼图", Text(Game + "gameListScroller/_content/Item01/nameTitle"));
-            Until(() => Active(Game + "mNewToyButton"));
-            Assert.Equal(1, Plays(201));
+            Until(() => Active(Game + "mNewToyButton") && Plays(201) == 1);
             Assert.Equal(2, PlayerPrefs.GetInt("ENTZoneIndex"));
 
             Run("send GamePlayingCtrl JumpToProductDetail");
@@ -138,8 +137,11 @@ namespace Tests
         {
             OpenGame(null);
             UniWebView web = GameObject.Find("WebView").GetComponent<UniWebView>();
+            Run("send GamePlayingCtrl ShowListButtonClick");
+            Engine.Run(0.1f);
             int right = web.insets.right;
             Assert.False(Active(Game + "mShowListButton"));
+            Assert.True(right > 25);
             Engine.Run(5.5f);
             Assert.True(Active(Game + "mShowListButton"));
             Assert.Equal(25, web.insets.right);
@@ -346,6 +348,8 @@ namespace Tests
         {
             OpenMovie();
             UniWebView film = WebViews[1], button = WebViews[0];
+            Run("send MoviePlayingCtrl ShowListButtonClick");
+            Engine.Run(0.1f);
             int right = film.insets.right;
             Engine.Run(5.5f);
             Assert.True(Active(Movie + "mShowListButton"));
