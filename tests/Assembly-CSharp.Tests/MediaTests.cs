@@ -265,7 +265,7 @@ namespace Tests
         [Fact]
         public void ADeepLinkPlaysTheAlbumAtItsEpisode()
         {
-            OpenMovie("send AppGlobal GetPullUpMeesageFromNative solrivan://host/video/album/open?albumId=101&albumName=小天马历险记&sets=3&mainImg=x&playIndex=2");
+            OpenMovie("send AppGlobal GetPullUpMeesageFromNative misafen://router/video/album/open?albumId=101&albumName=小天马历险记&sets=3&mainImg=x&playIndex=2");
             Assert.Equal("小天马历险记 第3集 回家", Text(Movie + "mTitleText"));
             Assert.Equal(Play(1103), UniWebView.LoadedUrls[0]);
             Assert.True(Selected("hScroller", 2));
