@@ -54,7 +54,7 @@ public class AssetBundleDownloader : MonoBehaviour {
         mABwww = new WWW(url);
         yield return mABwww;
 
-		if (!File.Exists (discCache.GetPath(name+".ab"))) {
+		if (mABwww.error == null && !File.Exists (discCache.GetPath(name+".ab"))) {
 			this.discCache.Set(name+".ab",mABwww.bytes);
 		}
         if (mABwww != null && mABwww.error == null)

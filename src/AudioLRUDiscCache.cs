@@ -32,7 +32,7 @@ public class AudioLRUDiscCache : LRUDiscCache
     }
     public override string GetPath(string url)
     {
-        return cachePath + url.GetHashCode() + ".wav";
+        return cachePath + Animator.StringToHash(url) + ".wav";
     }
     public bool ExistFileWithUrl(string url)
     {

@@ -1,5 +1,5 @@
 // Stand-ins for Unity's Debug, Application, PlayerPrefs, SceneManager, Resources, Screen, SystemInfo, Input
-// and the phone's native side (AndroidJavaClass/AndroidJavaObject log each call and return the type's default).
+// and the phone's native side (AndroidJavaClass/AndroidJavaObject log each call and return the type's default; the installed-package list answers from InstalledPackages).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -354,10 +354,8 @@ namespace UnityEngine
             get { return "Player"; }
         }
 
-        public static bool supportsGyroscope
-        {
-            get { return false; }
-        }
+        // No gyroscope unless the host or a test says so.
+        public static bool supportsGyroscope { get; set; }
     }
 
     // Input: no touches or keys unless the host sets them.
@@ -431,12 +429,25 @@ namespace UnityEngine
             Debug.Log("[native] " + line);
         }
 
+        // The phone's installed packages, as getInstalledPackages lists them: UNITY_ANDROID_PACKAGES (comma-separated), none when unset.
+        public static readonly List<string> InstalledPackages = (Environment.GetEnvironmentVariable("UNITY_ANDROID_PACKAGES") ?? "").Split(',', StringSplitOptions.RemoveEmptyEntries).ToList();
+        object held;
+
         T Answer<T>(string method, object[] args)
         {
             Record(method, args);
+            object value = null;
+            if (method == "getInstalledPackages")
+                value = InstalledPackages.ToList();
+            else if (held is List<string> list && method == "size")
+                value = list.Count;
+            else if (held is List<string> items && method == "get")
+                value = items[(int)args[0]];
+            else if (held is string name && method == "packageName")
+                value = name;
             if (typeof(T) == typeof(AndroidJavaObject))
-                return (T)(object)new AndroidJavaObject(className + "." + method);
-            return default(T);
+                return (T)(object)new AndroidJavaObject(className + "." + method) { held = value };
+            return value is T answer ? answer : default(T);
         }
 
         public void Call(string methodName, params object[] args)
