@@ -55,7 +55,7 @@ public class ENTMovieModel : BaseModel
 						ipAlbumDtoBean.name = (string)ipLogoDict["albumname"];
 						int sets = 0;
 						int.TryParse((string)ipLogoDict["sets"],out sets);
-						ipAlbumDtoBean.sets = 0;
+						ipAlbumDtoBean.sets = sets;
 						PicsBean ipPicsBean = new PicsBean ();
 						ipPicsBean.url = entPlayListBean.ipLogo;
 						ipAlbumDtoBean.pics = ipPicsBean;

@@ -108,8 +108,8 @@ public class ENTToyCtrl : MonoBehaviour
         ClickToyDetailsId.Add ("来源入口", "异次元商城");
 
         UmengConn.UmengMutilStaticstic ("Dplus_ClickToyDetailsId", ClickToyDetailsId);
-        PlayerPrefs.SetString("productDetailToySkuName",mSelectedBean.name);
-        PlayerPrefs.SetString("productDetailToyIpName",bean.name);
+        PlayerPrefs.SetString("productDetailToySkuName",bean.name);
+        PlayerPrefs.SetString("productDetailToyIpName",mSelectedBean.name);
         PlayerPrefs.Save();
         if(isJumpToUrl)
         {
