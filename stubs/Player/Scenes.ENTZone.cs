@@ -16,7 +16,7 @@ namespace Player
             Prefab("Prefabs/ENTCommonItem", typeof(ENTCommonItem), ScrollItem.ItemType.Item);
             Prefab("Prefabs/ENTToyListItem", typeof(ENTToyListItem), ScrollItem.ItemType.Item);
             Prefab("Prefabs/ENTToyProductItem", typeof(ENTToyProductItem), ScrollItem.ItemType.Item);
-            Prefab("Prefabs/ENTToyLastItem", typeof(ENTToyLastItem), ScrollItem.ItemType.Item);
+            Prefab("Prefabs/ENTToyLastItem", typeof(ENTToyLastItem), ScrollItem.ItemType.Header);
             Engine.Scenes["ENTZone"] = () =>
             {
                 GameObject canvas = Canvas(typeof(ENTZoneCtl));
