@@ -1,6 +1,7 @@
-// The Account group's scenes: AccountManager (its panels, chosen by the string the previous scene passes), UserHome (six tabs,
-// the avatar picker) and SignIn, plus the list-cell prefabs their adapters load. Panels sit hidden beside each other, as in the
-// editor; the tab toggles call their UserHomeCtr handlers, as the scene wires them. Buttons the editor wires are played with `send`.
+// The Account group's scenes: AccountManager (its panels, chosen by the string the previous scene passes), UserHome
+// (six tabs, the avatar picker) and SignIn, the list-cell prefabs their adapters load, and the newcomer guide over Main.
+// Panels sit hidden beside each other, as in the editor; the tab toggles call their UserHomeCtr handlers, as the scene
+// wires them. Buttons the editor wires are played with `send`.
 using System;
 using MisaFen.UI;
 using UnityEngine;
@@ -65,6 +66,14 @@ namespace Player
                 ctr.signScroller.perLineItemCount = 7;
                 Cell("Prefabs/SignInItem", typeof(SignItem));
             };
+            // The newcomer guide lies over the Main scene; its pointer prefab spins and pulses.
+            if (Engine.Scenes.TryGetValue("Main", out Action main))
+                Engine.Scenes["Main"] = () =>
+                {
+                    main();
+                    Child(UnityEngine.Object.FindObjectOfType<CanvasScaler>().gameObject, "GuideCtrl", typeof(GuideCtrl));
+                    Cell("Prefabs/GuideAnimation", typeof(GuideAnimationCtrl));
+                };
 
             // A hidden panel carrying its controller; the controller wakes when the code shows the panel.
             static T Panel<T>(GameObject panel) where T : Component

@@ -437,7 +437,7 @@ namespace UnityEngine
                     child.Activate();
                 if (type == typeof(GameObject))
                     return child;
-                return child.GetComponent(type);
+                return child.asset ? child.AddComponent(type) : child.GetComponent(type);
             }
             return Resources.Blank(type, fieldName);
         }
