@@ -13,6 +13,8 @@ namespace Player
     {
         static partial void Account()
         {
+            // The QR scan's complete-your-info prompt carries its buttons' CompleteInfoAlert, which sends to "QRCodeManager".
+            Cell("Prefabs/CompleteInfoAlert", typeof(CompleteInfoAlert));
             Engine.Scenes["AccountManager"] = () =>
             {
                 var ctr = Canvas(typeof(AccountManagerCtr)).GetComponentInChildren<AccountManagerCtr>();
