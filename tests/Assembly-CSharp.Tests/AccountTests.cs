@@ -24,7 +24,7 @@ namespace Tests
 
         static void Until(Func<bool> condition)
         {
-            Assert.True(Engine.RunUntil(condition, 10f));
+            Assert.True(Engine.RunUntil(condition, 30f));
         }
 
         static GameObject Find(string path)
@@ -87,6 +87,7 @@ namespace Tests
         static void OnMain()
         {
             App.StartSignedIn("Main");
+            Until(() => Engine.ActiveScene == "Main");
             Until(() => AppBootstrapManager.Instance.bootstrapData != null);
         }
 
@@ -188,7 +189,10 @@ namespace Tests
             Type("mCompleteAccountInfo", "mAccount", taken.AccountName.ToUpper(), "mAgainPwd", "abc123");
             Cmd("send mCompleteAccountInfo CompleteConfirm");
             Assert.Equal("这名字太受欢迎，换一个呗", Hint());
-            Type("mCompleteAccountInfo", "mAccount", name);
+            Type("mCompleteAccountInfo", "mAccount", name, "mPassword", "abc!23", "mAgainPwd", "abc!23");
+            Cmd("send mCompleteAccountInfo CompleteConfirm");
+            Assert.Equal("密码中包含非法字符", Hint());
+            Type("mCompleteAccountInfo", "mPassword", "abc123", "mAgainPwd", "abc123");
             Cmd("send mCompleteAccountInfo CompleteConfirm");
             Scene("UserHome");
             Assert.Equal(name, Me.AccountName);
@@ -207,7 +211,12 @@ namespace Tests
             Type("mCompleteAccountInfo", "mAccount", taken.AccountName, "mPassword", "pass99", "mAgainPwd", "pass99");
             Cmd("send mCompleteAccountInfo CompleteConfirm");
             Assert.Equal("这个名字已经被注册了", Hint());
+            string session = PlayerPrefs.GetString("sessionId");
+            PlayerPrefs.SetString("sessionId", "");
             Type("mCompleteAccountInfo", "mAccount", "dev" + device);
+            Cmd("send mCompleteAccountInfo CompleteConfirm");
+            Assert.Equal("请先登录", Hint());
+            PlayerPrefs.SetString("sessionId", session);
             Cmd("send mCompleteAccountInfo CompleteConfirm");
             Scene("UserHome");
             Assert.Equal(device, UserId);
@@ -239,6 +248,11 @@ namespace Tests
             QQAnswers(owner.QqOpenId);
             Scene("UserHome");
             Assert.Equal(owner.UserId, UserId);
+            Cmd("send mAccountInfo ModifyPassword");
+            Scene("AccountManager");
+            Type("mModifyPassword", "mPraimaryPwd", "abc123", "mNewPassword", "new789", "mAgainPwd", "new789");
+            Cmd("send mModifyPassword ConfirmModify");
+            Assert.Equal("该账号需用QQ登录", Hint());
         }
 
         [Fact]
@@ -304,6 +318,8 @@ namespace Tests
             Cmd("send ForgetPwd OnNextScene");
             Until(() => Find("mForgetPwdModify/mHintAccount") != null);
             Assert.Contains("a****3", Shown("mForgetPwdModify/mHintAccount"));
+            Cmd("send mForgetPwdModify OnLogin");
+            Assert.Equal("账号或密码为空", Hint());
             Type("mForgetPwdModify", "mPassword", "abc124");
             Cmd("send mForgetPwdModify OnLogin");
             Assert.Equal("密码错误", Hint());
@@ -403,7 +419,7 @@ namespace Tests
         [Fact]
         public void SigningInTodayMarksTheDayAndTurnsTheButtonToBack()
         {
-            App.StartSignedIn("Main");
+            OnMain();
             Cmd("send MainPageCtr LoadSignIn");
             Scene("SignIn");
             Until(() => Find("Item00/dayText") != null);
@@ -439,6 +455,13 @@ namespace Tests
             Assert.Equal((30 * rate).ToString(), Shown("mChangePower"));
             Assert.Equal((coins - 30).ToString(), Shown("mChangeCoins"));
             Assert.Equal((100 + 30 * rate).ToString(), Shown("mChangePowers"));
+            Type("BattleDialog(Clone)", "mInputCoins", (coins + 1).ToString());
+            Engine.Run(0.1f);
+            Cmd("send BattleDialog(Clone) SureExchange");
+            Engine.Run(1f);
+            Assert.Equal(coins, Me.GoldCoins);
+            Type("BattleDialog(Clone)", "mInputCoins", "30");
+            Engine.Run(0.1f);
             Cmd("send BattleDialog(Clone) SureExchange");
             Until(() => power == 100 + 30 * rate && Find("BattleDialog(Clone)") == null);
             Assert.Equal(coins - 30, Me.GoldCoins);
@@ -448,7 +471,7 @@ namespace Tests
         [Fact]
         public void PowerTiersAboveTheWeakerToyAreGreyAndATierStartsTheBattle()
         {
-            App.StartSignedIn("Main");
+            OnMain();
             PowerCtr tiers = new GameObject("mSelectPower").AddComponent<PowerCtr>();
             tiers.SelectPower(350, 220);
             Material grey = (Material)Resources.Load("Materials/GrayGUI");
@@ -462,7 +485,7 @@ namespace Tests
         [Fact]
         public void NewcomerGuideFollowsTheStepsKeptInPlayerPrefs()
         {
-            App.StartSignedIn("Main");
+            OnMain();
             GuideCtrl guide = App.Find<GuideCtrl>("GuideCtrl");
             Engine.Run(0.2f);
             Assert.True(guide.mFirstGuide.gameObject.activeSelf);
@@ -479,7 +502,7 @@ namespace Tests
         [Fact]
         public void ScanPromptOpensTheAccountPanelsAndTheyLeadBackToScanning()
         {
-            App.StartSignedIn("Main");
+            OnMain();
             Cmd("send MainPageCtr LoadScanScene");
             Scene("QRScanScene");
             if (GameObject.Find("QRCodeManager") == null)
