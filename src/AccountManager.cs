@@ -293,6 +293,11 @@ public class AccountManager : MonoBehaviour
     }
     private void SaveAccountInfo(UserInfo data)
     {
+        // 同一用户刷新信息时保留QQ登录标记
+        if (userInfo != null && userInfo.userId == data.userId)
+        {
+            data.isQQLogin = userInfo.isQQLogin;
+        }
         userInfo = data;
     }
 

@@ -237,6 +237,13 @@ namespace Tests
             Assert.Equal(openId, Me.QqOpenId);
             Assert.Equal("QQ宝宝", Me.NickName);
             Assert.NotNull(Find("mAccountInfo/mSingleLoginOther"));
+            Cmd("send TitleBar(Clone) BackHome");
+            Scene("Main");
+            Cmd("send MainPageCtr LoadUserHomePage");
+            Scene("UserHome");
+            Cmd("tap mUserInfo");
+            Engine.Run(0.2f);
+            Assert.NotNull(Find("mAccountInfo/mSingleLoginOther"));
         }
 
         [Fact]
