@@ -132,6 +132,10 @@ namespace Tests
             Assert.Equal("登录其他账号", Shown("mLoginOtherAccount/mTitle"));
             Type("mLoginOtherAccount", "mAccount", "abc", "mPasswrod", "123456");
             Cmd("send mLoginOtherAccount LoginBtn");
+            Transform dialog = Find("DialogAlert(Clone)/dialog").transform;
+            Assert.Equal(Vector3.zero, dialog.localScale);
+            Engine.Run(0.3f);
+            Assert.Equal(Vector3.one, dialog.localScale);
             Assert.Equal("账号4-12个字符", Hint());
             Type("mLoginOtherAccount", "mAccount", "abcd", "mPasswrod", "12345");
             Cmd("send mLoginOtherAccount LoginBtn");
@@ -436,9 +440,14 @@ namespace Tests
             Assert.Equal(days, UnityEngine.Object.FindObjectsOfType<SignItem>().Length);
             Assert.Equal("第" + days + "天", Shown("Item" + (days - 1) + "/dayText"));
             Assert.Null(Find("Item00/markImage"));
+            Assert.Equal(new[] { "sign_one_dikuang", "sign_two_dikuang", "sign_four_dikuang", "sign_six_dikuang" },
+                new[] { 0, 1, 3, 5 }.Select(i => Find("Item0" + i + "/bgImage").GetComponent<Image>().sprite.name));
+            Assert.NotNull(Find("Item00/backImage"));
             Cmd("send SignInCtr SignButtonClick");
             Until(() => Find("signButton/Text") != null && Shown("signButton/Text") == "返回");
             Assert.NotNull(Find("Item00/markImage"));
+            Assert.Null(Find("Item00/backImage"));
+            Assert.NotNull(Find("Item01/backImage"));
             Assert.Contains(DateTime.Today, Me.SignIns);
             Cmd("send SignInCtr SignButtonClick");
             Scene("Main");
