@@ -229,6 +229,29 @@ namespace Tests
         }
 
         [Fact]
+        public void PushIdFromThePhoneIsBoundToTheUser()
+        {
+            OnMain();
+            Cmd("send AppGlobal JpushRegistrationId reg-" + UserId);
+            Until(() => Me.JiguangRegId == "reg-" + UserId);
+        }
+
+        [Fact]
+        public void ExpiredSessionOfTheDeviceAccountIsRenewed()
+        {
+            Account("mUserInfoPn", "CompleteAccountInfo");
+            string session = PlayerPrefs.GetString("sessionId");
+            App.Server.ExpireSession(session);
+            Type("mCompleteAccountInfo", "mAccount", "dev" + UserId, "mPassword", "pass99", "mAgainPwd", "pass99");
+            Cmd("send mCompleteAccountInfo CompleteConfirm");
+            Until(() => PlayerPrefs.GetString("sessionId") != session);
+            Assert.Same(Me, App.Server.FindUserBySession(PlayerPrefs.GetString("sessionId")));
+            Cmd("send mCompleteAccountInfo CompleteConfirm");
+            Scene("UserHome");
+            Assert.Equal("dev" + UserId, Me.AccountName);
+        }
+
+        [Fact]
         public void QQLoginWithANewQQBindsItToTheDeviceAccount()
         {
             Account("mUserInfoPn", "LoginOtherAccount");
