@@ -173,8 +173,8 @@ public class BattleHomeCtrl : MonoBehaviour
         }
     }
     private void OnDestoryTwoPanel(){
-        if (mOneVsOnePanel != null) {
-            TwoVsTwoCtr temp = mOneVsOnePanel.GetComponent<TwoVsTwoCtr> ();
+        if (mTwoVsTwoPanel != null) {
+            TwoVsTwoCtr temp = mTwoVsTwoPanel.GetComponent<TwoVsTwoCtr> ();
             if (temp != null) {
                 int mTempPropertyId = temp.mLeftOneProperty;
                 if (mTempPropertyId != -1) {
@@ -296,6 +296,7 @@ public class BattleHomeCtrl : MonoBehaviour
                     }
                 }
                 mIsTrainGet = true;
+                mIsTrainning = true;
                 ShowGetPowerTips();
                 ShowCountdown((residualTime - now) / 1000);
 

@@ -554,6 +554,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 		}
 
 		m_camera = Instantiate (Resources.Load ("Prefabs/CameraPrefab")) as GameObject;
+		m_camera.GetComponent<ARCodeManager> ().mARResultCallBack = (int productId, int goodsId) => ScrollIPSKU (productId, goodsId, false);
 		Transform tran = m_camera.GetComponent<Transform> ();
 		tran.localPosition=new Vector3(0,0,-96f);
 	}

@@ -66,8 +66,6 @@ public class QRCodeManager : MonoBehaviour
             PlayerPrefs.SetInt("KeyEnableQRScanOnly", 0);
         }
 
-        PlayerPrefs.SetInt("KeyScanSceneNeedReset", 0);
-
         int isFromAccountScene = PlayerPrefs.GetInt ("GotoScanFromAccount");
         if (isFromAccountScene == 1) 
         {
@@ -78,6 +76,7 @@ public class QRCodeManager : MonoBehaviour
 
 
         int needReset = PlayerPrefs.GetInt("KeyScanSceneNeedReset");
+        PlayerPrefs.SetInt("KeyScanSceneNeedReset", 0);
 
         string scanContent = PlayerPrefs.GetString ("KeyScanQRCodeConetent");
 
@@ -187,7 +186,7 @@ public class QRCodeManager : MonoBehaviour
 
         });
 
-        File.WriteAllBytes(Application.persistentDataPath + "photo.jpg", data);
+        File.WriteAllBytes(Application.persistentDataPath + "/photo.jpg", data);
     }
 
 

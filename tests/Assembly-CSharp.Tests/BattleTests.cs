@@ -1,0 +1,420 @@
+// The arena (Battle scene) reached from Main's battle button: my tops, training, the soul-power exchange,
+// the 1v1 and 2v2 battles with the native scanner and NFC answers played by `send`, and the rankings.
+using System;
+using System.Linq;
+using Server;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Tests
+{
+    public class BattleTests
+    {
+        internal static string Run(string command)
+        {
+            return Player.Commands.Run(command);
+        }
+
+        internal static void Until(Func<bool> condition, float seconds = 30f)
+        {
+            Assert.True(Engine.RunUntil(condition, seconds));
+        }
+
+        internal static string Text(string path)
+        {
+            GameObject go = GameObject.Find(path);
+            return go == null ? null : go.GetComponent<Text>().text;
+        }
+
+        internal static bool Active(string path)
+        {
+            return GameObject.Find(path) != null;
+        }
+
+        // The signed-in user owns these tops (propertyId, soul power), fresh from the factory.
+        internal static void Tops(params int[] idAndPower)
+        {
+            int userId = PlayerPrefs.GetInt("userId");
+            lock (App.Server.Sync)
+                for (int i = 0; i < idAndPower.Length; i += 2)
+                {
+                    Property p = App.Server.Properties.First(x => x.PropertyId == idAndPower[i]);
+                    p.OwnerId = userId;
+                    p.SoulPower = idAndPower[i + 1];
+                    p.SumVictory = 0;
+                    p.PracticeEndTime = 0;
+                }
+        }
+
+        static Property Prop(int id)
+        {
+            lock (App.Server.Sync)
+                return App.Server.Properties.First(x => x.PropertyId == id);
+        }
+
+        const string Home = "Canvas/BattleHomeCtrl/";
+
+        // Main's battle button with these tops bound; returns when the home shows the first one.
+        static void OpenArena(params int[] idAndPower)
+        {
+            App.StartSignedIn("Main");
+            Until(() => AppBootstrapManager.Instance.GetPracticeSoulPower() > 0);
+            Tops(idAndPower);
+            Assert.StartsWith("sent", Run("send MainPageCtr LoadBattle"));
+            Until(() => Engine.ActiveScene == "Battle" && Text(Home + "mPowerCount") != "");
+        }
+
+        // What a scan's answer makes: a slot, a hint or confirm dialog, a result card.
+        static string Shown()
+        {
+            return string.Join(",", GameObject.FindObjectsOfType<ResultToyInfoCtr>().Length, GameObject.FindObjectsOfType<DialogAlert>().Length,
+                GameObject.FindObjectsOfType<DialogConfirm>().Length, GameObject.FindObjectsOfType<OneVsOneResult>().Length,
+                GameObject.FindObjectsOfType<TwoBattleResultCtr>().Length);
+        }
+
+        // The native battle scanner's answer after a tap on an add button (null: the end-of-battle scan), or an NFC read.
+        static void Scan(string addButton, string code, string nfcPanel = null)
+        {
+            string before = Shown();
+            if (addButton != null)
+                Assert.StartsWith("tapped", Run("tap " + addButton));
+            Run(nfcPanel == null ? "send BattleCtr RecieveScanContentFromNative " + code : "send " + nfcPanel + " NfcCallBack " + code);
+            Until(() => Shown() != before);
+        }
+
+        static string Hint()
+        {
+            return GameObject.FindObjectsOfType<DialogAlert>().Last().texContent.text;
+        }
+
+        static BattleRecord LastRecord()
+        {
+            lock (App.Server.Sync)
+                return App.Server.Battles.LastOrDefault();
+        }
+
+        // Taps the start button; returns the battle once the app holds its record id.
+        static BattleRecord Start(string panel, int teamSize)
+        {
+            int before = App.Server.Battles.Count;
+            Assert.StartsWith("tapped", Run("tap " + panel + "/BottomPanle(Clone)/mStartBattle"));
+            Until(() => App.Server.Battles.Count > before);
+            Engine.Run(0.5f);
+            Assert.Equal(teamSize, LastRecord().ATeams.Count);
+            return LastRecord();
+        }
+
+        [Fact]
+        public void HomeShowsMyTopsAndBrowsesThem()
+        {
+            OpenArena(60, 150, 62, 200);
+            Assert.Equal("  烈焰陀螺", Text(Home + "mModelName"));
+            Assert.Equal("150", Text(Home + "mPowerCount"));
+            Assert.Equal("免费训练", Text(Home + "mTrainText"));
+            Assert.True(Active(Home + "mModelPn") && !Active(Home + "mNoModelPn"));
+            Run("send BattleHomeCtrl NextToy");
+            Assert.Equal("  寒冰陀螺", Text(Home + "mModelName"));
+            Assert.Equal("200", Text(Home + "mPowerCount"));
+            Run("send BattleHomeCtrl NextToy");
+            Assert.Equal("150", Text(Home + "mPowerCount"));
+            Run("send BattleHomeCtrl PreToy");
+            Assert.Equal("200", Text(Home + "mPowerCount"));
+        }
+
+        [Fact]
+        public void HomeWithoutTopsShowsTheEmptyPanelsAndTheGuides()
+        {
+            App.StartSignedIn("Main");
+            Run("send MainPageCtr LoadBattle");
+            Until(() => Active(Home + "mNoModelPn") && !Active(Home + "mModelPn"));
+            Assert.True(Active(Home + "mPK1/GuideAnimation(Clone)"));
+            Assert.True(Active(Home + "mNoBottomPn") && !Active(Home + "mBottomPn"));
+            Run("send BattleHomeCtrl PK1vs1");
+            Assert.Equal(1, PlayerPrefs.GetInt("gotoBattle"));
+            Run("send OneVsOne Back");
+            Until(() => Active(Home + "mBindToy/GuideAnimation(Clone)"));
+        }
+
+        [Fact]
+        public void TrainingGivesSoulPowerOnceAndCountsDown()
+        {
+            OpenArena(61, 120);
+            Run("send BattleHomeCtrl TrainToy");
+            Until(() => Text(Home + "mTipTittle") == "训练成功，");
+            Assert.Equal("+ 20", Text(Home + "mAddPowerTipCount"));
+            Assert.Equal("140", Text(Home + "mPowerCount"));
+            Assert.Equal(140, Prop(61).SoulPower);
+            Engine.Run(1.5f);
+            Assert.StartsWith("0:29:", Text(Home + "mTrainText"));
+            Engine.Run(3f);
+            Assert.False(Active(Home + "mAddPowerTip"));
+            Run("send BattleHomeCtrl TrainToy");
+            Engine.Run(1f);
+            Assert.False(Active(Home + "mAddPowerTip"));
+        }
+
+        [Fact]
+        public void GoldCoinsBuySoulPower()
+        {
+            OpenArena(60, 150);
+            Run("send BattleHomeCtrl AddPowerNumb");
+            Assert.Equal("兑换魂力", Text(Home + "BattleDialog(Clone)/texTitle"));
+            Assert.Equal("100", Text(Home + "BattleDialog(Clone)/mCoins"));
+            Run("type BattleDialog(Clone)/mInputCoins 5");
+            Engine.Run(0.2f);
+            Assert.Equal("50", Text(Home + "BattleDialog(Clone)/mChangePower"));
+            Run("send BattleDialog(Clone) SureExchange");
+            Until(() => Text(Home + "mTipTittle") == "兑换成功，");
+            Assert.Equal("+ 50", Text(Home + "mAddPowerTipCount"));
+            Assert.Equal("200", Text(Home + "mPowerCount"));
+            Assert.False(Active(Home + "BattleDialog(Clone)"));
+            Assert.Equal(95, App.Server.FindUser(PlayerPrefs.GetInt("userId")).GoldCoins);
+        }
+
+        [Fact]
+        public void MoreCoinsThanOwnedBuyNothing()
+        {
+            OpenArena(60, 150);
+            Run("send BattleHomeCtrl AddPowerNumb");
+            Run("type BattleDialog(Clone)/mInputCoins 500");
+            Engine.Run(0.2f);
+            Run("send BattleDialog(Clone) SureExchange");
+            Engine.Run(1.5f);
+            Assert.Equal("150", Text(Home + "mPowerCount"));
+            Assert.True(Active(Home + "BattleDialog(Clone)"));
+            Assert.Equal(150, Prop(60).SoulPower);
+        }
+
+        [Fact]
+        public void BindingATopOpensTheScannerForQrCodesOnly()
+        {
+            App.StartSignedIn("Main");
+            Run("send MainPageCtr LoadBattle");
+            Until(() => Active(Home + "mNoModelPn"));
+            AndroidJavaObject.Calls.Clear();
+            Run("send BattleHomeCtrl BindingToy");
+            Until(() => Engine.ActiveScene == "QRScanScene" && AndroidJavaObject.Calls.Any(c => c.EndsWith("ShowScanActivity(closeAR)")));
+            Assert.Equal(0, PlayerPrefs.GetInt("KeyEnableQRScanOnly"));
+            Assert.Equal(1, PlayerPrefs.GetInt("bindToyGuide"));
+        }
+
+        [Fact]
+        public void BuyingATopOpensTheShopAtTheTopsIp()
+        {
+            OpenArena(60, 150);
+            Run("send BattleHomeCtrl BuyToy");
+            Until(() => Engine.ActiveScene == "BuyToy", 2f);
+            var bean = (System.Collections.Generic.Dictionary<string, object>)SceneStateCtrl.instance.getCurrentSceneData();
+            var data = (System.Collections.Generic.Dictionary<string, object>)bean["data"];
+            Assert.Equal(3, bean["type"]);
+            Assert.Equal(2, data["ipId"]);
+            Assert.Equal("陀螺", data["ipName"]);
+        }
+
+        // 1v1 up to a running battle: both slots filled by the battle scanner, stake 200, started.
+        static BattleRecord StartOneVsOne()
+        {
+            OpenArena(60, 300, 62, 200);
+            Run("send BattleHomeCtrl PK1vs1");
+            Assert.True(Active("Canvas/OneVsOne") && !Active("Canvas/BattleHomeCtrl"));
+            Scan("OneVsOne/mAddLeftToy", "T2001A");
+            Scan("OneVsOne/mAddRightToy", "T2002A");
+            Assert.True(GameObject.Find("Canvas/OneVsOne/mSelectPower/ThreeHun").GetComponent<Toggle>().interactable == false);
+            Assert.StartsWith("tapped", Run("tap OneVsOne/mSelectPower/TwoHun"));
+            return Start("OneVsOne", 1);
+        }
+
+        [Fact]
+        public void OneVsOneScansTwoTopsAndStartsWithTheChosenStake()
+        {
+            BattleRecord record = StartOneVsOne();
+            Assert.Equal("烈焰陀螺", Text("Canvas/OneVsOne/mLeftScan/ScanResultToyInfo(Clone)/mToyName"));
+            Assert.Equal("300", Text("Canvas/OneVsOne/mLeftScan/ScanResultToyInfo(Clone)/mPower"));
+            Assert.Equal("寒冰陀螺", Text("Canvas/OneVsOne/mRightScan/ScanResultToyInfo(Clone)/mToyName"));
+            Assert.Equal(200, record.SoulPower);
+            Assert.Equal(62, record.BTeams.Single().PropertyId);
+            Assert.True(Active("Canvas/OneVsOne/BottomPanle(Clone)/mEndBattle"));
+            Assert.False(Active("Canvas/OneVsOne/BottomPanle(Clone)/mStartBattle"));
+        }
+
+        [Fact]
+        public void OneVsOneEndsByScanningTheWinnerAndStartsANewRound()
+        {
+            BattleRecord record = StartOneVsOne();
+            Run("tap OneVsOne/BottomPanle(Clone)/mEndBattle");
+            Assert.True(Active("Canvas/OneVsOne/mGameOver"));
+            AndroidJavaObject.Calls.Clear();
+            Run("send OneVsOne ScanGameOver");
+            Assert.EndsWith("showBattleScanActivity()", AndroidJavaObject.Calls.Last());
+            Scan(null, "T2002A");
+            const string win = "Canvas/OneVsOne/mFailed/BattleSettlement(Clone)/", lost = "Canvas/OneVsOne/mWin/BattleSettlement(Clone)/";
+            Assert.Equal(new[] { "+", "1", "400" }, new[] { Text(win + "mAdd"), Text(win + "mGains"), Text(win + "TotalPower") });
+            Assert.Equal(new[] { "-", "0", "100" }, new[] { Text(lost + "mAdd"), Text(lost + "mGains"), Text(lost + "TotalPower") });
+            Assert.True(record.Finished);
+            Assert.Equal(400, Prop(62).SoulPower);
+            Assert.Equal(100, Prop(60).SoulPower);
+            Run("tap OneVsOne/BottomPanle(Clone)/mInToBattle");
+            Engine.Run(0.2f);
+            Assert.False(Active(win) || Active("Canvas/OneVsOne/mLeftScan/ScanResultToyInfo(Clone)"));
+            Assert.True(Active("Canvas/OneVsOne/mAddLeftToy") && Active("Canvas/OneVsOne/mAddRightToy"));
+            Assert.True(Active("Canvas/OneVsOne/BottomPanle(Clone)/mStartBattle"));
+        }
+
+        [Fact]
+        public void WinnerScansOutsideTheBattleAreRefused()
+        {
+            BattleRecord record = StartOneVsOne();
+            Run("send OneVsOne ScanGameOver");
+            Scan(null, "T2001B");
+            Assert.Equal("这个陀螺没有参加这局对战", Hint());
+            Scan(null, "XYZ");
+            Assert.Equal("无法识别这个陀螺码", Hint());
+            Assert.False(record.Finished);
+            Scan(null, "T2001A");
+            Scan(null, "T2001A");
+            Assert.Equal("这局对战已经结束了", Hint());
+        }
+
+        [Fact]
+        public void LeavingTheOneVsOneViewDropsItsBattle()
+        {
+            BattleRecord record = StartOneVsOne();
+            Run("send OneVsOne Back");
+            Until(() => record.Deleted);
+            Until(() => Active("Canvas/BattleHomeCtrl") && !Active("Canvas/OneVsOne"));
+        }
+
+        [Fact]
+        public void WeakDuplicateAndForeignTopsAreNotAdded()
+        {
+            OpenArena(60, 150, 63, 90);
+            Run("send BattleHomeCtrl PK1vs1");
+            Scan("OneVsOne/mAddLeftToy", "T2002B");
+            Assert.Equal("陀螺魂力不够", Text("Canvas/BattleVSDialog(Clone)/texTitle"));
+            Assert.Equal("更换陀螺", Text("Canvas/BattleVSDialog(Clone)/ok"));
+            Assert.False(Active("Canvas/OneVsOne/mLeftScan/ScanResultToyInfo(Clone)"));
+            Scan("OneVsOne/mAddLeftToy", "T2001A");
+            Scan("OneVsOne/mAddRightToy", "T2001A");
+            Assert.Equal("该陀螺已经在对战列表中，请选择其他的陀螺", Hint());
+            Assert.False(Active("Canvas/OneVsOne/mRightScan/ScanResultToyInfo(Clone)"));
+            Scan("OneVsOne/mAddRightToy", "T1001A");
+            Assert.Equal("这个玩具不能参加对战哦", Hint());
+        }
+
+        [Fact]
+        public void RemovingAScannedTopFreesItsSlot()
+        {
+            OpenArena(60, 150, 62, 200);
+            Run("send BattleHomeCtrl PK1vs1");
+            Scan("OneVsOne/mAddLeftToy", "T2001A");
+            Scan("OneVsOne/mAddRightToy", "T2002A");
+            Button start = GameObject.Find("Canvas/OneVsOne/BottomPanle(Clone)/mStartBattle").GetComponent<Button>();
+            Assert.True(start.enabled);
+            Run("tap OneVsOne/mRightScan/ScanResultToyInfo(Clone)/mCancle");
+            Engine.Run(0.2f);
+            Assert.False(Active("Canvas/OneVsOne/mRightScan/ScanResultToyInfo(Clone)"));
+            Assert.True(Active("Canvas/OneVsOne/mAddRightToy") && !Active("Canvas/OneVsOne/mSelectPower"));
+            Assert.False(start.enabled);
+            Assert.Equal("GrayGUI", start.GetComponent<Image>().material.name);
+        }
+
+        [Fact]
+        public void NfcAddsTopsAndSettlesTheBattle()
+        {
+            OpenArena(60, 150, 62, 200);
+            AndroidJavaObject.Calls.Clear();
+            Run("send BattleHomeCtrl PK1vs1");
+            Engine.Run(0.1f);
+            Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("getNFCValue(OneVsOne, NfcCallBack)"));
+            Scan(null, "04 a1 b2 c3 d4 03", "OneVsOne");
+            Scan(null, "04A1B2C3D405", "OneVsOne");
+            Assert.Equal("寒冰陀螺", Text("Canvas/OneVsOne/mRightScan/ScanResultToyInfo(Clone)/mToyName"));
+            Start("OneVsOne", 1);
+            Scan(null, "04A1B2C3D403", "OneVsOne");
+            Assert.Equal(60, LastRecord().WinnerPropertyId);
+            Assert.Equal("+", Text("Canvas/OneVsOne/mWin/BattleSettlement(Clone)/mAdd"));
+        }
+
+        [Fact]
+        public void RulesAndNfcHelp()
+        {
+            OpenArena(60, 150);
+            Run("send BattleHomeCtrl PK1vs1");
+            Engine.Run(0.1f);
+            Run("tap OneVsOne/BottomPanle(Clone)/mBattleExpain");
+            Assert.StartsWith("双方陀螺将进行1v1对战。", Text("Canvas/SingleBtnDialog(Clone)/texContent"));
+            Run("tap OneVsOne/BottomPanle(Clone)/mNFCHint");
+            Assert.EndsWith("StartNfc(OneVsOne, SuccessCallBack)", AndroidJavaObject.Calls.Last());
+            Run("send BottomPanle(Clone) NFCHint");
+            Assert.StartsWith("使用智能芯片链接，", GameObject.FindObjectsOfType<DialogAlert>().Last().texContent.text);
+        }
+
+        [Fact]
+        public void TwoVsTwoFillsFourSlotsStartsAndSettles()
+        {
+            OpenArena(60, 300, 61, 200, 62, 250, 63, 100);
+            Run("send BattleHomeCtrl PK2vs2");
+            Assert.True(Active("Canvas/TwoVsTwo") && !Active("Canvas/BattleHomeCtrl"));
+            Scan("TwoVsTwo/mLeftOneAdd", "T2001A");
+            Scan("TwoVsTwo/mLeftTwoAdd", "T2001B");
+            Scan("TwoVsTwo/mRightOneAdd", "T2002A");
+            Scan("TwoVsTwo/mRightTwoAdd", "T2002B");
+            Assert.Equal("100", Text("Canvas/TwoVsTwo/mRightTwoPanel/VSToyInfo(Clone)/mPower"));
+            Assert.False(GameObject.Find("Canvas/TwoVsTwo/mSelectPower/TwoHun").GetComponent<Toggle>().interactable);
+            Assert.Equal(new[] { 62, 63 }, Start("TwoVsTwo", 2).BTeams.Select(m => m.PropertyId));
+            Run("tap TwoVsTwo/BottomPanle(Clone)/mEndBattle");
+            Run("send TwoVsTwo ScanGameOver");
+            Scan(null, "T2001B");
+            Assert.Equal("+", Text("Canvas/TwoVsTwo/mWin/TwoVsTwoResult(Clone)/mTopAddStatue"));
+            Assert.Equal("1", Text("Canvas/TwoVsTwo/mWin/TwoVsTwoResult(Clone)/mBottmWinCount"));
+            Assert.Equal("-", Text("Canvas/TwoVsTwo/mFailed/TwoVsTwoResult(Clone)/mTopAddStatue"));
+            Assert.Equal(new[] { 400, 300, 150, 0 }, new[] { 60, 61, 62, 63 }.Select(id => Prop(id).SoulPower));
+        }
+
+        [Fact]
+        public void LeavingTheTwoVsTwoViewDropsItsBattle()
+        {
+            OpenArena(60, 300, 61, 200, 62, 250, 63, 100);
+            Run("send BattleHomeCtrl PK2vs2");
+            Scan("TwoVsTwo/mLeftOneAdd", "T2001A");
+            Scan("TwoVsTwo/mLeftTwoAdd", "T2001B");
+            Scan("TwoVsTwo/mRightOneAdd", "T2002A");
+            Scan("TwoVsTwo/mRightTwoAdd", "T2002B");
+            BattleRecord record = Start("TwoVsTwo", 2);
+            Run("send TwoVsTwo Back");
+            Until(() => record.Deleted);
+            Until(() => Active("Canvas/BattleHomeCtrl") && !Active("Canvas/TwoVsTwo"));
+        }
+
+        [Fact]
+        public void RankingsWorldRegionAndMine()
+        {
+            OpenArena(62, 600);
+            const string rows = Home + "mRankingPn/mScroller/_content/";
+            string me = App.Server.FindUser(PlayerPrefs.GetInt("userId")).NickName;
+            Until(() => Text(rows + "Item02/mPlayerName") == me);
+            Assert.Equal("980", Text(rows + "Item00/mPowerSum"));
+            Assert.True(Active(rows + "Item00/mRankBg") && !Active(rows + "Item00/mRanking"));
+            Assert.NotEqual(Color.clear, GameObject.Find(rows + "Item02").GetComponent<Image>().color);
+            Assert.Equal(Color.clear, GameObject.Find(rows + "Item01").GetComponent<Image>().color);
+            Run("send mRankingPn ShowRegionRanking");
+            Until(() => Text(rows + "Item01/mPlayerName") == me);
+            Assert.Equal("烈焰战神", Text(rows + "Item02/mPlayerName"));
+            Run("send mRankingPn ShowMyRanking");
+            Assert.Equal("看最强玩家", Text(Home + "mRankingPn/mUserRanking"));
+            Engine.Run(1f);
+            Run("send mRankingPn ShowMyRanking");
+            Assert.Equal("看我的排行", Text(Home + "mRankingPn/mUserRanking"));
+            Run("send mRankingPn ShowWorldRanking");
+            Until(() => Text(rows + "Item01/mPlayerName") == "旋风少女");
+        }
+
+        [Fact]
+        public void MainRankStripShowsTheStrongest()
+        {
+            App.StartSignedIn("Main");
+            Until(() => Text("Canvas/MainPageCtr/mPKRankCtrl/mScroller/_content/Item00/mNameText") == "陀螺王小明");
+        }
+    }
+}
