@@ -203,7 +203,7 @@ public class QRCodeManager : MonoBehaviour
 
 		isDoingQR = true;
 		QRScanModel.Scan(content, (QRScanBean data, ErrorBean err) => {
-
+			isDoingQR = false;
 			if (data != null) {
 
 				if(data.result != null){

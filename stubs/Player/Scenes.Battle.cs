@@ -21,6 +21,22 @@ namespace Player
             Prefab("Prefabs/CameraPrefab", typeof(ARCodeManager));
             Prefab("Prefabs/HeadItem", typeof(AvatarsItem));
             Engine.Scenes["QRScanScene"] = ScanScene;
+            Engine.Scenes["DeavaGame"] = MiniGame;
+        }
+
+        // The slicing mini-game, which no code loads (the player starts it by this name): the start countdown with the
+        // five pictures of UI/DeavaGame, the game timer tagged Timer, the score (Canvas/points), TPoint, monster and the slicer.
+        static void MiniGame()
+        {
+            for (int i = 1; i <= 5; i++)
+                Resources.Load<Sprite>("UI/DeavaGame/" + i);
+            GameObject canvas = Canvas(typeof(TimeCtrol));
+            Wire(canvas.transform.Find("TimeCtrol").GetComponent<TimeCtrol>(), "obj", Child(canvas, "Countdown", typeof(CountdownCtrol)));
+            Child(canvas, "Timer", typeof(Timer)).tag = "Timer";
+            Child(canvas, "points", typeof(Text), typeof(ScoreManager));
+            Child(canvas, "TPoint", typeof(Text)).tag = "TPoint";
+            Child(canvas, "monster").tag = "monster";
+            new GameObject("VELVENO_TouchSlicer", typeof(VELVENOTouchSlicer));
         }
 
         // The scanner's overlay (m_CanvasIOS) and the result canvases, hidden until a scan shows one, with their buttons.

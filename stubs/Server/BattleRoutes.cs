@@ -192,13 +192,15 @@ namespace Server
             return new byte[0];
         }
 
-        // ARListBean<ARResultBean>: the first three SKUs of the catalogue, best guess first.
+        // ARListBean<ARResultBean>: the first three SKUs of the catalogue, best guess first; a photo that is
+        // no JPEG or PNG stops the recognition.
         JsonNode UploadPredict(Call call)
         {
             byte[] photo = UploadedFile(call);
+            bool readable = photo.Length > 2 && ((photo[0] == 0xFF && photo[1] == 0xD8) || (photo[0] == 0x89 && photo[1] == (byte)'P'));
             decimal[] probs = { 0.86m, 0.09m, 0.05m };
             JsonArray list = new JsonArray();
-            if (photo.Length > 0)
+            if (readable)
             {
                 List<SkuInfo> skus = AllSkus().Take(probs.Length).ToList();
                 for (int i = 0; i < skus.Count; i++)
@@ -216,7 +218,7 @@ namespace Server
             return new JsonObject
             {
                 ["pid"] = "PR" + (NextPredictNo++).ToString("D6"),
-                ["isForceStop"] = photo.Length == 0,
+                ["isForceStop"] = !readable,
                 ["count"] = list.Count,
                 ["list"] = list,
             };

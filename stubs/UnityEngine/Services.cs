@@ -283,9 +283,11 @@ namespace UnityEngine
             return o;
         }
 
+        // A folder holds the assets of type T that Load has handed out under it (the player's scene loads them first), by name.
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return new T[0];
+            string prefix = typeof(T).Name + ":" + path.TrimEnd('/') + "/";
+            return loaded.Where(p => p.Key.StartsWith(prefix) && !p.Value.destroyed).OrderBy(p => p.Key).Select(p => (T)p.Value).ToArray();
         }
 
         // With no type asked, the folder tells the asset's kind: Materials, UI pictures, Sounds, else prefabs.

@@ -1,6 +1,8 @@
 // The arena (Battle scene) reached from Main's battle button: my tops, training, the soul-power exchange,
-// the 1v1 and 2v2 battles with the native scanner and NFC answers played by `send`, and the rankings.
+// the 1v1 and 2v2 battles with the native scanner and NFC answers played by `send`, and the rankings;
+// QRScanScene (codes and photos from the native scanner), Main's AR mode and the slicing mini-game.
 using System;
+using System.IO;
 using System.Linq;
 using Server;
 using UnityEngine;
@@ -415,6 +417,230 @@ namespace Tests
         {
             App.StartSignedIn("Main");
             Until(() => Text("Canvas/MainPageCtr/mPKRankCtrl/mScroller/_content/Item00/mNameText") == "陀螺王小明");
+        }
+
+        const string Qr = "Canvas/QRCodeManager/";
+        static readonly string Photo = Convert.ToBase64String(new byte[] { 0xFF, 0xD8, 0xFF, 0xE0, 0, 0x10 });
+
+        static int ScannerOpens(string mode)
+        {
+            return AndroidJavaObject.Calls.Count(c => c.EndsWith("ShowScanActivity(" + mode + ")"));
+        }
+
+        static bool Says(string text)
+        {
+            return GameObject.FindObjectsOfType<DialogAlert>().Any(d => d.texContent.text == text);
+        }
+
+        static bool MainShown()
+        {
+            return Engine.ActiveScene == "Main" && !string.IsNullOrEmpty(Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
+        }
+
+        // A new device signed in on Main (with an official account if asked), the toys of T1001A and T1002A not yet activated.
+        static void StartScanning(bool official = false)
+        {
+            App.StartSignedIn("Main");
+            Prop(70).OwnerId = Prop(71).OwnerId = 0;
+            if (official)
+            {
+                App.Server.FindUser(PlayerPrefs.GetInt("userId")).AccountName = "official" + PlayerPrefs.GetInt("userId");
+                Run("send MainPageCtr GetUserInfo");
+                Until(() => AccountManager.Instance.userInfo.isOfficial);
+            }
+            OpenScanner();
+        }
+
+        // Main's scan button, from a signed-in Main.
+        static void OpenScanner()
+        {
+            if (Engine.ActiveScene != "Main")
+                Engine.LoadScene("Main");
+            Until(MainShown);
+            AndroidJavaObject.Calls.Clear();
+            Run("send MainPageCtr LoadScanScene");
+            Until(() => Engine.ActiveScene == "QRScanScene" && ScannerOpens("openAR") == 1);
+        }
+
+        // The native scanner's answer: a code, or a photo when photo is set.
+        static void ScanQr(string code, Func<bool> shown, bool photo = false)
+        {
+            Run("send QRCodeManager " + (photo ? "RecieveToyImageFromNative " : "RecieveScanContentFromNative ") + code);
+            Until(shown);
+        }
+
+        static void Settle()
+        {
+            System.Threading.Thread.Sleep(300);
+            Engine.Run(0.3f);
+        }
+
+        [Fact]
+        public void ScannerOpensFromMainAndADeepLinkAndGoesBack()
+        {
+            StartScanning();
+            Run("tap m_CanvasIOS/BackButton");
+            Until(MainShown);
+            Run("send AppGlobal GetPullUpMeesageFromNative misafen://router/scan");
+            Until(() => Engine.ActiveScene == "QRScanScene" && ScannerOpens("openAR") == 2);
+        }
+
+        [Fact]
+        public void EachCodeTypeShowsItsResultAndScansAgain()
+        {
+            StartScanning();
+            ScanQr("XYZ", () => Says("请扫描玩具相关的二维码"));
+            Run("send SingleBtnDialog(Clone) Sure");
+            Assert.Equal(2, ScannerOpens("openAR"));
+            ScanQr("T0000X", () => Says("二维码不合法"));
+            ScanQr("V1001TOP", () => Active(Qr + "VTop_Canvas"));
+            Run("tap VTop_Canvas/NextButton");
+            Assert.True(ScannerOpens("openAR") == 3 && !Active(Qr + "VTop_Canvas"));
+            ScanQr("V1001BOTTOM", () => Active(Qr + "VBottom_Canvas"));
+            Assert.StartsWith("该防伪码已经被查询过了，第一次查询的时间是" + DateTime.Now.ToString("yyyy-MM-dd"), Text(Qr + "VBottom_Canvas/QueryText"));
+            ScanQr("https://example.com/toy", () => Engine.ActiveScene == "QRPCodeH5");
+            Assert.Equal("https://example.com/toy", SceneStateCtrl.instance.getCurrentSceneData());
+        }
+
+        [Fact]
+        public void TCodesShowTheToyByItsOwnerAndPCodesOpenTheIp()
+        {
+            StartScanning();
+            lock (App.Server.Sync)
+                App.Server.Users[4242] = new User { UserId = 4242, NickName = "阿明" };
+            Prop(71).OwnerId = 4242;
+            ScanQr("T1002A", () => Active(Qr + "Active_Result_Canvas"));
+            Assert.Contains("属于【阿明】", Text(Qr + "Active_Result_Canvas/ResultText"));
+            Run("tap Active_Result_Canvas/NextButton");
+            ScanQr("T1001A", () => Active(Qr + "Active_Toy_Canvas"));
+            Run("tap Active_Toy_Canvas/BuyButton");
+            Assert.Equal("OrderManager", Engine.ActiveScene);
+            Assert.Equal(501, SceneStateCtrl.instance.getCurrentSceneData());
+            Tops(60, 150, 62, 200);
+            OpenScanner();
+            ScanQr("T2001A", () => Engine.ActiveScene == "Main");
+            Assert.Equal(new[] { 2, 2001 }, new[] { PlayerPrefs.GetInt("KeyIPId"), PlayerPrefs.GetInt("KeySkuId") });
+            OpenScanner();
+            ScanQr("P1", () => Engine.ActiveScene == "Main");
+            Assert.Equal(1, PlayerPrefs.GetInt("KeyIPId"));
+            OpenScanner();
+            ScanQr("T2002A", () => Engine.ActiveScene == "AccountManager");
+            Assert.Equal("LoginedSelect", SceneStateCtrl.instance.getCurrentSceneData());
+        }
+
+        [Fact]
+        public void OfficialAccountsActivateTheScannedToy()
+        {
+            StartScanning(true);
+            ScanQr("T1001A", () => Active(Qr + "Active_Toy_Canvas"));
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Until(() => Active(Qr + "Active_Success_Canvas"));
+            Assert.Equal(PlayerPrefs.GetInt("userId"), Prop(70).OwnerId);
+            Run("tap Active_Success_Canvas/NextButton");
+            ScanQr("T1002A", () => Active(Qr + "Active_Toy_Canvas"));
+            Prop(71).OwnerId = 4243;
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Settle();
+            Assert.False(Active(Qr + "Active_Success_Canvas"));
+        }
+
+        [Fact]
+        public void DeviceAccountsCompleteTheirInfoAndTheCodeIsScannedAgain()
+        {
+            StartScanning();
+            ScanQr("T1001A", () => Active(Qr + "Active_Toy_Canvas"));
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Run("send CompleteInfoAlert(Clone) CloseButtonClick");
+            Engine.Run(0.1f);
+            Assert.False(Active(Qr + "Active_Toy_Canvas/CompleteInfoAlert(Clone)"));
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Run("send CompleteInfoAlert(Clone) CompleteInofClick");
+            Assert.Equal("CompleteAccountInfo_QRScanScene", SceneStateCtrl.instance.getCurrentSceneData());
+            var form = new GameObject("CompleteAccountInfo").AddComponent<CompleteAccountInfo>();
+            form.mAccount.text = "xiaoming";
+            form.mPassword.text = form.mAgainPwd.text = "secret1";
+            AndroidJavaObject.Calls.Clear();
+            form.CompleteConfirm();
+            Until(() => Engine.ActiveScene == "QRScanScene" && Active(Qr + "Active_Toy_Canvas"));
+            Assert.Equal(0, ScannerOpens("openAR") + ScannerOpens("closeAR"));
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Until(() => Active(Qr + "Active_Success_Canvas"));
+        }
+
+        [Fact]
+        public void BackFromTheAccountScreenReopensTheQrOnlyScannerThenMain()
+        {
+            StartScanning();
+            ScanQr("T1001A", () => Active(Qr + "Active_Toy_Canvas"));
+            Run("tap Active_Toy_Canvas/ActiveButton");
+            Run("send CompleteInfoAlert(Clone) LoginCick");
+            Assert.Equal("LoginOtherAccount_QRScanScene", SceneStateCtrl.instance.getCurrentSceneData());
+            new GameObject("LoginOtherAccount").AddComponent<LoginOtherAccount>().BackNextScene();
+            Until(() => Engine.ActiveScene == "QRScanScene" && ScannerOpens("closeAR") == 1);
+            Run("tap m_CanvasIOS/BackButton");
+            Until(() => Engine.ActiveScene == "Main");
+        }
+
+        [Fact]
+        public void UnreadableArPhotoIsRetriedAndAPhotoAfterAScanIsRecognised()
+        {
+            StartScanning();
+            ScanQr("AAAA", () => Active(Qr + "m_CanvasIOS/ARError(Clone)"), true);
+            Assert.Equal(1, PlayerPrefs.GetInt("KeyMainStartARMode"));
+            Run("send ARError(Clone) TryButtonClick");
+            Assert.Equal(2, ScannerOpens("openAR"));
+            ScanQr("V1001TOP", () => Active(Qr + "VTop_Canvas"));
+            Run("tap VTop_Canvas/NextButton");
+            ScanQr(Photo, () => Engine.ActiveScene == "Main", true);
+            Assert.Equal(new[] { 1, 1001 }, new[] { PlayerPrefs.GetInt("KeyIPId"), PlayerPrefs.GetInt("KeySkuId") });
+            Assert.StartsWith("{\"pid\":\"PR", PlayerPrefs.GetString("KeyMainARListBean"));
+            Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "photo.jpg")));
+            Until(() => Active("CameraPrefab(Clone)"));
+        }
+
+        [Fact]
+        public void MainsArCameraRecognisesAndThePredictionIsCorrected()
+        {
+            StartScanning();
+            ScanQr(Photo, () => Active("CameraPrefab(Clone)") && MainShown(), true);
+            PlayerPrefs.SetInt("KeySkuId", 0);
+            Run("send CameraPrefab(Clone) TakePhotoClick");
+            Until(() => PlayerPrefs.GetInt("KeySkuId") == 1001);
+            Run("send MainPageCtr NotThisToyClick");
+            const string list = "Canvas/MainPageCtr/mMainCanvas/ARShowToyView(Clone)/mRecScroller/_content/";
+            Until(() => Text(list + "Item02/mTitleTx") == "烈焰陀螺");
+            Run("send " + list + "Item02 click");
+            Run("send SingleBtnDialog(Clone) Sure");
+            Until(() => PlayerPrefs.GetInt("KeySkuId") == 2001 && App.Server.PredictAdjustments.Any(r => r.Data.Contains("烈焰陀螺")));
+            Engine.Run(0.1f);
+            Run("send MainPageCtr NotThisToyClick");
+            Run("send ARShowToyView(Clone) OtherClick");
+            Assert.True(Says("哎呀，那我们再试试其他玩具吧！"));
+            Run("send SingleBtnDialog(Clone) Sure");
+            Until(() => Engine.ActiveScene == "QRScanScene");
+        }
+
+        [Fact]
+        public void MiniGameCountsDownTimesThirtySecondsAndShowsTheScore()
+        {
+            App.Start("DeavaGame");
+            var countdown = GameObject.Find("Canvas/Countdown").GetComponent<CountdownCtrol>();
+            var slicer = GameObject.Find("VELVENO_TouchSlicer").GetComponent<VELVENOTouchSlicer>();
+            Engine.Run(0.5f);
+            Assert.Equal("5", countdown.countDown.sprite.name);
+            Engine.Run(4f);
+            Assert.Equal("1", countdown.countDown.sprite.name);
+            Assert.Equal("时间 : 00:30:00", Text("Canvas/Timer/guiTimer"));
+            Engine.Run(1.2f);
+            Assert.True(!Active("Canvas/Countdown") && slicer.canMove);
+            Engine.Run(5f);
+            Assert.StartsWith("时间 : 00:24:", Text("Canvas/Timer/guiTimer"));
+            Run("send points setScore 3");
+            Assert.Equal("命中：+3", Text("Canvas/points/mScoreTxt"));
+            Engine.Run(25f);
+            Assert.Equal("时间 : 00:00:00", Text("Canvas/Timer/guiTimer"));
+            Assert.Equal("命中：3", Text("Canvas/TPoint"));
+            Assert.True(slicer.gameEnded && !slicer.canMove);
         }
     }
 }
