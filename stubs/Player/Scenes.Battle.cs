@@ -1,6 +1,7 @@
 // The Battle and QR scan scenes. Battle: the arena home (BattleHomeCtrl, its ranking panel), the 1v1 and 2v2 panels
 // (hidden until the home opens them; named OneVsOne and TwoVsTwo, whose names the NFC reader calls back) and
 // BattleCtr, which the native battle scanner answers. QRScanScene: QRCodeManager, which the native scanner answers.
+// DeavaGame: the slicing mini-game's countdown, timer and score.
 // The list items that these screens and Main's rank strip make come from prefabs holding their item scripts.
 using System;
 using System.Reflection;
