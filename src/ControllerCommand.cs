@@ -2,8 +2,6 @@
  * Execute is virtual and empty, so a command does nothing unless a subclass overrides it.
  */
 using UnityEngine;
-using LuaInterface;
-using MyProtocol;
  
 public class ControllerCommand : ICommand {
  

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using UnityEngine.UI;
-using LuaInterface;
  
 public class EditListItem : UIListItem
 {

@@ -6,8 +6,6 @@
  */
 using System;
 using UnityEngine;
-using LuaInterface;
-using MyProtocol;
 
 public class FMessage : IMessage
 {

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System.Collections.Generic;
-using Assets.Scripts.Const;
 
 public class GameDefine
 {

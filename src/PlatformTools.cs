@@ -27,7 +27,7 @@ public class PlatformTools
 			AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 			AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");		
 			
-			int itemId=ConfigData.instance.productsConfig[pid].pShopItem.id;
+			string itemId=ConfigData.instance.productsConfig[pid].pShopItem.id;
 			string uri=ConfigData.instance.productsConfig[pid].pShopItem.url;
 				
 			// TryAccessShopItem is a Java method on the current activity; any false result opens

@@ -118,4 +118,36 @@ public class UIReward : UIBaseWindow
 			pool.Push(go);
 		}
 	}
+
+	//奖励图标：从起点飞向终点，第一个到达的执行回调，到达后回收到奖励窗口
+	public class RewardItem : MonoBehaviour
+	{
+		private Vector3 origin, target;
+		private System.Action onArrive;
+		private float time;
+		private float flyTime = 0.5f;
+
+		public void Init(Vector3 originPos, Vector3 targetPos, System.Action onFirst)
+		{
+			origin = originPos;
+			target = targetPos;
+			onArrive = onFirst;
+			time = 0;
+			transform.localPosition = origin;
+			enabled = true;
+		}
+
+		void Update()
+		{
+			time += Time.deltaTime;
+			transform.localPosition = Vector3.Lerp(origin, target, time / flyTime);
+			if (time >= flyTime)
+			{
+				enabled = false;
+				if (onArrive != null)
+					onArrive();
+				UIManager.GetInstance().GetGameWindowScript<UIReward>(WindowID.WindowID_Reward).Recycle(gameObject);
+			}
+		}
+	}
 }

@@ -84,6 +84,10 @@ namespace Player
                         sb.AppendLine(PathOf(t) + ": \"" + input.text + "\"");
                     else if (c is Toggle toggle)
                         sb.AppendLine(PathOf(t) + ": \"" + (toggle.isOn ? "on" : "off") + "\"");
+                    else if (c is UILabel label)
+                        sb.AppendLine(PathOf(t) + ": \"" + label.text + "\"");
+                    else if (c is global::UIInput nguiInput)
+                        sb.AppendLine(PathOf(t) + ": \"" + nguiInput.value + "\"");
                 }
             }
             return sb.ToString().TrimEnd();
@@ -94,7 +98,7 @@ namespace Player
             GameObject go = Find(path, out string error);
             if (go == null)
                 return error;
-            return UIInput.Click(go) ? "tapped " + PathOf(go.transform) : "nothing to tap on " + path;
+            return UnityEngine.UIInput.Click(go) ? "tapped " + PathOf(go.transform) : "nothing to tap on " + path;
         }
 
         public static string Type(string path, string text)

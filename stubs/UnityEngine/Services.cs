@@ -277,10 +277,19 @@ namespace UnityEngine
             string file = FileFor(path);
             if (file != null && (type == typeof(Object) || type == typeof(TextAsset)))
                 o = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
+            else if (file == null && Shipped(path))
+                return null;
             else
                 o = Blank(type == typeof(Object) ? KindOf(path) : type, Path.GetFileName(path));
             loaded[key] = o;
             return o;
+        }
+
+        // A top-level folder that the app ships (e.g. the old version's Texture/) is complete: what it lacks is missing, as Unity answers.
+        static bool Shipped(string path)
+        {
+            int slash = path.IndexOf('/');
+            return slash > 0 && Directory.Exists(Path.Combine(Folder, path.Substring(0, slash)));
         }
 
         public static T[] LoadAll<T>(string path) where T : Object

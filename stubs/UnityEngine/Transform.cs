@@ -220,6 +220,13 @@ namespace UnityEngine
             Rotate(axis * angle, relativeTo);
         }
 
+        public void RotateAround(Vector3 point, Vector3 axis, float angle)
+        {
+            Quaternion q = Quaternion.AngleAxis(angle, axis);
+            position = point + q * (position - point);
+            rotation = q * rotation;
+        }
+
         public void LookAt(Transform target)
         {
             LookAt(target.position);

@@ -70,11 +70,24 @@ namespace UnityEngine
             var data = new PointerEventData(EventSystem.current);
             GameObject pressed = Press(go, data);
             if (pressed == null)
-                return false;
+                return NguiClick(go);
             bool received = Receivers<IPointerDownHandler>(pressed).Any(h => !(h is Selectable s) || s.IsInteractable());
             Send<IPointerUpHandler>(pressed, h => h.OnPointerUp(data));
             if (pressed == HandlerOf<IPointerClickHandler>(go))
                 received |= Send<IPointerClickHandler>(pressed, h => h.OnPointerClick(data));
+            return received;
+        }
+
+        // Where no uGUI handler takes the tap, NGUI's way: the message OnClick to the tapped object (its UIEventListener and the
+        // like), unless its collider is off.
+        static bool NguiClick(GameObject go)
+        {
+            if (go.GetComponents<Collider>().Any(c => !c.enabled))
+                return false;
+            bool received = false;
+            foreach (MonoBehaviour b in go.GetComponents<MonoBehaviour>())
+                if (b.isActiveAndEnabled)
+                    received |= Engine.Call(b, "OnClick", null, false);
             return received;
         }
 
