@@ -1,7 +1,7 @@
 // The old NGUI version's start scene LoginScene: GlobalGenerator (it makes the GameManager), the sound manager, and the UI root
 // with its camera and the window manager. The window prefabs are blank, so where the windows count on what a prefab holds
 // (the splash pictures, the tween pairs and colliders of the main menu's buttons, the film page's four tabs, the carousel's
-// films) the scene puts that into the prefab once.
+// films, the button of the AR page's tab) the scene puts that into the prefab once.
 using UnityEngine;
 using UMG;
 
@@ -63,6 +63,10 @@ namespace Player
                 AnimTabItem tab = tabs.Find("tab" + i).gameObject.AddComponent<AnimTabItem>();
                 tab.mLabel = tab.transform.Find("mLabel").gameObject.AddComponent<UILabel>();
             }
+
+            GameObject ar = Prefab("AR");
+            if (ar.GetComponents<UIAR>().Length == 0)
+                ar.AddComponent<UIAR>().tabTemplate.transform.Find("btn").gameObject.AddComponent<UIListItem>();
 
             Transform films = Prefab("Cinema").transform.Find("content/scrollview");
             if (films.childCount == 0)
