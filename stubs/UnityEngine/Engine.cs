@@ -27,9 +27,13 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> methods = new Dictionary<(Type, string), MethodInfo>();
         static string pendingScene;
         static bool inFrame;
+        static bool loading;
 
         // The player's scene table: scene name → builds that scene's root objects.
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
+
+        // The player's prefab table: blank prefab name → adds what that prefab holds to each new copy of it.
+        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
 
         public static string ActiveScene { get; private set; } = "";
 
@@ -71,25 +75,30 @@ namespace UnityEngine
         // Clears every object, timer and scene: a fresh start for the host or a test.
         public static void Reset()
         {
-            foreach (GameObject r in roots.ToList())
-                DestroyNow(r);
+            // Objects made while tearing down (e.g. by an OnDestroy that posts a report) go too.
+            for (int i = 0; i < 3 && roots.Count > 0; i++)
+                foreach (GameObject r in roots.ToList())
+                    DestroyNow(r);
             roots.Clear();
             timers.Clear();
             destroyQueue.Clear();
             pendingScene = null;
+            loading = false;
             ActiveScene = "";
         }
 
         public static void LoadScene(string name)
         {
-            if (inFrame)
+            if (inFrame || loading)
                 pendingScene = name;
             else
                 LoadSceneNow(name);
         }
 
+        // A load asked for while a scene loads (e.g. from OnDestroy) comes after it.
         static void LoadSceneNow(string name)
         {
+            loading = true;
             foreach (GameObject r in roots.ToList())
                 if (!r.keepOnLoad)
                     DestroyNow(r);
@@ -99,7 +108,14 @@ namespace UnityEngine
                 build();
             else
                 Debug.LogError("Scene '" + name + "' is not in the player's scene table.");
+            loading = false;
             SceneLoaded?.Invoke(name);
+            if (pendingScene != null && !inFrame)
+            {
+                string next = pendingScene;
+                pendingScene = null;
+                LoadSceneNow(next);
+            }
         }
 
         // One frame of dt seconds.
@@ -262,8 +278,12 @@ namespace UnityEngine
                 (c as MonoBehaviour)?.StopAllCoroutines();
                 Call(c, "OnDisable", null, false);
             }
-            if (c.awoken)
+            // Once only, even when OnDestroy loads a scene that destroys this object again.
+            if (c.awoken && !c.destroying)
+            {
+                c.destroying = true;
                 Call(c, "OnDestroy", null, false);
+            }
             if (c is MonoBehaviour mb)
             {
                 mb.StopAllCoroutines();
