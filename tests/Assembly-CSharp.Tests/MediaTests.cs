@@ -542,7 +542,7 @@ namespace Tests
         {
             StartMain();
             GameObject carousel = GameObject.Find("Canvas/MainPageCtr/mIPListCtrl/mScroller");
-            Assert.True(UIInput.Drag(carousel, new Vector2(-300, 0), 3));
+            Assert.True(UnityEngine.UIInput.Drag(carousel, new Vector2(-300, 0), 3));
             Until(() => PlayerPrefs.GetInt("KeyIPId") == 2);
             Engine.Run(1f);
             Assert.Equal("烈焰陀螺", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
