@@ -6,7 +6,7 @@ using UnityEngine;
 
 public class FadeInOutUtility
 {
-    public static float duration = 0.3f;
+    const float duration = 0.3f;
 
     public static void FadeIn(GameObject go, Action onFinished = null)
     {

@@ -27,8 +27,7 @@ public class GameUtility
 
     public static T FindDeepChild<T>(GameObject parent, string pathOrName) where T : Component
     {
-        Transform child = FindDeepChild(parent, pathOrName);
-        return child == null ? null : child.GetComponent<T>();
+        return FindDeepChild(parent, pathOrName).GetComponent<T>();
     }
 
     //账号、密码只允许输入字母和数字

@@ -29,11 +29,6 @@ public abstract class UITweener : MonoBehaviour
     float mFactor;
     float mDirection = 1f;
 
-    public float tweenFactor
-    {
-        get { return mFactor; }
-    }
-
     void Update()
     {
         mFactor = Mathf.Clamp01(mFactor + mDirection * Time.deltaTime / System.Math.Max(duration, 0.0001f));

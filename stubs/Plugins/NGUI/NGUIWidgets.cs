@@ -71,7 +71,6 @@ public static class NGUIText
 
 public class UISpriteData
 {
-    public string name;
     public int width;
     public int height;
 }
@@ -90,7 +89,7 @@ public class UISprite : UIWidget
     // No atlas data is here: a named sprite measures as the widget does.
     public UISpriteData GetAtlasSprite()
     {
-        return string.IsNullOrEmpty(spriteName) ? null : new UISpriteData { name = spriteName, width = width, height = height };
+        return string.IsNullOrEmpty(spriteName) ? null : new UISpriteData { width = width, height = height };
     }
 }
 
