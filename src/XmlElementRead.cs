@@ -1,16 +1,56 @@
 /*
- * Placeholder so that ConfigData compiles in the protocol branch (issue 10): issue 9 writes the real XmlElementRead
- * and Language. On merging, keep issue 9's files and drop this one. Nothing calls XMLLoad in this branch.
+ * 读取 Resources/Config 下的 XML 配置表。LoadXML 打开一个文件，ReadConfig 选中其中一节，
+ * ReadElementByIndex 选中该节的一行，ReadInt/ReadString 读取这一行的属性（没有的属性读作 0 或空串）。
+ * 文件形如 <ProductConfig><RootConfig><item pid="1" name="..."/></RootConfig>...</ProductConfig>。
  */
-public enum Language { ZH_CN, EN_US }
+using System.Xml;
+using UnityEngine;
 
-public static class XmlElementRead
+public class XmlElementRead
 {
-    public static void LoadXML(string name) { throw new System.NotImplementedException("XmlElementRead: issue 9"); }
-    public static void ReadConfig(string section) { }
-    public static int GetElementCount() { return 0; }
-    public static void ReadElementByIndex(int index) { }
-    public static int ReadInt(string key) { return 0; }
-    public static string ReadString(string key) { return null; }
-    public static void UnLoadXML() { }
+    private static XmlDocument doc;
+    private static XmlNodeList elements;
+    private static XmlElement element;
+
+    public static void LoadXML(string fileName)
+    {
+        TextAsset asset = Resources.Load<TextAsset>("Config/" + fileName);
+        doc = new XmlDocument();
+        doc.LoadXml(asset.text);
+    }
+
+    public static void ReadConfig(string section)
+    {
+        XmlNode node = doc.DocumentElement.SelectSingleNode(section);
+        elements = node == null ? null : node.SelectNodes("*");
+        element = null;
+    }
+
+    public static int GetElementCount()
+    {
+        return elements == null ? 0 : elements.Count;
+    }
+
+    public static void ReadElementByIndex(int index)
+    {
+        element = (XmlElement)elements[index];
+    }
+
+    public static int ReadInt(string key)
+    {
+        int value;
+        return int.TryParse(element.GetAttribute(key), out value) ? value : 0;
+    }
+
+    public static string ReadString(string key)
+    {
+        return element.GetAttribute(key);
+    }
+
+    public static void UnLoadXML()
+    {
+        doc = null;
+        elements = null;
+        element = null;
+    }
 }
