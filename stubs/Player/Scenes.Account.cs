@@ -14,7 +14,7 @@ namespace Player
         static partial void Account()
         {
             // The QR scan's complete-your-info prompt carries its buttons' CompleteInfoAlert, which sends to "QRCodeManager".
-            Cell("Prefabs/CompleteInfoAlert", typeof(CompleteInfoAlert));
+            Prefab("Prefabs/CompleteInfoAlert", typeof(CompleteInfoAlert));
             Engine.Scenes["AccountManager"] = () =>
             {
                 var ctr = Canvas(typeof(AccountManagerCtr)).GetComponentInChildren<AccountManagerCtr>();
@@ -55,8 +55,8 @@ namespace Player
                 Tab(tabs, ctr.mGameHis, ctr.ShowGameHis);
                 Tab(tabs, ctr.mUserInfo, ctr.ShowUserInfo);
                 Tab(tabs, ctr.mOrderManager, ctr.ShowOrderManager);
-                Cell("Prefabs/HeadItem", typeof(AvatarsItem));
-                Cell("Prefabs/ENTCommonItem", typeof(ENTCommonItem));
+                Prefab("Prefabs/HeadItem", typeof(AvatarsItem));
+                Prefab("Prefabs/ENTCommonItem", typeof(ENTCommonItem));
             };
             Engine.Scenes["SignIn"] = () =>
             {
@@ -66,7 +66,7 @@ namespace Player
                 Size(ctr.signScroller, 800, 600);
                 ctr.signScroller._direction = Scroller.Arrangement.Vertical;
                 ctr.signScroller.perLineItemCount = 7;
-                Cell("Prefabs/SignInItem", typeof(SignItem));
+                Prefab("Prefabs/SignInItem", typeof(SignItem));
             };
             // The newcomer guide lies over the Main scene; its pointer prefab spins and pulses.
             if (Engine.Scenes.TryGetValue("Main", out Action main))
@@ -74,7 +74,7 @@ namespace Player
                 {
                     main();
                     Child(UnityEngine.Object.FindObjectOfType<CanvasScaler>().gameObject, "GuideCtrl", typeof(GuideCtrl));
-                    Cell("Prefabs/GuideAnimation", typeof(GuideAnimationCtrl));
+                    Prefab("Prefabs/GuideAnimation", typeof(GuideAnimationCtrl));
                 };
 
             // A hidden panel carrying its controller; the controller wakes when the code shows the panel.
@@ -104,13 +104,6 @@ namespace Player
                 toggle.onValueChanged.AddListener(on => show());
             }
 
-            // The list cell prefab carries its item component, as the prefab asset does.
-            static void Cell(string path, Type item)
-            {
-                var prefab = (GameObject)Resources.Load(path);
-                if (prefab.GetComponent(item) == null)
-                    prefab.AddComponent(item);
-            }
         }
     }
 }

@@ -115,16 +115,5 @@ namespace Player
             go.AddComponent<Button>().onClick.AddListener(click);
         }
 
-        // The prefab at path holds its script, and the script's UI fields their objects, as the prefab file would.
-        static void Prefab(string path, Type script)
-        {
-            var prefab = (GameObject)Resources.Load(path);
-            if (prefab.GetComponent(script.Name) != null)
-                return;
-            Component c = prefab.AddComponent(script);
-            foreach (FieldInfo f in script.GetFields())
-                if (f.GetValue(c) == null && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
-                    f.SetValue(c, prefab.transform.Find(f.Name).gameObject.AddComponent(f.FieldType));
-        }
     }
 }

@@ -47,15 +47,7 @@ namespace Player
         // The prefab asset that Resources.Load hands out, given its root component once.
         static void Prefab(string path, Type item, ScrollItem.ItemType type)
         {
-            var prefab = (GameObject)Resources.Load(path);
-            if (prefab.GetComponent(item) != null)
-                return;
-            var cell = (ScrollItem)prefab.AddComponent(item);
-            cell.itemType = type;
-            // The placeholder children of an asset get no components from GetComponent: add them here.
-            foreach (FieldInfo f in item.GetFields())
-                if (typeof(Component).IsAssignableFrom(f.FieldType) && f.GetValue(cell) == null)
-                    f.SetValue(cell, prefab.transform.Find(f.Name).gameObject.AddComponent(f.FieldType));
+            ((ScrollItem)Prefab(path, item)).itemType = type;
         }
     }
 }

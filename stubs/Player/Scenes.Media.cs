@@ -25,17 +25,6 @@ namespace Player
                 game.gameListScroller.GetComponent<RectTransform>().sizeDelta = new Vector2(240, 600);
                 Hide(game.mShowListButton, game.mShowListImage, game.mNewToyButton, game.mBgImage);
             };
-            // Only the history tabs of User Home (the Account group builds the rest of this scene).
-            Engine.Scenes["UserHome"] = () =>
-            {
-                var home = Canvas(typeof(UserHomeCtr), "UserHomeCtr").GetComponentInChildren<UserHomeCtr>();
-                home.mMovieHisPn.AddComponent<MovieHisCtrl>();
-                home.mPlayingMovieHisPn.AddComponent<PlayingMovieHisCtrl>();
-                home.mGameHisPn.AddComponent<GameHisCtrl>();
-                home.mAnimHis.onValueChanged.AddListener(on => home.ShowMovieHis());
-                home.mGamePlayHis.onValueChanged.AddListener(on => home.ShowPlayingMovieHis());
-                home.mGameHis.onValueChanged.AddListener(on => home.ShowGameHis());
-            };
 
             Engine.Prefabs["RelatedItem"] = go => go.AddComponent<RelatedItem>();
             Engine.Prefabs["MovieSetsItem"] = go => go.AddComponent<MovieSetsItem>();

@@ -88,12 +88,5 @@ namespace Player
             f.SetValue(c, target);
         }
 
-        // A prefab that Resources.Load hands out (loaded with or without its type), with the component it carries.
-        static void Prefab(string path, Type component)
-        {
-            foreach (GameObject prefab in new[] { Resources.Load<GameObject>(path), (GameObject)Resources.Load(path) })
-                if (prefab.GetComponent(component.Name) == null)
-                    prefab.AddComponent(component);
-        }
     }
 }

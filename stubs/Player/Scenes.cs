@@ -1,6 +1,7 @@
 // The player's scene table: for each scene the code loads, the root objects (named as the code finds them) and their components.
 // Each group of scenes fills its part in its own file (Scenes.<Group>.cs).
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,6 +34,20 @@ namespace Player
             var canvas = new GameObject("Canvas", typeof(Canvas), typeof(CanvasScaler));
             Child(canvas, name ?? controller.Name, controller);
             return canvas;
+        }
+
+        // A blank prefab gets the script it would hold, and the script's component fields their components.
+        static Component Prefab(string path, Type script)
+        {
+            var prefab = (GameObject)Resources.Load(path);
+            Component c = prefab.GetComponent(script.Name);
+            if (c != null)
+                return c;
+            c = prefab.AddComponent(script);
+            foreach (FieldInfo f in script.GetFields())
+                if (f.GetValue(c) == null && typeof(Component).IsAssignableFrom(f.FieldType) && !f.FieldType.IsAbstract)
+                    f.SetValue(c, prefab.transform.Find(f.Name).gameObject.AddComponent(f.FieldType));
+            return c;
         }
 
         static GameObject Child(GameObject parent, string name, params Type[] components)

@@ -274,16 +274,18 @@ namespace UnityEngine
 
         public static Object Load(string path, Type type)
         {
+            string file = FileFor(path);
+            if (type == typeof(Object))
+                type = file != null ? typeof(TextAsset) : KindOf(path);
             string key = type.Name + ":" + path;
             if (loaded.TryGetValue(key, out Object o) && !o.destroyed)
                 return o;
-            string file = FileFor(path);
-            if (file != null && (type == typeof(Object) || type == typeof(TextAsset)))
+            if (file != null && type == typeof(TextAsset))
                 o = new TextAsset(File.ReadAllBytes(file)) { name = Path.GetFileName(path) };
             else if (file == null && Shipped(path))
                 return null;
             else
-                o = Blank(type == typeof(Object) ? KindOf(path) : type, Path.GetFileName(path));
+                o = Blank(type, Path.GetFileName(path));
             loaded[key] = o;
             return o;
         }

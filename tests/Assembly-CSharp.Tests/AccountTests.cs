@@ -445,9 +445,10 @@ namespace Tests
             Assert.Equal(3, PlayerPrefs.GetInt("ENTZoneIndex"));
             Home("mMyToy");
             Until(() => Find("mGoToy") != null);
+            AndroidJavaObject.Calls.Clear();
             Cmd("tap mGoToy");
             Scene("QRScanScene");
-            Assert.Equal(1, PlayerPrefs.GetInt("KeyEnableQRScanOnly"));
+            Until(() => AndroidJavaObject.Calls.Any(c => c.Contains("closeAR")));
         }
 
         [Fact]
@@ -551,9 +552,10 @@ namespace Tests
             Scene("AccountManager");
             Assert.NotNull(Find("mCompleteAccountInfo"));
             Assert.Equal(2, PlayerPrefs.GetInt("RegistOrComplete"));
+            AndroidJavaObject.Calls.Clear();
             Cmd("send mCompleteAccountInfo BackNextScene");
             Scene("QRScanScene");
-            Assert.Equal(1, PlayerPrefs.GetInt("GotoScanFromAccount"));
+            Until(() => AndroidJavaObject.Calls.Any(c => c.Contains("closeAR")));
         }
     }
 }

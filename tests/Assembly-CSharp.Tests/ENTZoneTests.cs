@@ -210,11 +210,11 @@ namespace Tests
         {
             Catalog catalog = App.Server.Catalog;
             List<AlbumInfo> albums = catalog.Albums;
-            List<GameItem> games = catalog.Games;
+            List<Server.GameItem> games = catalog.Games;
             List<ProductInfo> products = catalog.Products;
             try
             {
-                Open(() => { catalog.Albums = new List<AlbumInfo>(); catalog.Games = new List<GameItem>(); catalog.Products = new List<ProductInfo>(); });
+                Open(() => { catalog.Albums = new List<AlbumInfo>(); catalog.Games = new List<Server.GameItem>(); catalog.Products = new List<ProductInfo>(); });
                 Engine.RunUntil(() => !Active(Content + "MoviePanel/mPlaceholderImage"));
                 Assert.Equal(0, GameObject.Find(Content + "MoviePanel/mScroller/_content").transform.childCount);
                 foreach (string panel in new[] { "PlayingMoviePanel", "GamePanel", "ToyPanel" })
