@@ -288,7 +288,7 @@ public class ConfigData
         {
             if (exp > levelConfig[i].exp)
             {
-                return new CLevel[] { levelConfig[i], levelConfig[(i + 1) % (levelConfig.Count - 1)] };
+                return new CLevel[] { levelConfig[i], levelConfig[System.Math.Min(i + 1, levelConfig.Count - 1)] };
             }
         }
         // Reached when exp is not above any threshold, for example exp 0 with a first threshold of

@@ -1171,7 +1171,7 @@ public class UIUserCenter : UIBaseWindow
         }
 
         EditListItem edit = co.GetComponent<EditListItem>();
-        if (curEditList.Count < 2)
+        if (curEditList.Count < 3)
         {
             return;
         }

@@ -107,10 +107,16 @@ namespace Player
             if (go == null)
                 return error;
             InputField input = go.GetComponents<InputField>().FirstOrDefault();
+            global::UIInput nguiInput = go.GetComponents<global::UIInput>().FirstOrDefault();
+            if (input == null && nguiInput == null)
+                return "no InputField or UIInput on " + path;
             if (input == null)
-                return "no InputField on " + path;
-            input.text = text;
-            input.onEndEdit.Invoke(text);
+                nguiInput.value = text;
+            else
+            {
+                input.text = text;
+                input.onEndEdit.Invoke(text);
+            }
             return "typed into " + PathOf(go.transform);
         }
 

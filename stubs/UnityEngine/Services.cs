@@ -461,6 +461,8 @@ namespace UnityEngine
                 value = items[(int)args[0]];
             else if (held is string name && method == "packageName")
                 value = name;
+            else if (method == "CheckAppInstalled")
+                value = InstalledPackages.Contains(args[0] as string);
             if (typeof(T) == typeof(AndroidJavaObject))
                 return (T)(object)new AndroidJavaObject(className + "." + method) { held = value };
             return value is T answer ? answer : default(T);

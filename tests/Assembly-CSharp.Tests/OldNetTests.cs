@@ -1,23 +1,16 @@
-// The old version's socket protocol: Message.Send with the callers' requests → NetUtil → the socket server stand-in,
-// and back through Message.Dispatch to the callback, pumped as GameManager.Update does.
+// The old version's jobs over its socket protocol, from LoginScene against the socket server stand-in: the update check,
+// auto-login, log in and register in Access, the profile, its edits and log out in UserCenter, and the daily tasks and
+// download flag that the film and game windows report.
 using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static Tests.OldTests;
 
 namespace Tests
 {
-    public class MessagePump : MonoBehaviour
-    {
-        void Update()
-        {
-            Message.ProcessTimeDelayOrOut();
-            Message.ProcessReceive();
-        }
-    }
-
     public class OldNetTests
     {
         static Server.SocketServer Socket
@@ -25,181 +18,63 @@ namespace Tests
             get { return App.Server.Socket; }
         }
 
-        public OldNetTests()
+        // An account the server already knows.
+        static Server.OldAccount Account(int exp = 0)
         {
-            Engine.Reset();
-            Debug.unityLogger.logEnabled = true;
-            new GameObject("GameManager").AddComponent<MessagePump>();
-            GameData.isLoginOK = false;
-            GameData.taskCnt.Clear();
+            string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 9);
+            Server.OldAccount a = new Server.OldAccount { Account = account, Pwd = "secret1", Name = account, Exp = exp, TaskDay = DateTime.Today.ToString("yyyy-MM-dd") };
+            lock (Socket.Sync)
+                Socket.Accounts[account] = a;
+            return a;
         }
 
-        static SpObject Table(params object[] args)
+        static void AutoLogin(Server.OldAccount a)
         {
-            return new SpObject(SpObject.ArgType.Table, args);
-        }
-
-        // Sends as the callers do and returns the codes and replies the callback got for this request.
-        static List<(TimeCode code, SpObject response)> Send(string proto, SpObject request)
-        {
-            List<(TimeCode, SpObject)> got = new List<(TimeCode, SpObject)>();
-            Message.Send(proto, request, (code, response, req) =>
+            Start(() =>
             {
-                if (req == null || req == request)
-                    got.Add((code, response));
+                PlayerPrefs.SetString("account", a.Account);
+                PlayerPrefs.SetString("password", "secret1");
             });
-            return got;
+            Assert.True(Until(() => GameData.isLoginOK && GameData.taskCnt.Count == 3));
         }
 
-        static SpObject Reply(string proto, SpObject request)
+        static void Type(string path, string text)
         {
-            List<(TimeCode code, SpObject response)> got = Send(proto, request);
-            Assert.True(Engine.RunUntil(() => got.Any(g => g.response != null), 30f));
-            (TimeCode code, SpObject response) reply = got.First(g => g.response != null);
-            Assert.Equal(TimeCode.Success, reply.code);
-            return reply.response;
+            Assert.StartsWith("typed", Player.Commands.Run("type " + path + " " + text));
         }
 
-        // A new account on the server, signed in as UIAccess leaves GameData.
-        static string NewAccount()
+        static string Value(string path)
         {
-            string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            Assert.Equal(0, Reply(MsgType.CG_SIGN_UP, Table("account", account, "pwd", "secret1"))["err_code"].AsInt());
-            GameData.account = account;
-            GameData.isLoginOK = true;
-            return account;
+            return Obj(path).GetComponent<UIInput>().value;
+        }
+
+        static bool Tip(string text)
+        {
+            GameObject tips = GameObject.Find("UI Root/UIManager/Tip");
+            return tips != null && tips.GetComponentsInChildren<UILabel>().Any(l => l.text == text);
+        }
+
+        static void Quiet(double seconds)
+        {
+            System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+            Engine.RunUntil(() => clock.Elapsed.TotalSeconds > seconds, 600f);
         }
 
         [Fact]
-        public void SignUpThenSignInWithTheSameRequestAndTheErrCodes()
-        {
-            string account = "u" + Guid.NewGuid().ToString("N").Substring(0, 10);
-            SpObject request = Table("account", account, "pwd", "secret1");
-            Assert.Equal(0, Reply(MsgType.CG_SIGN_UP, request)["err_code"].AsInt());
-            Assert.Equal(1, Reply(MsgType.CG_SIGN_UP, Table("account", account, "pwd", "other12"))["err_code"].AsInt());
-
-            request.Insert("type", 1);
-            SpObject r = Reply(MsgType.CG_SIGN_IN, request);
-            Assert.Equal(0, r["err_code"].AsInt());
-            Assert.Equal(account, r["name"].AsString());
-            Assert.Equal(0, r["score"].AsInt() + r["vip"].AsInt() + r["icon"].AsInt() + r["exp"].AsInt() + r["down_flag"].AsInt());
-            Assert.Equal("", r["address"].AsString() + r["birth"].AsString());
-
-            Assert.Equal(1, Reply(MsgType.CG_SIGN_IN, Table("type", 1, "account", account + "x", "pwd", "secret1"))["err_code"].AsInt());
-            Assert.Equal(2, Reply(MsgType.CG_SIGN_IN, Table("type", 1, "account", account, "pwd", "wrong12"))["err_code"].AsInt());
-        }
-
-        [Fact]
-        public void ChangeIconAnswersOkAndFalse()
-        {
-            string account = NewAccount();
-            Assert.True(Reply(MsgType.CG_CHANGE_ICON, Table("account", account, "icon", 4))["ok"].AsBoolean());
-            Assert.Equal(4, Socket.Find(account).Icon);
-            Assert.False(Reply(MsgType.CG_CHANGE_ICON, Table("account", account, "icon", 9))["ok"].AsBoolean());
-            Assert.Equal(4, Reply(MsgType.CG_SIGN_IN, Table("type", 1, "account", account, "pwd", "secret1"))["icon"].AsInt());
-        }
-
-        [Fact]
-        public void ChangeNameAnswersFalseWhenTheNameIsTaken()
-        {
-            string other = NewAccount();
-            string account = NewAccount();
-            Assert.True(Reply(MsgType.CG_CHANGE_NAME, Table("account", account, "name", "小明同学"))["ok"].AsBoolean());
-            Assert.Equal("小明同学", Socket.Find(account).Name);
-            Assert.False(Reply(MsgType.CG_CHANGE_NAME, Table("account", other, "name", "小明同学"))["ok"].AsBoolean());
-            Assert.Equal(other, Socket.Find(other).Name);
-        }
-
-        [Fact]
-        public void ChangeBirthAnswersOkAndFalse()
-        {
-            string account = NewAccount();
-            Assert.True(Reply(MsgType.CG_CHANGE_BIRTHDAY, Table("account", account, "birth", "2012-6-1"))["ok"].AsBoolean());
-            Assert.False(Reply(MsgType.CG_CHANGE_BIRTHDAY, Table("account", account, "birth", "2012-2-30"))["ok"].AsBoolean());
-            Assert.Equal("2012-6-1", Reply(MsgType.CG_SIGN_IN, Table("type", 1, "account", account, "pwd", "secret1"))["birth"].AsString());
-        }
-
-        [Fact]
-        public void ChangeAddressAnswersOkAndFalse()
-        {
-            string account = NewAccount();
-            Assert.True(Reply(MsgType.CG_CHANGE_ADDRESS, Table("account", account, "address", "广东省-深圳市-南山区"))["ok"].AsBoolean());
-            Assert.False(Reply(MsgType.CG_CHANGE_ADDRESS, Table("account", account, "address", "广东省-深圳市"))["ok"].AsBoolean());
-            Assert.Equal("广东省-深圳市-南山区", Socket.Find(account).Address);
-        }
-
-        [Fact]
-        public void DailyTasksFillTaskCountsAndStopAtTheMaximum()
-        {
-            bool added = ConfigData.instance.dailyTaskConfig.TryAdd(5, new ConfigData.CTaskReward { type = 5, maxCnt = 2 });
-            ConfigData.instance.dailyTaskConfig.TryAdd(2, new ConfigData.CTaskReward { type = 2, maxCnt = 1 });
-            try
-            {
-                string account = NewAccount();
-                Message.Send(MsgType.CG_GET_DAILY_TASK_LIST, Table("account", GameData.account), NetCommonCallBack.Net_CallBack_GetDailyTask);
-                Assert.True(Engine.RunUntil(() => GameData.taskCnt.Count == ConfigData.instance.dailyTaskConfig.Count, 30f));
-                Assert.All(GameData.taskCnt.Values, c => Assert.Equal(0, c));
-
-                // UIAnim after a watched film, GameItem after a launched game.
-                Message.Send(MsgType.CG_UPDATE_DAILY_TASK_DATA, Table("account", GameData.account, "id", 2), NetCommonCallBack.Net_CallBack_UpdateDailyTaskData);
-                int max = ConfigData.instance.dailyTaskConfig[5].maxCnt;
-                for (int i = 1; i <= max + 1; i++)
-                {
-                    GameData.CompleteDailyTask(5);
-                    Engine.RunUntil(() => GameData.taskCnt[5] == i, i <= max ? 30f : 1f);
-                }
-                Assert.Equal(1, GameData.taskCnt[2]);
-                Assert.Equal(max, GameData.taskCnt[5]);
-                Assert.Equal(max, Socket.Find(account).Tasks[5]);
-
-                GameData.taskCnt.Clear();
-                Message.Send(MsgType.CG_GET_DAILY_TASK_LIST, Table("account", GameData.account), NetCommonCallBack.Net_CallBack_GetDailyTask);
-                Assert.True(Engine.RunUntil(() => GameData.taskCnt.GetValueOrDefault(5) == max, 30f));
-            }
-            finally
-            {
-                if (added)
-                {
-                    ConfigData.instance.dailyTaskConfig.Remove(5);
-                    ConfigData.instance.dailyTaskConfig.Remove(2);
-                }
-            }
-        }
-
-        [Fact]
-        public void DownloadFlagSetsTheGamesBitOnceAndOkFalseLeavesIt()
-        {
-            string account = NewAccount();
-            GameData.downFlag = 0;
-            GameData.CompleteOnceTask(3);
-            Assert.True(Engine.RunUntil(() => GameData.downFlag == 4, 30f));
-            Assert.Equal(4, Socket.Find(account).DownFlag);
-
-            List<SpObject> replies = new List<SpObject>();
-            Message.PtAction listen = (code, response, request) => { if (response != null) replies.Add(response); };
-            Message.AddProtocolCallback(MsgType.CG_SET_DOWN_FLAG, listen);
-            GameData.CompleteOnceTask(3);
-            GameData.account = account + "x";
-            GameData.CompleteOnceTask(4);
-            Assert.True(Engine.RunUntil(() => replies.Count == 1, 30f));
-            Message.RemoveProtocolCallback(MsgType.CG_SET_DOWN_FLAG, listen);
-            Assert.False(replies[0]["ok"].AsBoolean());
-            Assert.Equal(4, GameData.downFlag);
-        }
-
-        [Fact]
-        public void UpdateCheckLogsWhetherANewVersionIsOut()
+        public void TheSplashAsksForUpdatesAndLogsTheAnswer()
         {
             TextWriter console = Console.Out;
             StringWriter log = new StringWriter();
             Console.SetOut(TextWriter.Synchronized(log));
             try
             {
-                Message.Send(MsgType.CG_CHECK_NEED_UPDATE, Table("version", "1.5.1"), NetCommonCallBack.Net_CallBack_Check_Need_Update);
-                Assert.True(Engine.RunUntil(() => log.ToString().Contains("已是最新版本"), 30f));
+                Start();
+                Debug.unityLogger.logEnabled = true;
+                Assert.True(Until(() => log.ToString().Contains("已是最新版本")));
                 Socket.Version = "1.6.0";
-                Message.Send(MsgType.CG_CHECK_NEED_UPDATE, Table("version", "1.5.1"), NetCommonCallBack.Net_CallBack_Check_Need_Update);
-                Assert.True(Engine.RunUntil(() => log.ToString().Contains("有新版本：1.6.0"), 30f));
+                Start();
+                Debug.unityLogger.logEnabled = true;
+                Assert.True(Until(() => log.ToString().Contains("有新版本：1.6.0")));
             }
             finally
             {
@@ -209,22 +84,294 @@ namespace Tests
         }
 
         [Fact]
-        public void AReplyThatNeverComesGivesTimeDelayThenTimeOut()
+        public void AutoLoginSignsInWithTheSavedAccountOrTellsWhatIsWrong()
         {
+            Server.OldAccount a = Account(150);
+            a.Score = 30;
+            a.Tasks[5] = 2;
+            AutoLogin(a);
+            Assert.Equal(a.Account, Text("landn/name/value"));
+            Assert.Equal("3", Text("landn/level/value"));
+            Assert.Equal("30", Text("credit/bg/value"));
+            Assert.Equal(2, GameData.taskCnt[5]);
+            Assert.Equal(0, GameData.taskCnt[1]);
+            Assert.True(Called("onProfileSignIn(" + a.Account + ")"));
+
+            foreach ((string account, string tip) in new[] { (a.Account, "密码错误！"), ("nobody1", "账号不存在！") })
+            {
+                Start(() =>
+                {
+                    PlayerPrefs.SetString("account", account);
+                    PlayerPrefs.SetString("password", "wrong12");
+                });
+                Assert.True(Until(() => Tip("自动登录中...")));
+                Assert.True(Until(() => Tip(tip)));
+                Assert.False(GameData.isLoginOK);
+            }
+        }
+
+        [Fact]
+        public void LogInChecksTheLengthsThenSignsInOrTellsWhatIsWrong()
+        {
+            Server.OldAccount a = Account();
+            StartToMenu();
+            Tap("UserInfo/landn");
+            Type("login/account", "abc");
+            Tap("login/btnLogin");
+            Assert.True(Tip("输入账号长度不得少于6个字符"));
+            Assert.True(Active("Access", "login/account/wrong"));
+            Type("login/account", a.Account);
+            Type("login/password", "abc");
+            Tap("login/btnLogin");
+            Assert.True(Tip("输入密码长度不得少于6个字符"));
+            Assert.True(Active("Access", "login/password/wrong"));
+
+            Type("login/password", "secret1");
+            Type("login/account", a.Account + "x");
+            Tap("login/btnLogin");
+            Assert.True(Until(() => Tip("账号不存在！")));
+            Assert.Equal("", Value("login/account") + Value("login/password"));
+            Type("login/account", a.Account);
+            Type("login/password", "wrong12");
+            Tap("login/btnLogin");
+            Assert.True(Until(() => Tip("密码错误！")));
+            Assert.Equal(a.Account, Value("login/account"));
+            Assert.Equal("", Value("login/password"));
+
+            Type("login/password", "secret1");
+            Tap("login/btnLogin");
+            Assert.True(Until(() => Shown("MainMenu") && Tip("登录成功！")));
+            Assert.Equal(a.Account, Text("landn/name/value"));
+            Assert.Equal(a.Account, PlayerPrefs.GetString("account"));
+            Assert.Equal("secret1", PlayerPrefs.GetString("password"));
+            Assert.True(Until(() => GameData.taskCnt.Count == 3));
+        }
+
+        [Fact]
+        public void RegisterChecksThePasswordsThenSignsUpAndLogsIn()
+        {
+            Server.OldAccount taken = Account();
+            StartToMenu();
+            Tap("UserInfo/landn");
+            Tap("login/btnReg");
+            Type("register/account", taken.Account);
+            Type("register/password", "secret1");
+            Type("register/confirmPassword", "secret2");
+            Assert.True(Active("Access", "register/confirmPassword/wrong"));
+            Tap("register/btnRegister");
+            Assert.True(Tip("两次输入密码不一致，请重新输入"));
+            Type("register/confirmPassword", "secret1");
+            Assert.True(Active("Access", "register/confirmPassword/right"));
+            Tap("register/btnRegister");
+            Assert.True(Until(() => Tip("账号已存在！")));
+            Assert.Equal("", Value("register/account"));
+
+            string account = "n" + Guid.NewGuid().ToString("N").Substring(0, 9);
+            Type("register/account", account);
+            Type("register/password", "secret2");
+            Type("register/confirmPassword", "secret2");
+            Tap("register/btnRegister");
+            Assert.True(Until(() => Tip("注册成功！")));
+            Assert.True(Until(() => Tip("正在登录...")));
+            Assert.True(Until(() => GameData.isLoginOK && Shown("MainMenu")));
+            Assert.Equal("secret2", Socket.Find(account).Pwd);
+            Assert.Equal(account, Text("landn/name/value"));
+            Assert.True(Called("onEvent(register)"));
+            Assert.True(Called("setPlayerLevel(1)"));
+        }
+
+        [Fact]
+        public void ProfileShowsVipLevelExpAndAddressAndLogOutForgetsTheAccount()
+        {
+            Server.OldAccount a = Account(5000);
+            a.Icon = 3;
+            a.Address = "北京市-北京市-朝阳区";
+            a.Birth = "2012-6-1";
+            AutoLogin(a);
+            Tap("UserInfo/landn");
+            Assert.True(Active("UserCenter", "content/vip"));
+            Assert.Equal("11", Text("UserCenter/content/level/value"));
+            Assert.Equal(0.5f, Obj("UserCenter/content/exp").GetComponent<UIProgressBar>().value);
+            Assert.Equal("D_touxiang4", Obj("content/headIcon/bg/image").GetComponent<UITexture>().mainTexture.name);
+            Assert.Equal("北京市朝阳区", Text("address/inputField/text"));
+            Assert.Equal("2012-6-1", Text("birthday/inputField/text"));
+
+            Tap("content/btnExit");
+            Assert.True(Shown("Access"));
+            Assert.True(Tip("已退出登录！"));
+            Assert.False(GameData.isLoginOK || PlayerPrefs.HasKey("account") || PlayerPrefs.HasKey("password"));
+            Assert.True(Called("onProfileSignOff()"));
+        }
+
+        [Fact]
+        public void ProfileEditsSaveTheAvatarNicknameBirthdayAndAddress()
+        {
+            Server.OldAccount a = Account();
+            AutoLogin(a);
+            Tap("UserInfo/landn");
+            Tap("content/headIcon/btnChange");
+            Tap("UI Wrap Content/icon4");
+            Tap("iconChange/btnOK");
+            Assert.True(Until(() => Tip("头像修改成功！")));
+            Assert.Equal(4, a.Icon);
+            Assert.Equal("D_touxiang5", Obj("content/headIcon/bg/image").GetComponent<UITexture>().mainTexture.name);
+
+            Tap("nickName/inputField/btnEdit");
+            Type("nameEdit/content", "小明同学");
+            Tap("nameEdit/btnOK");
+            Assert.True(Until(() => Tip("昵称修改成功！")));
+            Assert.Equal("小明同学", a.Name);
+            Assert.Equal("小明同学", Text("nickName/inputField/text"));
+
+            Tap("birthday/inputField/btnEdit");
+            Tap("year/btnSelect");
+            Tap("year/list/Scroll View/Grid/niTemplate53");
+            Tap("month/btnSelect");
+            Tap("month/list/Scroll View/Grid/niTemplate6");
+            Tap("day/btnSelect");
+            Tap("day/list/Scroll View/Grid/niTemplate1");
+            Tap("birthdayEdit/btnOK");
+            Assert.True(Until(() => Tip("生日修改成功！")));
+            Assert.Equal("2012-6-1", a.Birth);
+            Assert.Equal("2012-6-1", Text("birthday/inputField/text"));
+
+            Tap("address/inputField/btnEdit");
+            Tap("province/btnSelect");
+            Tap("province/list/Scroll View/Grid/piTemplate2");
+            Tap("city/btnSelect");
+            Assert.True(Until(() => Obj("city/list/Scroll View/Grid/piTemplate2") != null));
+            Tap("city/list/Scroll View/Grid/piTemplate2");
+            Assert.Equal("南山区", Text("addressEdit/area/value"));
+            Tap("addressEdit/btnOK");
+            Assert.True(Until(() => Tip("地址修改成功！")));
+            Assert.Equal("广东省-深圳市-南山区", a.Address);
+            Assert.Equal("广东省深圳市南山区", Text("address/inputField/text"));
+            Assert.True(Until(() => !Active("UserCenter", "editBox")));
+        }
+
+        [Fact]
+        public void ProfileEditsTellWhenTheServerSaysNo()
+        {
+            Server.OldAccount other = Account();
+            Server.OldAccount a = Account();
+            AutoLogin(a);
+            Tap("UserInfo/landn");
+            Tap("nickName/inputField/btnEdit");
+            Type("nameEdit/content", "abc");
+            Tap("nameEdit/btnOK");
+            Assert.True(Tip("输入昵称长度不得少于6个字符"));
+            Type("nameEdit/content", other.Name);
+            Tap("nameEdit/btnOK");
+            Assert.True(Until(() => Tip("该昵称已被使用！")));
+            Assert.Equal(a.Account, GameData.name);
+
+            // The server no longer knows the account: each other edit answers ok false and the edit box stays open.
+            lock (Socket.Sync)
+                Socket.Accounts.Remove(a.Account);
+            foreach (string[] taps in new[]
+            {
+                new[] { "content/headIcon/btnChange", "UI Wrap Content/icon4", "iconChange/btnOK" },
+                new[] { "birthday/inputField/btnEdit", "year/btnSelect", "year/list/Scroll View/Grid/niTemplate53", "birthdayEdit/btnOK" },
+                new[] { "address/inputField/btnEdit", "province/btnSelect", "province/list/Scroll View/Grid/piTemplate1", "addressEdit/btnOK" },
+            })
+            {
+                Assert.True(Until(() => !Tip("操作异常！")));
+                foreach (string path in taps)
+                    Tap(path);
+                Assert.True(Until(() => Tip("操作异常！")));
+                Assert.True(Active("UserCenter", "editBox"));
+            }
+            Assert.Equal(0, GameData.icon);
+            Assert.Equal("", GameData.birthday + GameData.address);
+        }
+
+        [Fact]
+        public void ALoginWhoseReplyTimesOutLeavesTheWindowAsItWas()
+        {
+            Server.OldAccount a = Account();
+            StartToMenu();
+            Tap("UserInfo/landn");
+            List<TimeCode> codes = new List<TimeCode>();
+            Message.PtAction listen = (code, response, request) => codes.Add(code);
             lock (Socket.Sync)
                 Socket.Silent.Add(MsgType.CG_SIGN_IN);
             try
             {
-                List<(TimeCode code, SpObject response)> got = Send(MsgType.CG_SIGN_IN, Table("type", 1, "account", "nobody1", "pwd", "secret1"));
-                Assert.True(Engine.RunUntil(() => got.Any(g => g.code == TimeCode.TimeOut), 600f));
-                Assert.Equal(new[] { TimeCode.TimeDelay, TimeCode.TimeOut }, got.Select(g => g.code));
-                Assert.All(got, g => Assert.Null(g.response));
+                Type("login/account", a.Account);
+                Type("login/password", "secret1");
+                Tap("login/btnLogin");
+                Message.AddProtocolCallback(MsgType.CG_SIGN_IN, listen);
+                Assert.True(Engine.RunUntil(() => codes.Contains(TimeCode.TimeOut), 600f));
+                Assert.Equal(new[] { TimeCode.TimeDelay, TimeCode.TimeOut }, codes);
+                Assert.True(Shown("Access"));
+                Assert.False(GameData.isLoginOK);
+                Assert.Equal(a.Account, Value("login/account"));
             }
             finally
             {
+                Message.RemoveProtocolCallback(MsgType.CG_SIGN_IN, listen);
                 lock (Socket.Sync)
                     Socket.Silent.Clear();
             }
+        }
+
+        [Fact]
+        public void AWatchedFilmAndLaunchedGamesCountAsDailyTasksUpToTheMaximum()
+        {
+            Server.OldAccount a = Account();
+            a.Tasks[5] = 1;
+            AndroidJavaObject.InstalledPackages.Add("com.example.topbattle");
+            try
+            {
+                AutoLogin(a);
+                Open("top", 2);
+                Assert.True(Until(() => Obj("grid/itemTemplate7") != null));
+                Tap("webview/bg/btnPlay");
+                for (int i = 0; i < 6; i++)
+                    Engine.Frame(60f);
+                Assert.True(Until(() => GameData.taskCnt[2] == 1));
+                Assert.Equal(1, a.Tasks[2]);
+
+                Tap("Anim/btnReturn");
+                Open("top", 3);
+                Assert.True(Until(() => Text("gitemTemplate1/btn/Label") == "启动游戏"));
+                Tap("gitemTemplate1/btn");
+                Assert.True(Until(() => GameData.taskCnt[5] == 2));
+                Assert.True(Called("OpenApp(com.example.topbattle)"));
+                string run = PlayerPrefs.GetString(a.Account + "lastRunTime1");
+                Tap("gitemTemplate1/btn");
+                Assert.Equal(run, PlayerPrefs.GetString(a.Account + "lastRunTime1"));
+
+                // A launch once the day's count is at its maximum sends nothing.
+                a.Tasks[5] = 3;
+                GameData.taskCnt[5] = 3;
+                PlayerPrefs.DeleteKey(a.Account + "lastRunTime1");
+                Tap("gitemTemplate1/btn");
+                Assert.True(PlayerPrefs.HasKey(a.Account + "lastRunTime1"));
+                Quiet(0.5);
+                Assert.Equal(3, a.Tasks[5]);
+            }
+            finally
+            {
+                AndroidJavaObject.InstalledPackages.Remove("com.example.topbattle");
+            }
+        }
+
+        [Fact]
+        public void DownloadingAGameSetsItsFlagOnce()
+        {
+            Server.OldAccount a = Account();
+            AutoLogin(a);
+            Open("ar", 1);
+            Assert.True(Until(() => Text("AR/content/btnStart/btn/Label") == "游戏下载"));
+            Tap("AR/content/btnStart/btn");
+            Assert.True(Until(() => GameData.downFlag == 8));
+            Assert.Equal(8, a.DownFlag);
+            a.DownFlag = 0;
+            Tap("AR/content/btnStart/btn");
+            Quiet(0.5);
+            Assert.Equal(0, a.DownFlag);
+            Assert.Equal("http://download.example/magicar.apk", Application.OpenedUrls.Last());
         }
     }
 }

@@ -17,7 +17,7 @@ namespace Tests
         }
 
         // A fresh start of the old version: its config read anew, logged out, on a new device.
-        static void Start(Action prefs = null)
+        internal static void Start(Action prefs = null)
         {
             ConfigData.instance = new ConfigData();
             GameData.isLoginOK = false;
@@ -27,7 +27,7 @@ namespace Tests
             App.Start("LoginScene", prefs);
         }
 
-        static void StartToMenu()
+        internal static void StartToMenu()
         {
             Start();
             Assert.True(Engine.RunUntil(() => Shown("MainMenu"), 10f));
@@ -44,24 +44,24 @@ namespace Tests
             UI.GetGameWindowScript<UIMainMenu>(WindowID.WindowID_MainMenu).UpdateWindow(true);
         }
 
-        static bool Shown(string window)
+        internal static bool Shown(string window)
         {
             return GameObject.Find("UI Root/UIManager/" + window) != null;
         }
 
-        static GameObject Obj(string path)
+        internal static GameObject Obj(string path)
         {
             GameObject go = Player.Commands.Find(path, out string error);
             Assert.True(go != null, error);
             return go;
         }
 
-        static bool Active(string window, string path)
+        internal static bool Active(string window, string path)
         {
             return GameUtility.FindDeepChild(GameObject.Find("UI Root/UIManager/" + window), path).gameObject.activeInHierarchy;
         }
 
-        static string Text(string path)
+        internal static string Text(string path)
         {
             return Obj(path).GetComponent<UILabel>().text;
         }
@@ -71,24 +71,24 @@ namespace Tests
             return Obj(path).GetComponent<UISprite>().spriteName;
         }
 
-        static void Tap(string path)
+        internal static void Tap(string path)
         {
             Assert.StartsWith("tapped", Player.Commands.Run("tap " + path));
         }
 
         // A building's sub-button, after a tap on the building spreads them.
-        static void Open(string building, int button)
+        internal static void Open(string building, int button)
         {
             Tap("content/" + building + "/btn");
             Tap(building + "/btn/sbtn" + button);
         }
 
-        static bool Called(string call)
+        internal static bool Called(string call)
         {
             return AndroidJavaObject.Calls.Any(c => c.Contains(call));
         }
 
-        static bool Until(Func<bool> condition)
+        internal static bool Until(Func<bool> condition)
         {
             return Engine.RunUntil(() => { try { return condition(); } catch (Exception) { return false; } }, 10f);
         }
