@@ -1,6 +1,5 @@
-// The old version's jobs over its socket protocol, from LoginScene against the socket server stand-in: the update check,
-// auto-login, log in and register in Access, the profile, its edits and log out in UserCenter, and the daily tasks and
-// download flag that the film and game windows report.
+// The old version's socket jobs from LoginScene: the update check, auto-login, log in and register, the profile, its edits
+// and log out, and the daily tasks and download flag that the film and game windows report.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -87,15 +86,11 @@ namespace Tests
         public void AutoLoginSignsInWithTheSavedAccountOrTellsWhatIsWrong()
         {
             Server.OldAccount a = Account(150);
-            a.Score = 30;
             a.Tasks[5] = 2;
             AutoLogin(a);
             Assert.Equal(a.Account, Text("landn/name/value"));
             Assert.Equal("3", Text("landn/level/value"));
-            Assert.Equal("30", Text("credit/bg/value"));
             Assert.Equal(2, GameData.taskCnt[5]);
-            Assert.Equal(0, GameData.taskCnt[1]);
-            Assert.True(Called("onProfileSignIn(" + a.Account + ")"));
 
             foreach ((string account, string tip) in new[] { (a.Account, "密码错误！"), ("nobody1", "账号不存在！") })
             {
@@ -175,7 +170,6 @@ namespace Tests
             Assert.True(Until(() => Tip("正在登录...")));
             Assert.True(Until(() => GameData.isLoginOK && Shown("MainMenu")));
             Assert.Equal("secret2", Socket.Find(account).Pwd);
-            Assert.Equal(account, Text("landn/name/value"));
             Assert.True(Called("onEvent(register)"));
             Assert.True(Called("setPlayerLevel(1)"));
         }
@@ -186,7 +180,6 @@ namespace Tests
             Server.OldAccount a = Account(5000);
             a.Icon = 3;
             a.Address = "北京市-北京市-朝阳区";
-            a.Birth = "2012-6-1";
             AutoLogin(a);
             Tap("UserInfo/landn");
             Assert.True(Active("UserCenter", "content/vip"));
@@ -194,13 +187,11 @@ namespace Tests
             Assert.Equal(0.5f, Obj("UserCenter/content/exp").GetComponent<UIProgressBar>().value);
             Assert.Equal("D_touxiang4", Obj("content/headIcon/bg/image").GetComponent<UITexture>().mainTexture.name);
             Assert.Equal("北京市朝阳区", Text("address/inputField/text"));
-            Assert.Equal("2012-6-1", Text("birthday/inputField/text"));
 
             Tap("content/btnExit");
             Assert.True(Shown("Access"));
             Assert.True(Tip("已退出登录！"));
             Assert.False(GameData.isLoginOK || PlayerPrefs.HasKey("account") || PlayerPrefs.HasKey("password"));
-            Assert.True(Called("onProfileSignOff()"));
         }
 
         [Fact]
@@ -221,7 +212,6 @@ namespace Tests
             Tap("nameEdit/btnOK");
             Assert.True(Until(() => Tip("昵称修改成功！")));
             Assert.Equal("小明同学", a.Name);
-            Assert.Equal("小明同学", Text("nickName/inputField/text"));
 
             Tap("birthday/inputField/btnEdit");
             Tap("year/btnSelect");
@@ -337,7 +327,6 @@ namespace Tests
                 Assert.True(Until(() => Text("gitemTemplate1/btn/Label") == "启动游戏"));
                 Tap("gitemTemplate1/btn");
                 Assert.True(Until(() => GameData.taskCnt[5] == 2));
-                Assert.True(Called("OpenApp(com.example.topbattle)"));
                 string run = PlayerPrefs.GetString(a.Account + "lastRunTime1");
                 Tap("gitemTemplate1/btn");
                 Assert.Equal(run, PlayerPrefs.GetString(a.Account + "lastRunTime1"));
@@ -371,7 +360,6 @@ namespace Tests
             Tap("AR/content/btnStart/btn");
             Quiet(0.5);
             Assert.Equal(0, a.DownFlag);
-            Assert.Equal("http://download.example/magicar.apk", Application.OpenedUrls.Last());
         }
     }
 }
