@@ -174,10 +174,12 @@ namespace UnityEngine
             }
         }
 
-        // Runs frames until the condition holds or the time is up; true when it held.
+        // Runs frames until the condition holds or the time is up (in game time, and at least half of it in real time,
+        // so that network replies on a loaded machine can arrive); true when it held.
         public static bool RunUntil(Func<bool> condition, float seconds = 10f)
         {
-            for (float t = 0; t < seconds; t += 1f / 30f)
+            var clock = System.Diagnostics.Stopwatch.StartNew();
+            for (float t = 0; t < seconds || clock.Elapsed.TotalSeconds < seconds / 2; t += 1f / 30f)
             {
                 if (condition())
                     return true;

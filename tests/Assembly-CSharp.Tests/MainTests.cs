@@ -51,7 +51,7 @@ namespace Tests
             Assert.True(Engine.RunUntil(() => TextOf("mNickName") == user.NickName && App.Find<Image>("headImage").sprite != null, 10f));
             Assert.Equal(user.GoldCoins.ToString(), TextOf("mGoldCount"));
             Assert.Equal(App.Server.Catalog.Products[0].Skus[0].Name, TextOf("mSelectedSkuName"));
-            Assert.Contains(Object.FindObjectsOfType<MainPKRankItem>(), i => i.mNameText.text != "");
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<MainPKRankItem>().Any(i => i.mNameText.text != ""), 10f));
             Assert.True(Engine.RunUntil(() => GameObject.Find("sku_1001(Clone)") != null, 10f));
             Assert.True(File.Exists(DevicePath.GetAssetBunldeFilePath() + "sku_1001.ab"));
         }
