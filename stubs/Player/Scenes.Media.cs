@@ -26,31 +26,31 @@ namespace Player
                 Hide(game.mShowListButton, game.mShowListImage, game.mNewToyButton, game.mBgImage);
             };
 
-            Engine.Prefabs["RelatedItem"] = go => go.AddComponent<RelatedItem>();
-            Engine.Prefabs["MovieSetsItem"] = go => go.AddComponent<MovieSetsItem>();
-            Engine.Prefabs["RecommandItem"] = go => go.AddComponent<RecommandItem>();
-            Engine.Prefabs["MainIPItem"] = go => go.AddComponent<MainIPItem>();
-            Engine.Prefabs["MainSKUItem"] = go => go.AddComponent<MainSKUItem>();
-            Engine.Prefabs["IPZoomItem"] = go => go.AddComponent<IPZoomItem>();
-            Engine.Prefabs["ENTCommonItem"] = go => go.AddComponent<ENTCommonItem>();
-            Engine.Prefabs["ENTCommonHead"] = go => go.AddComponent<ENTCommonHead>().itemType = MisaFen.UI.ScrollItem.ItemType.Header;
-            Engine.Prefabs["ENTRecentItem"] = go => go.AddComponent<ENTRecentItem>().itemType = MisaFen.UI.ScrollItem.ItemType.Header1;
+            Prefab("Prefabs/RelatedItem", typeof(RelatedItem));
+            Prefab("Prefabs/MovieSetsItem", typeof(MovieSetsItem));
+            Prefab("Prefabs/RecommandItem", typeof(RecommandItem));
+            Prefab("Prefabs/MainIPItem", typeof(MainIPItem));
+            Prefab("Prefabs/MainSKUItem", typeof(MainSKUItem));
+            Prefab("Prefabs/IPZoomItem", typeof(IPZoomItem));
+            Prefab("Prefabs/ENTCommonItem", typeof(ENTCommonItem));
+            Prefab("Prefabs/ENTCommonHead", typeof(ENTCommonHead), MisaFen.UI.ScrollItem.ItemType.Header);
+            Prefab("Prefabs/ENTRecentItem", typeof(ENTRecentItem), MisaFen.UI.ScrollItem.ItemType.Header1);
             // The scroller demos (MisaFen.UI.Demo).
-            Engine.Prefabs["ScrollHeader"] = go => go.AddComponent<MyHeaderScrollItem>().itemType = MisaFen.UI.ScrollItem.ItemType.Header;
-            Engine.Prefabs["ScrollItem"] = go => go.AddComponent<MyScrollItem>();
-            Engine.Prefabs["ScrollItem2"] = go => go.AddComponent<MyScrollItem>();
-            Engine.Prefabs["CardItem"] = go => go.AddComponent<MisaFen.UI.MyCardItem>();
+            Prefab("Prefabs/ScrollHeader", typeof(MyHeaderScrollItem), MisaFen.UI.ScrollItem.ItemType.Header);
+            Prefab("Prefabs/ScrollItem", typeof(MyScrollItem));
+            Prefab("Prefabs/ScrollItem2", typeof(MyScrollItem));
+            Prefab("Prefabs/CardItem", typeof(MisaFen.UI.MyCardItem));
             // The dialog's alert hands the IP name and the zone to the view through the same two Texts.
-            Engine.Prefabs["RecommandDialogView"] = go =>
+            if (Resources.Load<GameObject>("Prefabs/RecommandDialogView").GetComponent("RecommandDialogView") == null)
             {
-                var view = go.AddComponent<RecommandDialogView>();
-                var alert = go.AddComponent<RecommandDialogAlert>();
+                var view = (RecommandDialogView)Prefab("Prefabs/RecommandDialogView", typeof(RecommandDialogView));
+                var alert = (RecommandDialogAlert)Prefab("Prefabs/RecommandDialogView", typeof(RecommandDialogAlert));
                 Object.DestroyImmediate(alert.texTitle.gameObject);
                 Object.DestroyImmediate(alert.texContent.gameObject);
                 alert.texTitle = view.mSourceText;
                 alert.texContent = view.mGetIndexValueText;
                 view.mGetIndexValueText.gameObject.SetActive(false);
-            };
+            }
         }
 
         static void Hide(params Component[] parts)

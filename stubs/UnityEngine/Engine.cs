@@ -32,9 +32,6 @@ namespace UnityEngine
         // The player's scene table: scene name → builds that scene's root objects.
         public static readonly Dictionary<string, Action> Scenes = new Dictionary<string, Action>();
 
-        // The player's prefab table: blank prefab name → adds what that prefab holds to each new copy of it.
-        public static readonly Dictionary<string, Action<GameObject>> Prefabs = new Dictionary<string, Action<GameObject>>();
-
         public static string ActiveScene { get; private set; } = "";
 
         public static event Action<string> SceneLoaded;

@@ -198,8 +198,6 @@ namespace UnityEngine
             copy.transform.SetParent(parent, false);
             if (parent == null)
                 Engine.AddRoot(copy);
-            if (sourceGo.asset && sourceGo.components.Count == 1 && !copy.asset && Engine.Prefabs.TryGetValue(sourceGo.name, out Action<GameObject> fill))
-                fill(copy);
             copy.Activate();
             return original is Component ? map[original] : copy;
         }
