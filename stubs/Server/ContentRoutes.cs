@@ -101,19 +101,13 @@ namespace Server
         // ENTVideoAlbumDtoBean (also fits ENTMovieBean and ENTToyMovieAlbumBean)
         JsonObject AlbumJson(Call call, AlbumInfo album)
         {
-            return new JsonObject
-            {
-                ["id"] = album.Id,
-                ["name"] = album.Name,
-                ["pics"] = call.Pics("album_" + album.Id),
-                ["desc"] = album.Desc,
-                ["sets"] = album.Videos.Count,
-                ["isIP"] = false,
-                ["isRecent"] = false,
-                ["isHistroy"] = false,
-                ["isRecommand"] = false,
-                ["defAlbumPic"] = call.Img("album_" + album.Id + "_def"),
-            };
+            JsonObject json = MovieJson(call, album);
+            json["isIP"] = false;
+            json["isRecent"] = false;
+            json["isHistroy"] = false;
+            json["isRecommand"] = false;
+            json["defAlbumPic"] = call.Img("album_" + album.Id + "_def");
+            return json;
         }
 
         // ENTToyMovieDtoBean
