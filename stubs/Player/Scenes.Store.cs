@@ -78,15 +78,5 @@ namespace Player
             list._direction = vertical ? MisaFen.UI.Scroller.Arrangement.Vertical : MisaFen.UI.Scroller.Arrangement.Horizontal;
             list.GetComponent<RectTransform>().sizeDelta = new Vector2(width, height);
         }
-
-        // Points an editor-wired field at the scene's object and drops the placeholder made for it.
-        static void Wire(Component c, string field, GameObject target)
-        {
-            FieldInfo f = c.GetType().GetField(field);
-            if (f.GetValue(c) is GameObject old && old != target)
-                UnityEngine.Object.DestroyImmediate(old);
-            f.SetValue(c, target);
-        }
-
     }
 }
