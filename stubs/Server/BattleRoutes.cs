@@ -146,7 +146,7 @@ namespace Server
             return new JsonObject { ["activate"] = true, ["propertyId"] = property.PropertyId };
         }
 
-        // UserToyBean: id is the SKU (goods) id.
+        // UserToyBean: the app reads propertyId as the SKU (goods) id that Main selects.
         JsonNode GetProperties(Call call)
         {
             IEnumerable<JsonNode> list = Properties.Where(p => p.OwnerId == call.User.UserId).Select(p =>
@@ -154,11 +154,10 @@ namespace Server
                 SkuInfo sku = Sku(p.GoodsId);
                 return (JsonNode)new JsonObject
                 {
-                    ["id"] = sku.Id,
                     ["name"] = sku.Name,
                     ["pic"] = call.Img("sku_" + sku.Id),
                     ["productId"] = ProductOfSku(sku.Id).Id,
-                    ["propertyId"] = p.PropertyId,
+                    ["propertyId"] = sku.Id,
                     ["hasBundle"] = sku.Bundle,
                 };
             });

@@ -421,16 +421,24 @@ namespace Tests
             Until(() => Find("mHeadScrollList") == null);
         }
 
+        // A tapped toy opens Main on its own SKU, here one that is not its IP's first.
         [Fact]
-        public void ToyListPutsTheScanTileBeforeTheUsersToys()
+        public void ToyListPutsTheScanTileBeforeTheUsersToysAndOpensMainOnTheTappedOne()
         {
             Home();
             lock (App.Server.Sync)
+            {
                 App.Server.Properties.Add(new Property { PropertyId = nextProperty++, GoodsId = 2001, OwnerId = UserId });
+                App.Server.Properties.Add(new Property { PropertyId = nextProperty++, GoodsId = 1002, OwnerId = UserId });
+            }
             Cmd("tap mMyToy");
-            Until(() => Find("Item01/mTitleTx") != null);
+            Until(() => Find("Item02/mTitleTx") != null);
             Assert.Equal("激活新玩具", Shown("Item00/mTitleTx"));
             Assert.Equal("烈焰陀螺", Shown("Item01/mTitleTx"));
+            Assert.Equal("小天马·粉精灵", Shown("Item02/mTitleTx"));
+            Cmd("send Item02 click");
+            Until(() => Engine.ActiveScene == "Main" && Find("mSelectedSkuName") != null && Shown("mSelectedSkuName") != "");
+            Assert.Equal("小天马·粉精灵", Shown("mSelectedSkuName"));
         }
 
         [Fact]

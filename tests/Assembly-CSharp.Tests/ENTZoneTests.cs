@@ -407,7 +407,7 @@ namespace Tests
             Assert.False(GameObject.Find(cells + "Item00").transform.Find("mImage").gameObject.activeSelf);
             Assert.Equal("烈焰陀螺", Title(cells + "Item01"));
             Send(cells + "Item01", "click");
-            Assert.Equal(("Main", 2, 60), (Engine.ActiveScene, PlayerPrefs.GetInt("KeyIPId"), PlayerPrefs.GetInt("KeySkuId")));
+            Assert.Equal(("Main", 2, 2001), (Engine.ActiveScene, PlayerPrefs.GetInt("KeyIPId"), PlayerPrefs.GetInt("KeySkuId")));
             new GameObject("UserToy", typeof(UserToyCtrl));
             Wait(cells + "Item00");
             Send(cells + "Item00", "click");
