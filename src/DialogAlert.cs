@@ -127,7 +127,7 @@ public class DialogAlert : MonoBehaviour
     }
     void StartFadeOut()
     {
-        BTween.Alpha(transform, 0, 1, Del);
+        BTween.Alpha(transform, 0, 1, Sure);
     }
     public void Del()
     {

@@ -603,6 +603,7 @@ namespace Tests
         {
             StartScanning();
             ScanQr(Photo, () => Active("CameraPrefab(Clone)") && MainShown(), true);
+            Engine.Run(0.1f); // the camera starts on the prefab's first frame
             PlayerPrefs.SetInt("KeySkuId", 0);
             Run("send CameraPrefab(Clone) TakePhotoClick");
             Until(() => PlayerPrefs.GetInt("KeySkuId") == 1001);
@@ -610,13 +611,13 @@ namespace Tests
             const string list = "Canvas/MainPageCtr/mMainCanvas/ARShowToyView(Clone)/mRecScroller/_content/";
             Until(() => Text(list + "Item02/mTitleTx") == "烈焰陀螺");
             Run("send " + list + "Item02 click");
-            Run("send SingleBtnDialog(Clone) Sure");
-            Until(() => PlayerPrefs.GetInt("KeySkuId") == 2001 && App.Server.PredictAdjustments.Any(r => r.Data.Contains("烈焰陀螺")));
-            Engine.Run(0.1f);
+            // The dialogs close by themselves and then apply the choice.
+            Until(() => Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName") == "烈焰陀螺" && GameObject.Find("SingleBtnDialog(Clone)") == null);
+            Assert.Equal(2001, PlayerPrefs.GetInt("KeySkuId"));
+            Assert.Contains(App.Server.PredictAdjustments, r => r.Data.Contains("烈焰陀螺"));
             Run("send MainPageCtr NotThisToyClick");
             Run("send ARShowToyView(Clone) OtherClick");
             Assert.True(Says("哎呀，那我们再试试其他玩具吧！"));
-            Run("send SingleBtnDialog(Clone) Sure");
             Until(() => Engine.ActiveScene == "QRScanScene");
         }
 
