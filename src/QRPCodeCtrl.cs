@@ -20,7 +20,6 @@ public class QRPCodeCtrl : MonoBehaviour {
 
     void OnDestroy()
     {
-        mTitleBar.BackHome();
     }
 
     void InitWebView()

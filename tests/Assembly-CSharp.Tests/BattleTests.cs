@@ -500,6 +500,12 @@ namespace Tests
             Assert.StartsWith("该防伪码已经被查询过了，第一次查询的时间是" + DateTime.Now.ToString("yyyy-MM-dd"), Text(Qr + "VBottom_Canvas/QueryText"));
             ScanQr("https://example.com/toy", () => Engine.ActiveScene == "QRPCodeH5");
             Assert.Equal("https://example.com/toy", SceneStateCtrl.instance.getCurrentSceneData());
+            // The page's title bar steps back once, to the scanner.
+            Until(() => GameObject.Find("TitleBar(Clone)") != null);
+            Run("send TitleBar(Clone) BackHome");
+            Until(() => Engine.ActiveScene == "QRScanScene");
+            Engine.Run(0.5f);
+            Assert.Equal("QRScanScene", Engine.ActiveScene);
         }
 
         [Fact]

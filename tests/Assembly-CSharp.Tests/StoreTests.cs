@@ -429,11 +429,10 @@ namespace Tests
             Do("send WebView ReceivedMessage misafen://router/game/open?packageName=com.toy.game&url=http%3A%2F%2F127.0.0.1%2Fg.apk&pic=p&name=n&gameId=3");
             Assert.Equal("http://127.0.0.1/g.apk", Application.OpenedUrls.Last());
 
-            var loaded = new List<string>();
-            Engine.SceneLoaded += loaded.Add;
             Do("send WebView ReceivedMessage misafen://router/game/h5/open?packageName=&url=http%3A%2F%2F127.0.0.1%2Fh5&pic=p&name=%E6%B8%B8%E6%88%8F&gameId=7");
-            Assert.True(Wait(() => loaded.Contains("H5Game")));
-            Engine.SceneLoaded -= loaded.Add;
+            Assert.True(Wait(() => Engine.ActiveScene == "H5Game"));
+            Engine.Run(0.5f);
+            Assert.Equal("H5Game", Engine.ActiveScene);
         }
 
         [Fact]
