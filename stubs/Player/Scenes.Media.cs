@@ -1,4 +1,4 @@
-// The Movie and H5Game scenes, the history tabs of User Home, and the prefabs of their lists and dialogs, of Main's IP carousel and of the scroller demos.
+// The Movie and H5Game scenes, the history tabs of User Home, and the prefabs of their lists and dialogs, of Main's IP carousel and SKU bar and of the scroller demos.
 using UnityEngine;
 using UnityEngine.UI;
 

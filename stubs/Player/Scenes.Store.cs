@@ -1,4 +1,4 @@
-// The store's scenes (OrderManager, BuyToy, ProductDetail, QRPCodeH5), the prefabs of their lists and of Main's SKU bar,
+// The store's scenes (OrderManager, BuyToy, ProductDetail, QRPCodeH5), the prefabs of their lists,
 // and the order tab of User Home, wired as the editor would.
 using System;
 using System.Reflection;
@@ -12,8 +12,6 @@ namespace Player
 
         static partial void Store()
         {
-            Prefab("Prefabs/MainSKUItem", typeof(MainSKUItem));
-            Prefab("Prefabs/MainIPItem", typeof(MainIPItem)); // Main's IP carousel, which fills the SKU bar
             Prefab("Prefabs/ENTToyBuyItem", typeof(ENTToyBuyItem));
             Prefab("Prefabs/ENTToyLastItem", typeof(ENTToyLastItem));
             Prefab("Prefabs/OrderDetailItem", typeof(OrderHisItem));
