@@ -1,5 +1,5 @@
 /*
- * 公共的网络回调：每日任务、下载标记和版本检查的回复写入 GameData。
+ * 公共的网络回调：每日任务、下载标记和版本检查的回复写入 GameData，完成的任务把奖励放进奖励框。
  */
 using UnityEngine;
 
@@ -23,6 +23,7 @@ public class NetCommonCallBack
 	{
 		if (timeCode == TimeCode.Success && response != null && response ["ok"].AsBoolean ()) {
 			GameData.taskCnt [request ["id"].AsInt ()] = response ["cnt"].AsInt ();
+			GiveReward (ConfigData.instance.dailyTaskConfig [request ["id"].AsInt ()]);
 		}
 	}
 
@@ -31,7 +32,20 @@ public class NetCommonCallBack
 	{
 		if (timeCode == TimeCode.Success && response != null && response ["ok"].AsBoolean ()) {
 			GameData.downFlag = response ["down_flag"].AsInt ();
+			GiveReward (ConfigData.instance.onceTaskConfig [request ["appid"].AsInt ()]);
 		}
+	}
+
+	//任务奖励：积分和经验按是否VIP计入，放进奖励框，主菜单下次更新时显示
+	static void GiveReward (ConfigData.CTaskReward reward)
+	{
+		int score = GameData.isVip ? reward.vScore : reward.nScore;
+		int exp = GameData.isVip ? reward.vExp : reward.nExp;
+		GameData.score += score;
+		GameData.exp += exp;
+		UIGainBox gainBox = UIManager.GetInstance ().GetGameWindowScript<UIGainBox> (WindowID.WindowID_GainBox);
+		gainBox.PushReward (reward.name, 1, score, true);
+		gainBox.PushReward (reward.name, 2, exp, true);
 	}
 
 	//版本检查

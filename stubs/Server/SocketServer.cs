@@ -1,6 +1,7 @@
 // Stand-in for the old version's game server: its sproto socket protocol on its own loopback port. Each packet is a
 // 4-byte big-endian length and UTF-8 JSON {"op","proto","session","arg"}, as the app's sproto stand-in writes it.
-// Accounts, profiles, daily task counts and download flags live in memory.
+// Accounts, profiles, daily task counts and download flags live in memory; a finished task adds its reward from the app's
+// own TaskRewardConfig.xml to the account's score and exp.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -10,6 +11,7 @@ using System.Net.Sockets;
 using System.Text;
 using System.Text.Json.Nodes;
 using System.Threading;
+using System.Xml.Linq;
 
 namespace Server
 {
@@ -38,6 +40,8 @@ namespace Server
         public HashSet<string> Silent = new HashSet<string>();
 
         TcpListener listener;
+
+        static readonly XElement Rewards = Config("TaskRewardConfig"), Levels = Config("ExpConfig");
 
         public int Port { get; private set; }
 
@@ -159,6 +163,21 @@ namespace Server
             return arg[key] == null ? 0 : (int)arg[key];
         }
 
+        static XElement Config(string name)
+        {
+            return XElement.Load(Path.Combine(Path.GetDirectoryName(typeof(SocketServer).Assembly.Location), name + ".xml"));
+        }
+
+        // The vip amounts from level 10 on, else the normal ones. As the app counts it, the level is that of the next
+        // threshold the exp has not passed, so level 10 starts past level 9's threshold.
+        static void Reward(OldAccount a, string table, int type)
+        {
+            XElement row = Rewards.Element(table).Elements("item").First(e => (int)e.Attribute("type") == type);
+            bool vip = a.Exp > (int)Levels.Element("Config").Elements("item").First(e => (int)e.Attribute("level") == 9).Attribute("exp");
+            a.Score += (int)row.Attribute(vip ? "vScore" : "nScore");
+            a.Exp += (int)row.Attribute(vip ? "vExp" : "nExp");
+        }
+
         JsonObject Answer(string proto, JsonObject arg)
         {
             OldAccount a;
@@ -221,12 +240,16 @@ namespace Server
                     if (a == null)
                         return new JsonObject { ["ok"] = false, ["id"] = id, ["cnt"] = 0 };
                     a.Tasks[id] = a.Tasks.GetValueOrDefault(id) + 1;
+                    Reward(a, "DailyTaskConfig", id);
                     return new JsonObject { ["ok"] = true, ["id"] = id, ["cnt"] = a.Tasks[id] };
                 case "set_down_flag":
                     int appid = Int(arg, "appid");
                     ok = a != null && appid >= 1 && appid <= 31;
                     if (ok)
+                    {
+                        Reward(a, "OnceTaskConfig", appid);
                         a.DownFlag |= 1 << (appid - 1);
+                    }
                     return new JsonObject { ["ok"] = ok, ["down_flag"] = a == null ? 0 : a.DownFlag };
                 case "check_need_update":
                     return new JsonObject { ["need_update"] = Str(arg, "version") != Version, ["version"] = Version };

@@ -1,5 +1,5 @@
 // The old version's socket jobs from LoginScene: the update check, auto-login, log in and register, the profile, its edits
-// and log out, and the daily tasks and download flag that the film and game windows report.
+// and log out, and the daily tasks and download flag that the film and game windows report, with their rewards.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -347,15 +347,41 @@ namespace Tests
         }
 
         [Fact]
-        public void DownloadingAGameSetsItsFlagOnce()
+        public void ALaunchedGamesTaskShowsItsRewardOnTheMenuAndCountsItIntoTheCredit()
         {
             Server.OldAccount a = Account();
+            AndroidJavaObject.InstalledPackages.Add("com.example.topbattle");
+            try
+            {
+                AutoLogin(a);
+                Open("top", 3);
+                Assert.True(Until(() => Text("gitemTemplate1/btn/Label") == "启动游戏"));
+                Tap("gitemTemplate1/btn");
+                Assert.True(Until(() => GameData.taskCnt[5] == 1));
+                Tap("Game/btnReturn");
+                Assert.True(Until(() => Shown("GainBox") && Text("GainBox/src") == "启动游戏"));
+                Assert.Equal("15", Text("GainBox/reward/number/value"));
+                Tap("GainBox/btnOK");
+                Assert.True(Until(() => Text("credit/bg/value") == "15"));
+                Assert.Equal(new[] { 15, 15 }, new[] { a.Score, a.Exp });
+            }
+            finally
+            {
+                AndroidJavaObject.InstalledPackages.Remove("com.example.topbattle");
+            }
+        }
+
+        [Fact]
+        public void DownloadingAGameSetsItsFlagOnceAndAVipGetsTheVipReward()
+        {
+            Server.OldAccount a = Account(4000);
             AutoLogin(a);
             Open("ar", 1);
             Assert.True(Until(() => Text("AR/content/btnStart/btn/Label") == "游戏下载"));
             Tap("AR/content/btnStart/btn");
             Assert.True(Until(() => GameData.downFlag == 8));
             Assert.Equal(8, a.DownFlag);
+            Assert.Equal(new[] { 100, 4100, 100, 4100 }, new[] { GameData.score, GameData.exp, a.Score, a.Exp });
             a.DownFlag = 0;
             Tap("AR/content/btnStart/btn");
             Quiet(0.5);
