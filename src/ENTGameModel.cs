@@ -97,6 +97,7 @@ public class ENTGameModel : BaseModel
 					gameDtoBean.isHistroy = !listBean[i].isRecommend;
 					gameDtoBean.isH5 = listBean[i].isH5;
 					gameDtoBean.readyDownloadPic = listBean[i].readyDownloadPic;
+					gameDtoBean.packageName = listBean[i].packageName;
 					gameDtoList.Add (gameDtoBean);
 				}
 				callback (gameDtoList, null);

@@ -178,6 +178,7 @@ public class GameCtrl : MonoBehaviour {
                     currentGame.id = mGameBean.id;
                     currentGame.url = mGameBean.url;
                     currentGame.isH5 = mGameBean.isH5;
+                    currentGame.packageName = mGameBean.packageName;
                     PicsBean pics = new PicsBean();
                     if (!string.IsNullOrEmpty(mGameBean.defGamePic)) {
                         pics.url = mGameBean.defGamePic; // 优先使用comet的图片            

@@ -205,6 +205,34 @@ namespace Tests
             Assert.True(Active(Cell("GamePanel", 1) + "/mHisImage"));
         }
 
+        // The recent cell's bean, and the page's own entry at the top of its list, keep the package name.
+        [Fact]
+        public void ANativeGameFromARecentCellDownloadsOrLaunchesIt()
+        {
+            const string Page = "Canvas/GamePlayingCtrl/gameListScroller/_content/";
+            Open(() => PlayGame(203));
+            Tab("ShowGame", "GamePanel");
+            Send(Cell("GamePanel", 1), "click");
+            Wait(Page + "Item01");
+            Application.OpenedUrls.Clear();
+            Send("GamePlayingCtrl", "StartGameClick");
+            Assert.EndsWith("/web/game/203?gameId=203", Assert.Single(Application.OpenedUrls));
+
+            AndroidJavaObject.InstalledPackages.Add("com.example.petmatch");
+            try
+            {
+                Send(Page + "Item01", "OnClick");
+                Send(Page + "Item00", "OnClick");
+                AndroidJavaObject.Calls.Clear();
+                Send("GamePlayingCtrl", "StartGameClick");
+                Assert.Contains(AndroidJavaObject.Calls, c => c.EndsWith("getLaunchIntentForPackage(com.example.petmatch)"));
+            }
+            finally
+            {
+                AndroidJavaObject.InstalledPackages.Remove("com.example.petmatch");
+            }
+        }
+
         [Fact]
         public void ThereAreNoCellsWhenTheServerListsAreEmpty()
         {
