@@ -113,6 +113,9 @@ public class AddressCtrl : MonoBehaviour
                 mAddressId = data.id;
                 mNameField.text = data.contact.ToString();
                 mContactField.text = data.phone.ToString();
+                province = data.province;
+                city = data.city;
+                district = data.district;
                 mLocationAddress.text=(data.province + data.city + data.district).ToString();
                 mDetailAddressField.text = data.address.ToString();
             }

@@ -215,8 +215,8 @@ namespace Tests
             Assert.Equal("", Order(code).Contact);
         }
 
-        [Fact]
-        public void AddressIsPrefilledPickedFromNearbyAndTheAreaListsThenConfirmed()
+        // A returning buyer with a saved default address, on the address panel of a paid order.
+        static string PaidOrderWithADefaultAddress()
         {
             App.StartSignedIn("Main");
             bool added = false;
@@ -226,6 +226,24 @@ namespace Tests
             App.Server.MarkOrderPaid(code);
             OpenPanel(1, code);
             Assert.True(Wait(() => TextOf(Addr + "mNameField") == "王五"));
+            return code;
+        }
+
+        [Fact]
+        public void TheDefaultAddressConfirmedAsItIsKeepsItsRegion()
+        {
+            string code = PaidOrderWithADefaultAddress();
+            Do("send AddressPanel confirmAddress");
+            Assert.True(Wait(() => Active("Canvas/OrderControl/mBuySuccess")));
+            Server.Address saved = App.Server.Addresses.Single(a => a.UserId == UserId);
+            Assert.Equal(new[] { "广东省", "广州市", "天河区", "广东省", "广州市", "天河区" },
+                new[] { Order(code).Province, Order(code).City, Order(code).District, saved.Province, saved.City, saved.District });
+        }
+
+        [Fact]
+        public void AddressIsPrefilledPickedFromNearbyAndTheAreaListsThenConfirmed()
+        {
+            string code = PaidOrderWithADefaultAddress();
             Assert.Equal("13700000000", TextOf(Addr + "mContactField"));
             Assert.Equal("广东省广州市天河区", TextOf(Addr + "mLocationAddress"));
             Assert.Equal("体育西路1号", TextOf(Addr + "mDetailAddressField"));
