@@ -23,7 +23,7 @@ public class URLParse {
         Dictionary<String, object> dic = new Dictionary<String, object>();
         paramDic = dic;
 
-        if (string.IsNullOrEmpty(urlString) || urlString.Length<15) {
+        if (string.IsNullOrEmpty(urlString) || urlString.Length<16) {
             return;
         }
 

@@ -38,7 +38,6 @@ namespace Player
                     if (home == null)
                         return;
                     Size(home.mOrderManagerPn.GetComponent<OrderManageCtrl>().hScroller, 1300, 520, false);
-                    home.mOrderManager.onValueChanged.AddListener(on => home.ShowOrderManager());
                 };
             }
         }

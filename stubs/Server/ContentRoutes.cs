@@ -179,14 +179,16 @@ namespace Server
         JsonNode Bootstrap(Call call)
         {
             BootstrapInfo info = Catalog.Bootstrap;
+            // An app below the newest version is offered it, and made to take it when the newest one is marked forced.
+            bool needUpgrade = call.Int("versionCode") < info.VersionCode;
             return new JsonObject
             {
                 ["awardPoolId"] = info.AwardPoolId,
                 ["upgrade"] = new JsonObject
                 {
-                    ["needUpgrade"] = info.NeedUpgrade,
+                    ["needUpgrade"] = needUpgrade,
                     ["downloadUrl"] = call.Base + "/web/download",
-                    ["forceUpdate"] = info.ForceUpdate,
+                    ["forceUpdate"] = needUpgrade && info.ForceUpdate,
                     ["versionName"] = info.VersionName,
                     ["versionCode"] = info.VersionCode,
                     ["updateRemark"] = info.UpdateRemark,

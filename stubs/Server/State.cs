@@ -171,7 +171,6 @@ namespace Server
         public long AwardPoolId;
         public string VersionName = "";
         public int VersionCode;
-        public bool NeedUpgrade;
         public bool ForceUpdate;
         public string UpdateRemark = "";
         public int MovieHookSeconds;

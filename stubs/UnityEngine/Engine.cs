@@ -1,5 +1,6 @@
-// The engine stand-in's loop: the scene's roots, frames (Start, Update, coroutines, Invoke, LateUpdate), Destroy at frame end,
-// and scene loading from the table that the host (the player) installs. Not part of Unity's API: the host drives it.
+// The engine stand-in's loop: the scene's roots, frames (Start, Update, coroutines, Invoke, LateUpdate), Destroy after
+// LateUpdate and before the end-of-frame coroutines, and scene loading from the table that the host (the player) installs.
+// Not part of Unity's API: the host drives it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -142,12 +143,12 @@ namespace UnityEngine
                 foreach (MonoBehaviour b in Running())
                     if (b.running && b.started)
                         Call(b, "LateUpdate", null, false);
-                foreach (MonoBehaviour b in AllBehaviours())
-                    foreach (Coroutine co in b.coroutines.ToList())
-                        co.Step(true);
                 foreach (Object o in destroyQueue.ToList())
                     DestroyNow(o);
                 destroyQueue.Clear();
+                foreach (MonoBehaviour b in AllBehaviours())
+                    foreach (Coroutine co in b.coroutines.ToList())
+                        co.Step(true);
             }
             finally
             {

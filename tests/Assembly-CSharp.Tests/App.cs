@@ -3,6 +3,10 @@ using System;
 using System.IO;
 using Server;
 using UnityEngine;
+using Xunit;
+
+// The app's and the engine stand-in's state is static, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Tests
 {

@@ -68,9 +68,12 @@ namespace Tests
         }
 
         [Fact]
-        public void UpgradeDialogOpensWhenTheServerAsksAndHidesExitWhenForced()
+        public void UpgradeDialogOpensBelowTheNewestVersionAndHidesExitWhenForced()
         {
-            App.Server.Catalog.Bootstrap.NeedUpgrade = true;
+            StartMain();
+            Assert.True(Engine.RunUntil(() => AppBootstrapManager.Instance.bootstrapData != null, 10f));
+            Assert.False(PlayerPrefs.HasKey("downloadUrlKey"));
+            App.Server.Catalog.Bootstrap.VersionCode = BuildSetting.GetVersionCode() + 1;
             App.Server.Catalog.Bootstrap.ForceUpdate = true;
             try
             {
@@ -80,7 +83,7 @@ namespace Tests
             }
             finally
             {
-                App.Server.Catalog.Bootstrap.NeedUpgrade = false;
+                App.Server.Catalog.Bootstrap.VersionCode = BuildSetting.GetVersionCode();
                 App.Server.Catalog.Bootstrap.ForceUpdate = false;
             }
         }
@@ -172,7 +175,7 @@ namespace Tests
             StartMain();
             var links = new Dictionary<string, string>
             {
-                { "misafen://router/dailySign", "SignIn" }, { "misafen://router/game", "ENTZone" },
+                { "misafen://router/dailySign", "SignIn" }, { "misafen://route", "Main" }, { "misafen://router/game", "ENTZone" },
                 { "misafen://router/user/completeReg", "UserHome" }, { "misafen://router/brandZone/detail?pId=2", "Main" },
             };
             foreach (var link in links)
