@@ -82,11 +82,14 @@ public class ConfigData
             strName = "zh_name";
             strDesc = "zh_desc";
         }
-        // Clearing these lets XMLLoad run again without keeping products or levels from an earlier
-        // load.
+        // Clearing these lets XMLLoad run again without keeping products, levels, regions or task
+        // rewards from an earlier load.
         pidDic.Clear();
         productsConfig.Clear();
         levelConfig.Clear();
+        dailyTaskConfig.Clear();
+        onceTaskConfig.Clear();
+        china = new CPlace();
 
         //读取多产品配置文件
         XmlElementRead.LoadXML("ProductConfig");
@@ -280,7 +283,7 @@ public class ConfigData
     /// returns that entry with a following one; GameData uses element 1 as the current level and
     /// next threshold, and element 0 as the previous threshold. Example with entries
     /// (1,0),(2,100),(3,300),(4,600) and exp 150: indexes 3 and 2 fail, index 1 matches, and
-    /// (1+1)%3 picks index 2, giving (2,100) and (3,300).
+    /// index 2 follows (the last row is paired with itself), giving (2,100) and (3,300).
     /// </summary>
     public CLevel[] GetLevelByExp(int exp)
     {

@@ -86,7 +86,7 @@ public class GameManager : MonoBehaviour
     bool CheckVersionChange()
     {
         // Returns true only when a stored Version differs from 1.5.1; with no Version key it
-        // returns false and writes nothing.
+        // returns false and stores 1.5.1, so a later version finds the key.
         if (PlayerPrefs.HasKey("Version"))
         {
             if (!"1.5.1".Equals(PlayerPrefs.GetString("Version")))
@@ -97,6 +97,10 @@ public class GameManager : MonoBehaviour
             {
                 PlayerPrefs.SetString("Version", "1.5.1");
             }
+        }
+        else
+        {
+            PlayerPrefs.SetString("Version", "1.5.1");
         }
         return false;
     }

@@ -33,6 +33,7 @@ public class UIMsgBox : UIBaseWindow
 	{
 		if (forceStay)
 			return;
+		forceStay = force;
 		FadeInOutUtility.FadeIn(GameUtility.FindDeepChild(this.gameObject, "root").gameObject, null);
 		GameUtility.FindDeepChild<UILabel>(this.gameObject, "src").text = text;
 		UIEventListener.Get(GameUtility.FindDeepChild(this.gameObject, "btnOK").gameObject).onClick = delegate(GameObject cb_go)
@@ -43,6 +44,7 @@ public class UIMsgBox : UIBaseWindow
 			{
 				FadeInOutUtility.FadeOut(GameUtility.FindDeepChild(this.gameObject, "root").gameObject, delegate() {
 					UIManager.GetInstance().HideWindow(WindowID.WindowID_MsgBox);
+					forceStay = false;
 				});
 			}
 		};

@@ -53,7 +53,6 @@ public class UISplash : UIBaseWindow
 			if (it > time)
 			{	
 				it = 0;
-				spTexture.mainTexture = splashs[sit];
 				if (!preLoad)
 				{
 					preLoad = true;
@@ -66,7 +65,7 @@ public class UISplash : UIBaseWindow
 				{
 					break;
 				}
-				
+				spTexture.mainTexture = splashs[sit];
 			}
 			yield return 0;
 		}

@@ -285,8 +285,10 @@ public class UIUserCenter : UIBaseWindow
                     t.gameObject.SetActive(true);
                 }
 
-                int nowYear = int.Parse(year.text);
-                int nowMonth = int.Parse(month.text);
+                // Before a year or month is chosen their labels are empty: no year counts as a leap year
+                // and no month as a 31-day one, so no day that could be right is hidden.
+                int nowYear = year.text == string.Empty ? 0 : int.Parse(year.text);
+                int nowMonth = month.text == string.Empty ? 1 : int.Parse(month.text);
 
                 if (nowMonth == 2)
                 {

@@ -214,6 +214,12 @@ namespace Tests
             Assert.Equal("小明同学", a.Name);
 
             Tap("birthday/inputField/btnEdit");
+            // February picked before any year: its days run to the 29th.
+            Tap("month/btnSelect");
+            Tap("month/list/Scroll View/Grid/niTemplate2");
+            Tap("day/btnSelect");
+            Assert.True(Active("UserCenter", "editBox/birthdayEdit/day/list/Scroll View/Grid/niTemplate29"));
+            Assert.False(Active("UserCenter", "editBox/birthdayEdit/day/list/Scroll View/Grid/niTemplate30"));
             Tap("year/btnSelect");
             Tap("year/list/Scroll View/Grid/niTemplate53");
             Tap("month/btnSelect");

@@ -109,6 +109,8 @@ namespace Tests
             Assert.True(Shown("Splash"));
             UITexture picture = GameUtility.FindDeepChild<UITexture>(GameObject.Find("UI Root/UIManager/Splash"), "Texture");
             Assert.Equal("logo", picture.mainTexture.name);
+            Assert.True(Engine.RunUntil(() => picture.mainTexture.name == "splash", 10f));
+            Assert.False(Shown("MainMenu"));
             Assert.True(Engine.RunUntil(() => Shown("MainMenu"), 10f));
             Assert.Equal("splash", picture.mainTexture.name);
             Assert.False(Shown("Splash"));
@@ -117,6 +119,12 @@ namespace Tests
             Assert.Equal("0", Text("landn/level/value"));
             Assert.Equal("0", Text("credit/bg/value"));
             Assert.True(Called("onEventBegin(app_run)"));
+            Assert.Equal("1.5.1", PlayerPrefs.GetString("Version"));
+
+            // The config read again holds the same regions.
+            int provinces = ConfigData.instance.china.subNames.Count;
+            ConfigData.instance.XMLLoad();
+            Assert.Equal(provinces, ConfigData.instance.china.subNames.Count);
         }
 
         [Fact]
@@ -386,6 +394,16 @@ namespace Tests
             Assert.Contains("欢迎回来", Obj("UIManager/Tip").GetComponentsInChildren<UILabel>().Select(l => l.text));
             Assert.True(Until(() => done));
             Assert.False(Shown("Tip"));
+
+            // A box that must stay keeps its text and its button through a later one.
+            bool updated = false;
+            UI.ShowWindow(WindowID.WindowID_MsgBox);
+            UI.GetGameWindowScript<UIMsgBox>(WindowID.WindowID_MsgBox).Init("请更新到新版本", () => updated = true, null, true);
+            Escape();
+            Assert.Equal("请更新到新版本", Text("MsgBox/src"));
+            Tap("MsgBox/btnOK");
+            Assert.True(updated);
+            Assert.True(Until(() => !Shown("MsgBox")));
 
             Escape();
             Assert.Equal("你确定退出应用吗？", Text("MsgBox/src"));
