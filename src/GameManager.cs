@@ -106,8 +106,13 @@ public class GameManager : MonoBehaviour
     }
  
  
-    void OnApplicationPause()
+    void OnApplicationPause(bool pauseStatus)
     {
+        // Unity calls this on pausing and again on resuming; only the pause ends the session.
+        if (!pauseStatus)
+        {
+            return;
+        }
         // Sign-off and sign-in happen only for a logged-in player, but app_run is ended here and
         // restarted on focus either way.
         if (GameData.isLoginOK)
@@ -118,8 +123,12 @@ public class GameManager : MonoBehaviour
         Umeng.Analytics.EventEnd("app_run");
     }
  
-    void OnApplicationFocus()
+    void OnApplicationFocus(bool hasFocus)
     {
+        if (!hasFocus)
+        {
+            return;
+        }
         if (GameData.isLoginOK)
         {
             Umeng.GA.ProfileSignIn (GameData.account);

@@ -17,6 +17,7 @@ public class ScoreManager : MonoBehaviour {
 
 	void Start () {
 		mScore = 0;	// reset the score first of all
+		PlayerPrefs.SetInt ("score", mScore);	// and the saved one, which GameEndState shows
 		mTpoint = GameObject.FindWithTag ("TPoint");
 
 		GetComponent<Text> ().text = string.Empty;

@@ -268,8 +268,10 @@ public class UIAR : UIBaseWindow
         {
             return;
         }
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        btnStart.GetComponent<GameItem>().Init(curGitem, jo.Call<bool>("CheckAppInstalled", curGitem.pkgName));
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (AndroidJavaObject jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            btnStart.GetComponent<GameItem>().Init(curGitem, jo.Call<bool>("CheckAppInstalled", curGitem.pkgName));
+        }
     }
 }

@@ -414,9 +414,9 @@ public class UIAnim : UIBaseWindow
 
     public override void HideWindow(System.Action action = null)
     {
-        if (content.activeSelf)
+        if (content.activeSelf && webViewObject != null)
         {
-            Destroy(webViewObject);
+            Destroy(webViewObject.gameObject);
         }
         base.HideWindow(action);
         SoundManager.instance.bgmSound.Play();

@@ -204,8 +204,10 @@ public class UIArena : UIBaseWindow
     void OnApplicationFocus()
     {
         if (curItem == null) return;
-        AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-        var jo = jc.GetStatic<AndroidJavaObject>("currentActivity");
-        btnStart.GetComponent<GameItem>().Init(curItem, jo.Call<bool>("CheckAppInstalled", curItem.pkgName));
+        using (AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer"))
+        using (var jo = jc.GetStatic<AndroidJavaObject>("currentActivity"))
+        {
+            btnStart.GetComponent<GameItem>().Init(curItem, jo.Call<bool>("CheckAppInstalled", curItem.pkgName));
+        }
     }
 }

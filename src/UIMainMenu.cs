@@ -415,6 +415,7 @@ public class UIMainMenu : UIBaseWindow
         foreach(var bd in subableBds.Values)
         {
             bd.PullBack();
+            onRotate -= bd.KeepBtnEuler;
             onRotate += bd.KeepBtnEuler;
             var cmpt = bd.gameObject.GetComponentInChildren<UISprite>();
             cmpt.color = new Color(1, 1, 1);
@@ -475,6 +476,7 @@ public class UIMainMenu : UIBaseWindow
 		attributes ["产品名称"] = selBD.pName;
 		Umeng.Analytics.Event ("click_product", attributes);
 		selBD.Spread();
+		onRotate -= selBD.KeepBtnEuler;
 		onRotate += selBD.KeepBtnEuler;
         var bdSpirte = go.GetComponent<UISprite>();
         bdSpirte.atlas = customAtlas.GetComponent<UIAtlas>();

@@ -84,6 +84,10 @@ public class UITip : UIBaseWindow
 			tItem.Init(MaxDepth);
 			tips.Add(text, tItem);
 		}
+		else if(callBack != null)
+		{
+			tItem.GetComponent<TweenAlpha>().onFinished.Add(new EventDelegate(callBack.Invoke));
+		}
 
 
 		tItem.Show();
