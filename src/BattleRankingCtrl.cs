@@ -46,7 +46,7 @@ public class BattleRankingCtrl : MonoBehaviour
             return;
         }
         BattleToyModel.GetTopList(-1, mUserId, delegate (int code, ListBean<BattleRankBean> list, ErrorBean error) {
-            if (list == null) {
+            if (list == null || mIsRegionRankSelected || mIsShowUserRank) {
                 mIsLoading = false;
                 return;
             }
@@ -71,7 +71,7 @@ public class BattleRankingCtrl : MonoBehaviour
             return;
         }
         BattleToyModel.GetTopList(mRegionCode, mUserId, delegate (int code, ListBean<BattleRankBean> list, ErrorBean error) {
-            if (list == null) {
+            if (list == null || !mIsRegionRankSelected || mIsShowUserRank) {
                 mIsLoading = false;
                 return;
             }
@@ -170,7 +170,7 @@ public class BattleRankingCtrl : MonoBehaviour
             code = mRegionCode;
         }
         BattleToyModel.GetMyList(mUserId, code, delegate (ListBean<BattleRankBean> list, ErrorBean error) {
-            if (list == null || list.list == null || list.list.Count < 1) {
+            if (list == null || list.list == null || list.list.Count < 1 || !mIsShowUserRank) {
                 mIsLoading = false;
                 return;
             }

@@ -20,7 +20,7 @@ public class GyroscopeEft : MonoBehaviour
     void Start()
     {
         thirdPersonCamera.LookAtTarget(true);
-        _origin = transform.position;
+        _origin = transform.eulerAngles;
         _gyro = Input.gyro;
         _gyro.enabled = true;
     }

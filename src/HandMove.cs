@@ -27,7 +27,7 @@ public partial class HandMove : MonoBehaviour {
 			moveSpeed = 0.0f;
 		}
 		this.transform.LookAt (world); // looks at target
-		this.transform.Translate (Vector3.forward*Time.deltaTime*moveSpeed);
+		this.transform.Translate (Vector3.forward*Mathf.Clamp(Time.deltaTime*moveSpeed, 0f, Vector3.Distance(this.transform.position, world)));
 
 	}
 }

@@ -262,6 +262,11 @@ public class OneVsOneCtr : MonoBehaviour {
 		BattleToyModel.StartBattle<StartBattleTeamsDto> (mPower, mLeftToyInfo, mRightToyInfo, (recordId,err)=>{
 			if (recordId != -1) {
 				mRecordId = recordId;
+			} else {
+				mSelectPower.SetActive (true);
+				mBottomStartBattle.gameObject.SetActive (true);
+				mBottomEndBattle.gameObject.SetActive (false);
+				ToolsUtils.ShowHintMessage (err.errMsg);
 			}
 		});
 	}
@@ -455,6 +460,7 @@ public class OneVsOneCtr : MonoBehaviour {
 		mRightScan.SetActive (false);
 		mGameOver.SetActive (false);
 		mBottomInToBattle.gameObject.SetActive (true);
+		mBottomInToBattle.onClick.RemoveAllListeners ();
 		mBottomInToBattle.onClick.AddListener (()=>{
 			InToBattle();
 		});

@@ -17,6 +17,10 @@ public class PowerCtr : MonoBehaviour {
 	}
 	public void SelectPower(int mLeftOnePower,int mRightOnePower)
 	{
+		OneHun.onValueChanged.RemoveAllListeners ();
+		TwoHun.onValueChanged.RemoveAllListeners ();
+		ThreeHun.onValueChanged.RemoveAllListeners ();
+		ForeHun.onValueChanged.RemoveAllListeners ();
 		OneHun.isOn = true;
 		TwoHun.isOn = false;
 		ThreeHun.isOn = false;

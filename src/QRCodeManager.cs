@@ -212,6 +212,10 @@ public class QRCodeManager : MonoBehaviour
 
 				this.SolveScanResult(data);
 
+			}else{
+				showNativeScan();
+
+				time = 0;
 			}
 
 		});

@@ -58,8 +58,7 @@ public class Timer : MonoBehaviour {
 		if (showTimeLeft) {
 			showTime = timeAvailable - curTime;
 			
-			// timeEnd is never reset, so the end messages go out on every frame after time runs
-			// out.
+			// Once time runs out the end messages go out and the timer stops updating.
 			if(showTime <= 0){
 				showTime = 0.0f;
 				timeEnd = true;
@@ -80,6 +79,7 @@ public class Timer : MonoBehaviour {
 			//当时间到了 切换吐司的提示 并且结束切西瓜 计算分数等 旋转头像
 			mPoints.GetComponent<ScoreManager>().SendMessage("GameEndState",true);
 			mGameEnd.GetComponent<VELVENOTouchSlicer>().SendMessage("GameEnd",true);
+			enabled = false;
 		}
 		
 	}

@@ -714,6 +714,13 @@ public class TwoVsTwoCtr : MonoBehaviour
 			{
 				mRecordId = recordId;
 			}
+			else
+			{
+				mSelectPower.SetActive(true);
+				mBottomStartBattle.gameObject.SetActive(true);
+				mBottomEndBattle.gameObject.SetActive(false);
+				ToolsUtils.ShowHintMessage(err.errMsg);
+			}
 		});
 	}
 
@@ -749,6 +756,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mRightTwoPanel.SetActive(false);
 		mGameOver.SetActive(false);
 		mBottomInToBattle.gameObject.SetActive(true);
+		mBottomInToBattle.onClick.RemoveAllListeners();
 		mBottomInToBattle.onClick.AddListener(delegate
 		{
 			InToBattle();

@@ -23,6 +23,10 @@ public class TwoVsTwoPowerCtr : MonoBehaviour
 
     public void SelectPower(int mLeftOnePower, int mLeftTwoPower, int mRightOnePower, int mRightTwoPower)
     {
+        OneHun.onValueChanged.RemoveAllListeners();
+        TwoHun.onValueChanged.RemoveAllListeners();
+        ThreeHun.onValueChanged.RemoveAllListeners();
+        ForeHun.onValueChanged.RemoveAllListeners();
         OneHun.isOn = true;
         TwoHun.isOn = false;
         ThreeHun.isOn = false;

@@ -287,6 +287,24 @@ namespace Tests
             Until(() => Active("Canvas/BattleHomeCtrl") && !Active("Canvas/OneVsOne"));
         }
 
+        // An expired session: the server refuses the start, the view says so and stays ready; the refreshed session starts it.
+        [Fact]
+        public void ARefusedStartLeavesTheOneVsOneReadyToStart()
+        {
+            OpenArena(60, 300, 62, 200);
+            Run("send BattleHomeCtrl PK1vs1");
+            Scan("OneVsOne/mAddLeftToy", "T2001A");
+            Scan("OneVsOne/mAddRightToy", "T2002A");
+            string session = PlayerPrefs.GetString("sessionId");
+            App.Server.ExpireSession(session);
+            Run("tap OneVsOne/BottomPanle(Clone)/mStartBattle");
+            Until(() => Active("Canvas/OneVsOne/BottomPanle(Clone)/mStartBattle"), 5f);
+            Assert.Equal("会话已过期，请重新登录", Hint());
+            Assert.True(Active("Canvas/OneVsOne/mSelectPower") && !Active("Canvas/OneVsOne/BottomPanle(Clone)/mEndBattle"));
+            Until(() => PlayerPrefs.GetString("sessionId") != session);
+            Start("OneVsOne", 1);
+        }
+
         [Fact]
         public void WeakDuplicateAndForeignTopsAreNotAdded()
         {
@@ -463,10 +481,10 @@ namespace Tests
         }
 
         // The native scanner's answer: a code, or a photo when photo is set.
-        static void ScanQr(string code, Func<bool> shown, bool photo = false)
+        static void ScanQr(string code, Func<bool> shown, bool photo = false, float seconds = 30f)
         {
             Run("send QRCodeManager " + (photo ? "RecieveToyImageFromNative " : "RecieveScanContentFromNative ") + code);
-            Until(shown);
+            Until(shown, seconds);
         }
 
         static void Settle()
@@ -506,6 +524,16 @@ namespace Tests
             Until(() => Engine.ActiveScene == "QRScanScene");
             Engine.Run(0.5f);
             Assert.Equal("QRScanScene", Engine.ActiveScene);
+        }
+
+        [Fact]
+        public void AScanWithoutNetworkReopensTheScanner()
+        {
+            StartScanning();
+            UnityEngine.Application.internetReachability = NetworkReachability.NotReachable;
+            ScanQr("V1001TOP", () => ScannerOpens("openAR") == 2, false, 5f);
+            UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            ScanQr("V1001TOP", () => Active(Qr + "VTop_Canvas"));
         }
 
         [Fact]
@@ -625,6 +653,43 @@ namespace Tests
             Run("send ARShowToyView(Clone) OtherClick");
             Assert.True(Says("哎呀，那我们再试试其他玩具吧！"));
             Until(() => Engine.ActiveScene == "QRScanScene");
+        }
+
+        // A click walks HandMove to its point, where it stays; a still gyroscope keeps GyroscopeEft's own rotation.
+        [Fact]
+        public void HandMoveStopsOnItsPointAndTheGyroscopeTiltStartsFromTheRotation()
+        {
+            App.Start("DeavaGame");
+            Camera camera = new GameObject("Camera").AddComponent<Camera>();
+            camera.transform.position = new Vector3(0, 10, 0);
+            camera.transform.rotation = Quaternion.Euler(90, 0, 0);
+            Transform hand = new GameObject("Hand").AddComponent<HandMove>().transform;
+            Transform gyro = new GameObject("Gyro").transform;
+            gyro.position = new Vector3(4, 2, 0);
+            gyro.rotation = Quaternion.Euler(0, 30, 0);
+            gyro.gameObject.AddComponent<GyroscopeEft>();
+            Vector3 target = new Vector3(1.05f, 0, 2.02f);
+            SystemInfo.supportsGyroscope = true;
+            try
+            {
+                Input.mousePosition = camera.WorldToScreenPoint(target);
+                Input.mouseButton = true;
+                Engine.Run(0.01f);
+                Input.mouseButton = false;
+                Engine.Run(2f);
+                Vector3 stop = hand.position;
+                Engine.Run(0.5f);
+                Assert.Equal(stop, hand.position);
+            }
+            finally
+            {
+                Input.mouseButton = false;
+                Input.mousePosition = Vector3.zero;
+                SystemInfo.supportsGyroscope = false;
+            }
+            Assert.True(Vector3.Distance(target, hand.position) < 0.001f);
+            Assert.Equal(30f, gyro.eulerAngles.y, 1);
+            Assert.Equal(0f, gyro.eulerAngles.x, 1);
         }
 
         [Fact]
