@@ -362,6 +362,7 @@ public class AccountModel : BaseModel
         {
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
+                callBack(jsonData, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {

@@ -183,7 +183,7 @@ public class AddressCtrl : MonoBehaviour
         string name = mNameField.text.ToString().Trim();
         string contact = mContactField.text.ToString().Trim();
         string address = mDetailAddressField.text.ToString().Trim();
-        string location = mLocationAddress.text.ToString().Trim();
+        string location = (province + city + district).Trim();
         if (string.IsNullOrEmpty(name))
         {
             ToolsUtils.ShowHintMessage("联系人不能为空");

@@ -119,6 +119,10 @@ public class BattleToyModel : BaseModel
 				ErrorBean errorBean = SOLRIVANNetworkErrorManager.CreateErrorBean(jsonData);
 				callback(-1, errorBean);
 			}
+			else{
+				ErrorBean errorBean = new ErrorBean(500, "网络不通");
+				callback(-1, errorBean);
+			}
 		});
     }
 

@@ -97,7 +97,7 @@ public class ENTBuyToyCtrl : MonoBehaviour
 		dict_data.Add("来源入口","其他直接购买");
 		dict_data.Add("是否列表第一个玩具",bean.first?"是":"否");
 		dict_data.Add("相关IP",mIpName);
-		dict_data.Add("相关SKU",bean.name);
+		dict_data.Add("相关SKU",mSkuName);
 		UmengConn.UmengMutilStaticstic("Dplus_BuyToyId",dict_data);
 
 		PlayerPrefs.SetInt ("OrderManagerShowId", 0);

@@ -90,10 +90,12 @@ public class ExChangePowerDialog : MonoBehaviour {
                     dialogAlert.mChangePower.text = mCurrentGettedPower + string.Empty;
                     dialogAlert.mChangeCoins.text = (mCoinCount - mInputCoinsCount) + string.Empty;
                     dialogAlert.mChangePowers.text = (mPowerCount + mCurrentGettedPower) + string.Empty;
+                } else {
+                    mInputCoinsCount = 0;
                 }
             }
         }
-        if (!autoDestroy && Input.GetMouseButtonUp(0)) {
+        if (!autoDestroy && Input.GetMouseButtonUp(0) && !Model3DSlider.IsPointerOverGameObject()) {
             Del();
         }
     }

@@ -147,6 +147,7 @@ public class GuideCtrl : MonoBehaviour
         {
             MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/NewerGuide/GuideClickIP2"));
         }
+        mIsToPlayIP = false;
     }
 
     void PlaySku2()

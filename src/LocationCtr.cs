@@ -10,7 +10,7 @@ public class LocationCtr : MonoBehaviour
 	public static LocationCtr GetInstance ()
 	{
 		if (instance == null) {
-			instance = new LocationCtr ();
+			instance = new GameObject ("LocationCtr").AddComponent<LocationCtr> ();
 		}
 		return instance;
 	}

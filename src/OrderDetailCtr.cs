@@ -68,7 +68,7 @@ public class OrderDetailCtr : MonoBehaviour {
 
 
     void ShowLogistics(GetOrderDetailBean data) {
-        if (data.hasLogistics)
+        if (data.hasLogistics && data.logistics != null)
         {
             mLogisticsPanel.SetActive(true);
             mEmptyLogistics.SetActive(false);

@@ -16,7 +16,7 @@ public class OrderManageCtrl : MonoBehaviour
     {
         var userId = PlayerPrefs.GetInt("userId", -1);
         ToyOrderModel.getMyOrder(userId, 1, 500, (OrderHistoryBean bean, ErrorBean err) => {
-            if (bean.count>0)
+            if (bean != null && bean.count>0)
             {
                 adapter.setData(bean.list);
                 if (hScroller != null)

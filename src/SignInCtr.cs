@@ -65,6 +65,9 @@ public class SignInCtr : MonoBehaviour {
             if(succ){
 				this.Invoke("PlaySound",1.0f);
                 this.ChangeSignButtonText();
+                if(tempSignBean == null){
+                    return;
+                }
                 var signRewardList = tempSignBean.rewardList;
                 tempSignBean.days += 1;
                 for(int i = 0; i < tempSignBean.days; i++){

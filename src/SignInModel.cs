@@ -56,6 +56,8 @@ public class SignInModel : BaseModel {
                         } else if(signBean.rewardList.Count - CountOfResidual == 2){
 							signBean.rewardList.RemoveAt(signBean.rewardList.Count - 1);
 							signBean.rewardList.RemoveAt(signBean.rewardList.Count - 1);
+						} else if(signBean.rewardList.Count - CountOfResidual == 3){
+							signBean.rewardList.RemoveRange(CountOfResidual, 3);
 						}
 						if(signBean.days < signBean.rewardList.Count){
 							signBean.rewardList [signBean.days].items [0].isNextDay = true;
@@ -85,7 +87,7 @@ public class SignInModel : BaseModel {
 		if(month == 1 || month == 3 || month == 5 || month == 7 || month == 8 || month == 10 || month == 12){
 			return 31;
 		}else if(month == 2){
-			return 29;
+			return System.DateTime.IsLeapYear(System.DateTime.Now.Year) ? 29 : 28;
 		}else{
 			return 30;
 		}

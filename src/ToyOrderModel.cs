@@ -25,6 +25,11 @@ public class ToyOrderModel : BaseModel
                 ErrorBean err = SOLRIVANNetworkErrorManager.CreateErrorBean(jsonData);
                 callBack(null, err);
             }
+            else
+            {
+                ErrorBean err = new ErrorBean(500, "网络不通");
+                callBack(null, err);
+            }
         });
 
     }

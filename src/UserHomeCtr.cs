@@ -166,7 +166,7 @@ public class UserHomeCtr : MonoBehaviour
     {
         AccountModel.SetAvatar(PlayerPrefs.GetInt("userId", -1), url, (obj, err) =>
         {
-            if (err.errorCode == 200)
+            if (err == null)
             {
                 Debug.Log("修改头像成功");
             }

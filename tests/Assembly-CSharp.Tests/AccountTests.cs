@@ -2,6 +2,7 @@
 // accounts (by name or by QQ), passwords, the account panels, User Home's tabs, avatars and toys, the monthly sign-in,
 // the soul-power exchange, the power tiers and the newcomer guide; with the input checks and server answers they branch on.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using Server;
@@ -48,6 +49,25 @@ namespace Tests
             Cmd("send " + dialog + " Sure");
             Engine.Run(0.1f);
             return text;
+        }
+
+        // The app's log from the action on, until the condition holds on it.
+        static string Logged(Action action, Func<string, bool> until)
+        {
+            TextWriter console = Console.Out;
+            StringWriter log = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(log));
+            try
+            {
+                Debug.unityLogger.logEnabled = true;
+                action();
+                Until(() => until(log.ToString()));
+                return log.ToString();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
         }
 
         static void Type(string panel, params string[] fields)
@@ -414,7 +434,7 @@ namespace Tests
             Cmd("send UserHomeCtr ShowHeadScroll");
             Until(() => Find("Item03") != null);
             string url = App.Server.Url + "/img/" + App.Server.Catalog.Avatars[2] + ".png";
-            Cmd("send Item02 OnClick");
+            Logged(() => Cmd("send Item02 OnClick"), log => log.Contains("修改头像成功"));
             Until(() => Me.AvatarUrl == url);
             Image head = App.Find<UserHomeCtr>("UserHomeCtr").mHeadImage;
             Until(() => head.sprite != null && head.sprite.texture.name == url);
@@ -467,7 +487,7 @@ namespace Tests
             Scene("SignIn");
             Until(() => Find("Item00/dayText") != null);
             DateTime now = DateTime.Now;
-            int days = now.Month == 2 ? 29 : DateTime.DaysInMonth(now.Year, now.Month);
+            int days = DateTime.DaysInMonth(now.Year, now.Month);
             Assert.Equal(now.Month + " 月    签 到 奖 励", Shown("monthTitleText"));
             Assert.Equal(days, UnityEngine.Object.FindObjectsOfType<SignItem>().Length);
             Assert.Equal("第" + days + "天", Shown("Item" + (days - 1) + "/dayText"));
@@ -488,6 +508,20 @@ namespace Tests
             Until(() => Find("signButton/Text") != null && Shown("signButton/Text") == "返回");
         }
 
+        // The list did not come (no network as the page opened); the button still signs in.
+        [Fact]
+        public void SigningInWithoutTheListStillSignsIn()
+        {
+            OnMain();
+            UnityEngine.Application.internetReachability = NetworkReachability.NotReachable;
+            Cmd("send MainPageCtr LoadSignIn");
+            Scene("SignIn");
+            UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
+            string log = Logged(() => Cmd("send SignInCtr SignButtonClick"), _ => Find("signButton/Text") != null && Shown("signButton/Text") == "返回");
+            Assert.DoesNotContain("NullReferenceException", log);
+            Assert.Contains(DateTime.Today, Me.SignIns);
+        }
+
         [Fact]
         public void ExchangingCoinsForSoulPowerShowsTheSumsAndPays()
         {
@@ -496,13 +530,17 @@ namespace Tests
             lock (App.Server.Sync)
                 App.Server.Properties.Add(toy);
             int rate = AppBootstrapManager.Instance.GetExchangeSoulPower(), coins = Me.GoldCoins, power = 0;
-            ExChangePowerDialog.Show(Resources.Load("Prefabs/BattleDialog"), GameObject.Find("Canvas").transform, toy.PropertyId, 100,
+            Action show = () => ExChangePowerDialog.Show(Resources.Load("Prefabs/BattleDialog"), GameObject.Find("Canvas").transform, toy.PropertyId, 100,
                 "兑换魂力", "兑换", rate, 0.5f, (ok, newPower) => power = newPower);
+            show();
             Type("BattleDialog(Clone)", "mInputCoins", "30");
             Engine.Run(0.1f);
             Assert.Equal((30 * rate).ToString(), Shown("mChangePower"));
             Assert.Equal((coins - 30).ToString(), Shown("mChangeCoins"));
             Assert.Equal((100 + 30 * rate).ToString(), Shown("mChangePowers"));
+            UnityEngine.Application.internetReachability = NetworkReachability.NotReachable;
+            Cmd("send BattleDialog(Clone) SureExchange");
+            UnityEngine.Application.internetReachability = NetworkReachability.ReachableViaLocalAreaNetwork;
             Type("BattleDialog(Clone)", "mInputCoins", (coins + 1).ToString());
             Engine.Run(0.1f);
             Cmd("send BattleDialog(Clone) SureExchange");
@@ -514,6 +552,11 @@ namespace Tests
             Until(() => power == 100 + 30 * rate && Find("BattleDialog(Clone)") == null);
             Assert.Equal(coins - 30, Me.GoldCoins);
             Assert.Equal(coins - 30, AccountManager.Instance.userInfo.goldCoins);
+            // Opened again, the empty field buys nothing.
+            show();
+            Engine.Run(0.1f);
+            Cmd("send BattleDialog(Clone) SureExchange");
+            Assert.False(Engine.RunUntil(() => Me.GoldCoins != coins - 30, 2f));
         }
 
         [Fact]

@@ -397,6 +397,18 @@ namespace Tests
         }
 
         [Fact]
+        public void MyOrdersWithoutNetworkShowTheEmptyPanel()
+        {
+            App.StartSignedIn("Main");
+            PlayerPrefs.SetInt("UserHomeTab", 1);
+            SceneStateCtrl.instance.ShowUserHomePage(null);
+            Assert.True(Wait(() => Engine.ActiveScene == "UserHome"));
+            UnityEngine.Application.internetReachability = NetworkReachability.NotReachable;
+            Do("tap mOrderManager");
+            Assert.True(Wait(() => TextOf("Canvas/UserHomeCtr/mOrderManagerPn/UserInfoEmptyPanle(Clone)/mContent") == "还没有购买过玩具喔"));
+        }
+
+        [Fact]
         public void CancellingAnUnpaidOrderShowsItClosedAndAPaidOneCannotBeCancelled()
         {
             App.StartSignedIn("Main");
