@@ -74,7 +74,7 @@ public class ENTCommonHead : ScrollItem
         if (mData is ENTGameDtoBean)
         {
             var bean = (ENTGameDtoBean)mData;
-            dict.Add("专辑名称", bean.name);
+            dict.Add("游戏名称", bean.name);
             UmengConn.UmengMutilStaticstic("Dplus_ClickGameId", dict);
             SceneStateCtrl.instance.ShowH5Game(mData);
         }

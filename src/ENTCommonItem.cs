@@ -84,6 +84,7 @@ public class ENTCommonItem : ScrollItem
             {
                 mItemBg.sprite = Resources.Load("UI/User/person_toy_dikuang", typeof(Sprite)) as Sprite;
                 mTitleTx.text = bean.name;
+                mImage.gameObject.SetActive(true);
 				UnityImageLoader.ImageLoader.GetInstance().Display(mImage, bean.pic);
             }
         }

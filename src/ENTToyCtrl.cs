@@ -89,6 +89,12 @@ public class ENTToyCtrl : MonoBehaviour
                 mProductAdapter.setData(listBean);
                 mProductScroller.Refresh();
             }
+            else
+            {
+                mPlaceholderImage.gameObject.SetActive(true);
+                mProductAdapter.setData(new List<ENTToyBean>());
+                mProductScroller.Refresh();
+            }
         });
     }
     public void SwitchToy(ENTToyProductBean bean)

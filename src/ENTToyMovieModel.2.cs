@@ -160,9 +160,9 @@ public class ENTToyMovieModel : BaseModel
                     ListBean<ENTToyMoviePlaylistBean> listBean  = SOLRIVANJsonUtils.Deserialize<ListBean<ENTToyMoviePlaylistBean>>(jsonData);
                     List<ENTToyMovieDtoBean> tempList = new List<ENTToyMovieDtoBean>();
                     if(listBean!=null && listBean.list.Count>0){
-                        ENTToyMovieDtoBean dtoBean = new ENTToyMovieDtoBean();
-                        PicsBean picbean = new PicsBean();
                         foreach(ENTToyMoviePlaylistBean moviePlaylistBean in listBean.list){
+                            ENTToyMovieDtoBean dtoBean = new ENTToyMovieDtoBean();
+                            PicsBean picbean = new PicsBean();
                             picbean.url=moviePlaylistBean.ipLogo2;
                             dtoBean.pics=picbean;
                             tempList.Add(dtoBean);

@@ -100,10 +100,10 @@ public class ENTZoneCtl : MonoBehaviour
         InitTitleBar();
         SetupSprite();
         GuessBuy();
-        // A missing key yields 0, so the first visit opens the films tab; stored values above 3
-        // also fall back to 0.
+        // A missing key yields 0, so the first visit opens the films tab; stored values above 3,
+        // and the games tab while the remote game switch is off, also fall back to 0.
         int index = PlayerPrefs.GetInt("ENTZoneIndex");
-        index = (index > 3) ? 0 : index;
+        index = (index > 3 || (index == 2 && !AppBootstrapManager.Instance.GetGameSwitchConf())) ? 0 : index;
         SwitchTabState(index);
         // The remote game switch decides whether the games tab title and button show at all;
         // ShowGame checks it again so the tab can't be entered while it is hidden.
@@ -140,7 +140,7 @@ public class ENTZoneCtl : MonoBehaviour
             if (bean != null)
             {
                 mGoodId = bean.id;
-                mNewToyButton.gameObject.SetActive(true);
+                mNewToyButton.gameObject.SetActive(!mToyPn.activeSelf);
                 UnityImageLoader.ImageLoader.GetInstance().Display(mRecToyImage, bean.pic);
             }
         }

@@ -15,6 +15,10 @@ public class MovieHisCtrl : MonoBehaviour {
     void Start () {
         int userId = PlayerPrefs.GetInt("userId");
         MovieHistoryModel.GetMovieHistory(userId, 1, 500, (List<MovieHistoryBean> listBean, ErrorBean errorBean) => {              
+            if (listBean == null)
+            {
+                return;
+            }
             if (listBean.Count > 0)
             {
                

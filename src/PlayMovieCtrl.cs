@@ -249,7 +249,7 @@ public class PlayMovieCtrl : MonoBehaviour {
                 int posX = Screen.width - (int)(80.0f * scale);
                 mFullScreenWebView.insets = new UniWebViewEdgeInsets(posY - 40, posX - 30, 0, 0);
                 
-            } else if (!mStopWebViewAnim) {
+            } else if (mStopWebViewAnim) {
                 mWebView.insets = new UniWebViewEdgeInsets(webViewTop, webViewLeft, webViewBottom, (int)(25.0f * scale));
                 mFullScreenWebView.insets = new UniWebViewEdgeInsets(fullScreenTop, fullScreenLeft + webViewRight - (int)(35.0f * scale), fullScreenBottom, (int)(25.0f * scale));
             }
@@ -460,6 +460,7 @@ public class PlayMovieCtrl : MonoBehaviour {
 		if(mMovieBean == null && mToyMovieBean == null)
 		{
             int zone = PlayerPrefs.GetInt("ENTZoneIndex");
+            mFromType = zone == 1 ? movieFromType.movieFromToyMovieType : movieFromType.movieFromAnimationType;
             mRecommandDialog = new RecommandDialogAlert();
             mRecommandDialog.InitDialogAlert(Resources.Load("Prefabs/RecommandDialogView"), mTitleName, zone.ToString());
 			mIsShowDialog = true;

@@ -60,6 +60,10 @@ public class PlayingMovieHisCtrl : MonoBehaviour
     {
         int userId = PlayerPrefs.GetInt("userId");
         PlayingMovieHistoryModel.GetPlayVideoHistory(userId, 1, 100, (List<PlayingMovieHistoryBean> list, ErrorBean errorBean) => {
+            if (list == null)
+            {
+                return;
+            }
             if (list.Count > 0)
             {
                 mList = list;

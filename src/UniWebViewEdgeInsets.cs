@@ -17,12 +17,12 @@ public class UniWebViewEdgeInsets {
 	
 	//operators
 	public static bool operator == (UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		// Calls Equals on the left operand, so that operand must not be null.
-		return inset1.Equals(inset2);
+		// Two nulls are equal; a null and an instance are not.
+		return ReferenceEquals(inset1, null) ? ReferenceEquals(inset2, null) : inset1.Equals(inset2);
 	}
 	
 	public static bool operator != (UniWebViewEdgeInsets inset1, UniWebViewEdgeInsets inset2) {
-		return !inset1.Equals(inset2);
+		return !(inset1 == inset2);
 	}
 	
 	//Override Equals and GetHashCode

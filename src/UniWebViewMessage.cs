@@ -21,7 +21,7 @@ public struct UniWebViewMessage {
 			// Whole split is just for unity. Unity will break if you have more than one "://" so we put it back together here.
 			string tempString = string.Empty;
 			for (int i=1; i<splitInit.Length; i++) {
-				tempString += splitInit[i];
+				tempString += (i > 1 ? "://" : "") + splitInit[i];
 			}
 			
 			// extract path and arguments, if any, from string

@@ -132,6 +132,9 @@ namespace Tests
                 Send("ENTZoneCtl", "ShowGame");
                 Assert.Equal(0, PlayerPrefs.GetInt("ENTZoneIndex"));
                 Assert.False(Active(Content + "GamePanel"));
+                Send("AppGlobal", "GetPullUpMeesageFromNative misafen://router/game");
+                Engine.Run(0.2f);
+                Assert.True(Active(Content + "MoviePanel") && !Active(Content + "GamePanel"));
             }
             finally
             {

@@ -318,6 +318,32 @@ namespace Tests
             Assert.Equal("小天马儿歌 晚安歌", Text(Movie + "mTitleText"));
         }
 
+        // The playing episode scrolled out of the list and back is still the one another pick deselects.
+        [Fact]
+        public void AnEpisodeScrolledOutAndBackIsDeselectedByTheNextPick()
+        {
+            AlbumInfo album = App.Server.Catalog.Albums.First(a => a.Id == 101);
+            List<VideoInfo> videos = album.Videos;
+            album.Videos = Enumerable.Range(1, 12).Select(i => new VideoInfo { Id = 1100 + i, Name = "第" + i + "集" }).ToList();
+            try
+            {
+                OpenMovie();
+                GameObject list = GameObject.Find(Movie + "hScroller");
+                foreach (float x in new[] { -2000f, 0f })
+                {
+                    list.transform.Find("_content").GetComponent<RectTransform>().anchoredPosition = new Vector2(x, 0);
+                    list.GetComponent<ScrollRect>().onValueChanged.Invoke(Vector2.zero);
+                }
+                Run("send " + Movie + "hScroller/_content/Item01 OnClick");
+                Assert.True(Selected("hScroller", 1));
+                Assert.False(Selected("hScroller", 0));
+            }
+            finally
+            {
+                album.Videos = videos;
+            }
+        }
+
         // The time watched is reported under the album left, then the new album's episodes load.
         [Fact]
         public void ARelatedAlbumSwitchesAndReportsTheAlbumLeft()
@@ -361,7 +387,6 @@ namespace Tests
             Assert.Equal(0, film.insets.top + film.insets.left + film.insets.bottom + film.insets.right);
             Assert.Equal(0, button.insets.right);
             Run("send WebView ReceivedMessage uniwebview://fullscreen");
-            Engine.Run(0.1f);
             Assert.Equal(right, film.insets.right);
         }
 
@@ -401,6 +426,14 @@ namespace Tests
             Run("send Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01 click");
             Until(() => !Active("Canvas/RecommandDialogView(Clone)") && Text(Movie + "mTitleText") == "一起做手工");
             Assert.Contains(Play(1512), UniWebView.LoadedUrls);
+
+            // The Movie scene without scene data suggests for the zone last saved, here toy-play.
+            App.StartSignedIn("Main");
+            PlayerPrefs.SetInt("ENTZoneIndex", 1);
+            Engine.LoadScene("Movie");
+            Until(() => Active("Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01"));
+            Run("send Canvas/RecommandDialogView(Clone)/mRecScroller/_content/Item01 click");
+            Until(() => Text(Movie + "mTitleText") == "一起做手工" && Active(Movie + "vScroller/_content/Item00"));
         }
 
         [Fact]
@@ -512,18 +545,33 @@ namespace Tests
             Assert.Equal(Url("/web/game/201?gameId=201"), UniWebView.LastUrl);
         }
 
-        // An expired session: the tab shows neither a list nor the empty panel.
-        [Fact]
-        public void AHistoryTabShowsNothingWhenTheServerRefuses()
+        // An expired session: the tab shows neither a list nor the empty panel, and throws nothing.
+        [Theory]
+        [InlineData("mAnimHis", "mMovieHisPn")]
+        [InlineData("mGamePlayHis", "mPlayingMovieHisPn")]
+        [InlineData("mGameHis", "mGameHisPn")]
+        public void AHistoryTabShowsNothingWhenTheServerRefuses(string toggle, string panel)
         {
             StartMain();
             App.Server.ExpireSession(PlayerPrefs.GetString("sessionId"));
-            Run("send MainPageCtr LoadUserHomePage");
-            Until(() => Engine.ActiveScene == "UserHome");
-            Player.Commands.Run("tap " + Home + "mGameHis");
-            Engine.Run(2f);
-            Assert.False(Active(Home + "mGameHisPn/UserInfoEmptyPanle(Clone)"));
-            Assert.False(Active(Home + "mGameHisPn/hScroller/_content/Item00"));
+            var log = new System.IO.StringWriter();
+            System.IO.TextWriter console = Console.Out;
+            Debug.unityLogger.logEnabled = true;
+            Console.SetOut(log);
+            try
+            {
+                Run("send MainPageCtr LoadUserHomePage");
+                Until(() => Engine.ActiveScene == "UserHome");
+                Player.Commands.Run("tap " + Home + toggle);
+                Engine.Run(2f);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            Assert.DoesNotContain("NullReferenceException", log.ToString());
+            Assert.False(Active(Home + panel + "/UserInfoEmptyPanle(Clone)"));
+            Assert.False(Active(Home + panel + "/hScroller/_content/Item00"));
         }
 
         // ---- Main's IP carousel and zoomed grid ----
@@ -543,6 +591,16 @@ namespace Tests
             StartMain();
             GameObject carousel = GameObject.Find("Canvas/MainPageCtr/mIPListCtrl/mScroller");
             Assert.True(UnityEngine.UIInput.Drag(carousel, new Vector2(-300, 0), 3));
+            Until(() => PlayerPrefs.GetInt("KeyIPId") == 2);
+            Engine.Run(1f);
+            Assert.Equal("烈焰陀螺", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));
+        }
+
+        [Fact]
+        public void TheCarouselsArrowShowsTheNextIP()
+        {
+            StartMain();
+            Run("send Canvas/MainPageCtr/mIPListCtrl/mScroller OnBtnRightClick");
             Until(() => PlayerPrefs.GetInt("KeyIPId") == 2);
             Engine.Run(1f);
             Assert.Equal("烈焰陀螺", Text("Canvas/MainPageCtr/mSKUListCtrl/mSelectedSkuName"));

@@ -458,6 +458,8 @@ namespace Tests
             Assert.True(Wait(() => UniWebView.LastUrl == App.Server.Url + "/web/qr/1"));
             Do("send WebView ReceivedMessage misafen://router/game/open?packageName=com.toy.game&url=http%3A%2F%2F127.0.0.1%2Fg.apk&pic=p&name=n&gameId=3");
             Assert.Equal("http://127.0.0.1/g.apk", Application.OpenedUrls.Last());
+            Do("send WebView ReceivedMessage misafen://router/game/open?packageName=com.toy.game&url=http://127.0.0.1/g2.apk&pic=p&name=n&gameId=3");
+            Assert.Equal("http://127.0.0.1/g2.apk", Application.OpenedUrls.Last());
 
             Do("send WebView ReceivedMessage misafen://router/game/h5/open?packageName=&url=http%3A%2F%2F127.0.0.1%2Fh5&pic=p&name=%E6%B8%B8%E6%88%8F&gameId=7");
             Assert.True(Wait(() => Engine.ActiveScene == "H5Game"));

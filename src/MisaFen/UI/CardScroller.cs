@@ -396,7 +396,7 @@ namespace MisaFen.UI
                     newY = mViewSize.y / 2;
                 }else if(mAlign == Alignment.BottomCenter)
                 {
-                    newY = (-1.0f * (mViewSize.y - mCardSize.y / 2.0f));
+                    newY = -mViewSize.y / 2;
                 }
                 float newScale = GetScaleValue(-fValue, mCurveCenter + item.CenterOffSet);
                 float depth = GetDepthValue(-fValue, mCurveCenter + item.CenterOffSet);
@@ -460,6 +460,7 @@ namespace MisaFen.UI
             if (!mCanChangeItem)
                 return;
             mCanChangeItem = false;
+            mOnEnableCallBack = true;
             bool isRight = false;
             if (targetValue > mOriginValue)
             {

@@ -436,7 +436,7 @@ namespace MisaFen.UI
             }
             else
             {
-                _content.sizeDelta = new Vector2(_itemPositions[_itemPositions.Length - 1].x + _itemSizes[index].x + rightMargin, _content.sizeDelta.y);
+                _content.sizeDelta = new Vector2(_itemPositions[index].x + _itemSizes[index].x + rightMargin, _content.sizeDelta.y);
                 _contentSize.x = _content.rect.width;
             }
         }
@@ -449,7 +449,7 @@ namespace MisaFen.UI
 
             float max = 0f;
             int _index = _itemPositions.Length - 1;
-            for (int i = _itemPositions.Length-1; i >index; i--)
+            for (int i = _itemPositions.Length-1; i >=index; i--)
             {
                 if (isVertical())
                 {

@@ -407,7 +407,10 @@ namespace MisaFen.UI
         private void Reset()
         {
             ScrollRect scrollRect = base.gameObject.GetComponent<ScrollRect>();
-            scrollRect.StopMovement();
+            if (null != scrollRect)
+            {
+                scrollRect.StopMovement();
+            }
             ClearItems();
 
             _content.localPosition = Vector3.zero;
@@ -434,7 +437,8 @@ namespace MisaFen.UI
         /// <summary>
         /// Scroller must be set before Index, because the Index setter calls back into the scroller
         /// for position, size and anchors. After the adapter binds the data, the highlight is
-        /// restored by comparing the index with _curSelectedItemIndex.
+        /// restored by comparing the index with _curSelectedItemIndex, and that item becomes the
+        /// current selection again.
         /// </summary>
         protected void CreateItem(int index)
         {
@@ -448,6 +452,10 @@ namespace MisaFen.UI
             _itemList.Add(item);
 
             item.OnSelected(_curSelectedItemIndex == index ? true : false);
+            if (_curSelectedItemIndex == index)
+            {
+                _curSelectedItem = item;
+            }
         }
 
 
@@ -717,7 +725,7 @@ namespace MisaFen.UI
                     MoveToLast();
                     return;
                 }
-                position.y = pos.y - _scrollViewSize.y / 2.0f + size.y / 2.0f;
+                position.y = -pos.y - _scrollViewSize.y / 2.0f + size.y / 2.0f;
                 if (position.y < 0)
                 {
                     position.y = 0;
