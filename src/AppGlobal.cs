@@ -132,6 +132,9 @@ public class AppGlobal : MonoBehaviour
                     m_isShowingAlert = false;
 
                 }
+                else {
+                    DialogAlert.Show(Resources.Load("Prefabs/SingleBtnDialog"), error.errMsg, OnCloseDialog);
+                }
             });
         }
   
@@ -158,6 +161,7 @@ public class AppGlobal : MonoBehaviour
                 PlayerPrefs.SetString("sessionId", data.sessionId);
                 PlayerPrefs.SetInt("userId", data.userId);
                 PlayerPrefs.Save();
+                m_isShowingAlert = false;
             }
             else
             {

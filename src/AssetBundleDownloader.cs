@@ -59,11 +59,11 @@ public class AssetBundleDownloader : MonoBehaviour {
 		}
         if (mABwww != null && mABwww.error == null)
         {
-            callback(mABwww.bytes, true, discCache.GetPath(name));
+            callback(mABwww.bytes, true, discCache.GetPath(name+".ab"));
         }
         else
         {
-            callback(null, false, discCache.GetPath(name));
+            callback(null, false, discCache.GetPath(name+".ab"));
         }
     }
 
@@ -72,6 +72,7 @@ public class AssetBundleDownloader : MonoBehaviour {
        return File.Exists(discCache.GetPath(DevicePath.GetRuntimePlatform() + ".manifest"));
     }
 	public void Cancel(){
+		StopAllCoroutines ();
 		if (mABwww != null) {
 			mABwww.Dispose ();
 		}

@@ -11,6 +11,7 @@ public class AssetBundleLoaderMgr : MonoBehaviour
     public UsePrefabData usePrefabData = null;
 
     private Coroutine mRoutine;
+    private Action<UnityEngine.Object> mCallback;
 
     private string assetTail = ".ab";
     void Awake(){
@@ -35,7 +36,8 @@ public class AssetBundleLoaderMgr : MonoBehaviour
     private static AssetBundleCreateRequest mAssetBundleRequest = null;
     public void LoadAssetBundle(string name, string modelName, Action<UnityEngine.Object> callback)
     {
-        Cancel(callback);
+        Cancel(mCallback);
+        mCallback = callback;
         mRoutine = StartCoroutine(LoaderRes(GetPath(name + assetTail),modelName, (UnityEngine.Object obj) => {
             callback(obj);
         })); 
@@ -70,6 +72,7 @@ public class AssetBundleLoaderMgr : MonoBehaviour
             {
                 mAssetBundleRequest.assetBundle.Unload(false);
             }
+            mRoutine = null;
             callback(null);
         }
     }

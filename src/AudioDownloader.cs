@@ -88,6 +88,7 @@ public class AudioDownloader : MonoBehaviour
     }
     public void Cancel()
     {
+        StopAllCoroutines();
         if (mAudiowww != null)
         {
             mAudiowww.Dispose();

@@ -1,5 +1,5 @@
 /*
- * Offers its own lazily created SceneStateCtrl, separate from SceneStateCtrl.instance, and
+ * Offers SceneStateCtrl.instance, with its back stack, and
  * JumpMainScene loads the Main scene whatever argument it gets.
  */
 using UnityEngine;
@@ -15,7 +15,7 @@ public class SceneJumpCtrl
 	public static SceneStateCtrl instance {
 		get {
 			if (_instance == null) {
-				_instance = new SceneStateCtrl ();
+				_instance = SceneStateCtrl.instance;
 				_stack = new List<System.Object> ();
 			}
 

@@ -284,13 +284,13 @@ public class SceneStateCtrl
     }
 
     /// <summary>
-    /// Steps back one entry, and an empty stack is a no-op. With [Main, ViewA, ViewB] it destroys
+    /// Steps back one entry, and the bottom entry is never popped. With [Main, ViewA, ViewB] it destroys
     /// ViewB and re-shows ViewA. With [Main, ViewA, SceneX] it pops SceneX, drops ViewA and reloads
     /// Main.
     /// </summary>
     public void Back(object data = null)
     {
-        if (_stack.Count <= 0)
+        if (_stack.Count <= 1)
         {
             return;
         }

@@ -12,9 +12,9 @@ namespace AssemblyCSharp
         }
 
         public static T Deserialize<T>(JsonData data) {
-            object obj = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(data.ToJson());
+            object obj = data == null ? null : Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(data.ToJson());
             if (obj == null) {
-                obj = new BaseBean();
+                obj = System.Activator.CreateInstance<T>();
             }
             return (T)obj;
         }

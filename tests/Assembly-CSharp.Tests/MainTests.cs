@@ -2,6 +2,7 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -19,6 +20,14 @@ namespace Tests
         {
             App.StartSignedIn("Main");
             Assert.True(Engine.RunUntil(() => PlayerPrefs.GetInt("KeySkuId", -1) > 0, 20f));
+        }
+
+        // No scene stack yet, as in a new run that opens Main directly.
+        static void NewSceneStack()
+        {
+            foreach (System.Type type in new[] { typeof(SceneStateCtrl), typeof(SceneJumpCtrl) })
+                type.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            typeof(SceneStateCtrl).GetField("_stack", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
         }
 
         [Fact]
@@ -152,6 +161,31 @@ namespace Tests
         }
 
         [Fact]
+        public void ExpiredSessionBeforeTheUserIsKnownSetsUpTheDeviceAndLaterAlertsStillShow()
+        {
+            App.StartSignedIn("Main");
+            int userId = PlayerPrefs.GetInt("userId");
+            string old = PlayerPrefs.GetString("sessionId");
+            App.Server.ExpireSession(old);
+            App.Start("Main", () => { PlayerPrefs.SetInt("userId", userId); PlayerPrefs.SetString("sessionId", old); });
+            Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("sessionId") != old, 10f));
+            Player.Commands.Run("send AppGlobal NetworkErrorAlert");
+            Assert.Contains(Object.FindObjectsOfType<DialogAlert>(), d => d.texContent.text == "网络异常");
+        }
+
+        [Fact]
+        public void ExpiredSessionThatCannotBeRenewedShowsWhy()
+        {
+            StartMain();
+            Assert.True(Engine.RunUntil(() => AccountManager.Instance.userInfo != null, 10f));
+            lock (App.Server.Sync)
+                App.Server.Users.Remove(PlayerPrefs.GetInt("userId"));
+            App.Server.ExpireSession(PlayerPrefs.GetString("sessionId"));
+            Player.Commands.Run("send MainPageCtr GetUserInfo");
+            Assert.True(Engine.RunUntil(() => Object.FindObjectsOfType<DialogAlert>().Any(d => d.texContent.text == "账号不存在"), 10f));
+        }
+
+        [Fact]
         public void UnknownAccountOnTheIpListResetsTheStoredUser()
         {
             App.StartSignedIn("Main");
@@ -173,9 +207,10 @@ namespace Tests
         public void DeepLinksOpenTheirScenes()
         {
             StartMain();
+            NewSceneStack();
             var links = new Dictionary<string, string>
             {
-                { "misafen://router/dailySign", "SignIn" }, { "misafen://route", "Main" }, { "misafen://router/game", "ENTZone" },
+                { "misafen://router/scan", "QRScanScene" }, { "misafen://router/dailySign", "SignIn" }, { "misafen://route", "Main" }, { "misafen://router/game", "ENTZone" },
                 { "misafen://router/user/completeReg", "UserHome" }, { "misafen://router/brandZone/detail?pId=2", "Main" },
             };
             foreach (var link in links)
@@ -242,6 +277,20 @@ namespace Tests
             Engine.Frame(0.02f);
             Assert.Equal("SignIn", Engine.ActiveScene);
             TitleBarCtr.initTitleTab(new GameObject("Canvas").transform).OnMainMenu();
+            Engine.Frame(0.02f);
+            Assert.Equal("Main", Engine.ActiveScene);
+        }
+
+        [Fact]
+        public void BackOnMainKeepsMainToComeBackTo()
+        {
+            StartMain();
+            NewSceneStack();
+            SceneStateCtrl.instance.Back();
+            Assert.Null(SceneStateCtrl.instance.getCurrentSceneData());
+            Player.Commands.Run("send MainPageCtr LoadSignIn");
+            Engine.Frame(0.02f);
+            SceneStateCtrl.instance.Back();
             Engine.Frame(0.02f);
             Assert.Equal("Main", Engine.ActiveScene);
         }

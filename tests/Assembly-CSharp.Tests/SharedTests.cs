@@ -1,9 +1,13 @@
 // Shared media and plumbing on the Main scene: images, model bundles, the IP slogan, sharing, web pages, analytics and native jumps, scene behaviours.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Reflection;
+using System.Threading;
+using AssemblyCSharp;
+using LitJson;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityImageLoader;
@@ -41,6 +45,13 @@ namespace Tests
         static bool Called(string call)
         {
             return AndroidJavaObject.Calls.Any(c => c.Contains(call));
+        }
+
+        // Waits, with no frame run, until the downloader's current request has its reply.
+        static void Replied(object downloader, string field)
+        {
+            var www = (WWW)downloader.GetType().GetField(field, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(downloader);
+            Assert.True(SpinWait.SpinUntil(() => www.isDone, 5000));
         }
 
         static byte[] Wav(int rate, int samples)
@@ -105,6 +116,45 @@ namespace Tests
             Assert.Null(GameObject.Find("sku_1002(Clone)"));
             Assert.False(File.Exists(Bundle("sku_1002")));
             Assert.False(ABVersionManager.instance.existBundelWithSkuId(1002));
+        }
+
+        [Fact]
+        public void DownloadsAskedForAgainAnswerOnlyTheNewRequest()
+        {
+            App.Start("Main");
+            var got = new List<string>();
+            AssetBundleDownloader bundles = AssetBundleDownloader.instance();
+            bundles.Get(App.Server.Url + "/bundle/sku_1002.ab", "sku_1002", (b, ok, path) => got.Add(path), null);
+            Replied(bundles, "mABwww");
+            bundles.Get(App.Server.Url + "/bundle/sku_2001.ab", "sku_2001", (b, ok, path) => got.Add(path), null);
+            AudioDownloader audio = AudioDownloader.instance();
+            string slogan = App.Server.Url + "/audio/" + App.Server.Catalog.Products[1].Slogan + ".wav";
+            audio.Get(App.Server.Url + "/audio/" + App.Server.Catalog.Products[0].Slogan + ".wav", (c, ok, url) => got.Add(url + ok));
+            Replied(audio, "mAudiowww");
+            audio.Get(slogan, (c, ok, url) => got.Add(url + ok));
+            Assert.True(Engine.RunUntil(() => got.Count >= 2, 10f));
+            Engine.Run(0.5f);
+            Assert.Equal(new[] { Bundle("sku_2001"), slogan + true }, got.OrderBy(g => g.StartsWith("http")));
+            Assert.False(File.Exists(Bundle("sku_1002")));
+        }
+
+        [Fact]
+        public void ModelLoadAskedForAgainAnswersTheCancelledOneWithNothing()
+        {
+            StartMain();
+            var got = new List<string>();
+            Main.mABLoadManager.LoadAssetBundle("sku_1001", "sku_1001", o => got.Add("first " + o?.name));
+            Main.mABLoadManager.LoadAssetBundle("sku_1001", "sku_1001_b", o => got.Add("second " + o?.name));
+            Assert.True(Engine.RunUntil(() => got.Count >= 2, 10f));
+            Engine.Run(0.2f);
+            Assert.Equal(new[] { "first ", "second sku_1001_b" }, got);
+        }
+
+        [Fact]
+        public void ReplyWithNullDataGivesAnEmptyBean()
+        {
+            JsonData reply = JsonMapper.ToObject("{\"state\":{\"code\":200,\"msg\":\"\"},\"data\":null}");
+            Assert.Null(SOLRIVANJsonUtils.Deserialize<SceneWarnBean>(reply["data"]).orderInfo);
         }
 
         [Fact]
