@@ -534,8 +534,8 @@ public partial class MainPageCtrl : MonoBehaviour {
 			PlayerPrefs.Save();
 			LitJson.JsonData jsonObj = JsonDb.Parse(jsonStr);
 			//缓存安装老用户数据
-			string userId= ((LitJson.JsonData)jsonObj ["userId"]).ToString();
-			string sessionId = ((LitJson.JsonData)jsonObj ["sessionId"]).ToString ();
+			string userId= jsonObj ["userId"].ToString();
+			string sessionId = jsonObj ["sessionId"].ToString ();
 
 			if(!string.IsNullOrEmpty(userId) && !string.IsNullOrEmpty(sessionId)){
 				PlayerPrefs.SetInt("userId",int.Parse(userId));
@@ -827,7 +827,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 				mNickName.text = userInfo.nickName;
 				string imageUrl = userInfo.avatarUrl;
 				//加载头像文件
-				UnityImageLoader.ImageLoader.GetInstance().Display((MaskableGraphic)headImage,imageUrl);
+				UnityImageLoader.ImageLoader.GetInstance().Display(headImage,imageUrl);
 				mGoldCount.text = AccountManager.Instance.userInfo.goldCoins.ToString();
 			}
 

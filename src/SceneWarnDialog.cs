@@ -23,7 +23,7 @@ public class SceneWarnDialog : MonoBehaviour
 
     public GameObject InitDialogAlert(Object prefab, int dialogType,string imageUrl,SceneWarnBean sceneWarnBean)
     {
-        CanvasScaler canvasScaler = FindObjectOfType<CanvasScaler>() as CanvasScaler;
+        CanvasScaler canvasScaler = FindObjectOfType<CanvasScaler>();
         SetupDialog(canvasScaler, prefab, dialogType,imageUrl);
         mSceneWarnBean = sceneWarnBean;
         return contentGameObject;

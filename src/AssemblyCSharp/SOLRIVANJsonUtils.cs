@@ -21,7 +21,7 @@ namespace AssemblyCSharp
 
         public static T DeserializeWithString<T>(string dataString) {
             var obj = Pathfinding.Serialization.JsonFx.JsonReader.Deserialize<T>(dataString);
-            return (T)obj;
+            return obj;
         }
 
         public static string UnDeserialize(object data) {
