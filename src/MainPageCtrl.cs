@@ -391,7 +391,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 
 			ToyIPModel.GetProductIpList(userId, (ToyIPBean data, ErrorBean err)=>{
 				if(err!=null){
-					if(err.errorCode==5002003){
+					if(err.errorCode==NetworkCode.UserNOtExist){
 						PlayerPrefs.SetInt ("userId", -1);
 					}
 				}
@@ -808,7 +808,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 		map.Add ("skuName", mSkuInfo.name);
 
 		dict.Add ("data", map);
-		dict.Add ("type", 3);
+		dict.Add ("type", (int)SceneState.BuyToy);
 		SceneStateCtrl.instance.ShowBuyToy (dict);
 		GuideCtrl.SaveGuideState (GuideCtrl.GUIDE_TYPE_SHOP);
 		UmengStatistics("点击商店");

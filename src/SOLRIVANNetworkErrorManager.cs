@@ -11,10 +11,10 @@ public class SOLRIVANNetworkErrorManager
     public static Dictionary<int , string> ErrorDictionary() {
         Dictionary<int, string> d = new Dictionary<int, string>();
         d.Add(500, "未知错误");
-        d.Add(5002003, "账号不存在");
-        d.Add(5002005, "密码错误");
-        d.Add(5002009, "账号或密码为空");
-        d.Add(5002013, "需用QQ登录");
+        d.Add(NetworkCode.UserNOtExist, "账号不存在");
+        d.Add(NetworkCode.PasswordErr, "密码错误");
+        d.Add(NetworkCode.AccountAndPwdEmpty, "账号或密码为空");
+        d.Add(NetworkCode.NeedQQLogin, "需用QQ登录");
         return d;
     }
 
