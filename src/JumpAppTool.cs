@@ -35,23 +35,23 @@ public class JumpAppTool : MonoBehaviour {
         {
             string pkgName = "com.misafen.one";
             AndroidJavaClass jc = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject uri = new AndroidJavaObject("android.content.Intent");
+            AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
             // The Java setters return the Intent itself, which is why they are called with an
             // object result type.
-            uri.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
+            intent.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
 
             AndroidJavaClass jclass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uRL = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + pkgName);
+            AndroidJavaObject uri = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + pkgName);
 
-            uri.Call<AndroidJavaObject>("setData", uRL);
+            intent.Call<AndroidJavaObject>("setData", uri);
             // Setting the package limits which app may answer the intent; on Android,
             // startActivity fails if that store is not installed, so callers can check
             // hasInstalledQQDownloader first.
-            uri.Call<AndroidJavaObject>("setPackage", "com.tencent.android.qqdownloader");
+            intent.Call<AndroidJavaObject>("setPackage", "com.tencent.android.qqdownloader");
 
             AndroidJavaClass jcAC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject obj_Activity = jcAC.GetStatic<AndroidJavaObject>("currentActivity");
-            obj_Activity.Call("startActivity", uri);
+            obj_Activity.Call("startActivity", intent);
         }
     }
 
@@ -64,18 +64,18 @@ public class JumpAppTool : MonoBehaviour {
         if (!Application.isEditor)
         {
             AndroidJavaClass jc = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject uri = new AndroidJavaObject("android.content.Intent");
-            uri.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
+            AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
+            intent.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
 
             AndroidJavaClass jclass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uRL = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
+            AndroidJavaObject uri = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
 
-            uri.Call<AndroidJavaObject>("setData", uRL);
-            uri.Call<AndroidJavaObject>("setPackage", marketPkg);
+            intent.Call<AndroidJavaObject>("setData", uri);
+            intent.Call<AndroidJavaObject>("setPackage", marketPkg);
 
             AndroidJavaClass jcAC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject obj_Activity = jcAC.GetStatic<AndroidJavaObject>("currentActivity");
-            obj_Activity.Call("startActivity", uri);
+            obj_Activity.Call("startActivity", intent);
         }
     }
 
@@ -88,18 +88,18 @@ public class JumpAppTool : MonoBehaviour {
         if (!Application.isEditor)
         {
             AndroidJavaClass jc = new AndroidJavaClass("android.content.Intent");
-            AndroidJavaObject uri = new AndroidJavaObject("android.content.Intent");
-            uri.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
+            AndroidJavaObject intent = new AndroidJavaObject("android.content.Intent");
+            intent.Call<AndroidJavaObject>("setAction", jc.GetStatic<string>("ACTION_VIEW"));
 
             AndroidJavaClass jclass = new AndroidJavaClass("android.net.Uri");
-            AndroidJavaObject uRL = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
+            AndroidJavaObject uri = jclass.CallStatic<AndroidJavaObject>("parse", "market://details?id=" + appPkg);
 
-            uri.Call<AndroidJavaObject>("setData", uRL);
-            uri.Call<AndroidJavaObject>("setPackage", "com.tencent.android.qqdownloader");
+            intent.Call<AndroidJavaObject>("setData", uri);
+            intent.Call<AndroidJavaObject>("setPackage", "com.tencent.android.qqdownloader");
 
             AndroidJavaClass jcAC = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject obj_Activity = jcAC.GetStatic<AndroidJavaObject>("currentActivity");
-            obj_Activity.Call("startActivity", uri);
+            obj_Activity.Call("startActivity", intent);
         }
     }
 
