@@ -24,8 +24,8 @@ public class SOLRIVANNetworkRequestManager
     public static void PostRequest(string url, Dictionary<string, object> parmas, HttpCallBack callBack)
     {
         SOLRIVANNetworkRequestManager request = CreateManager();
-        string u = SOLRIVANServerAddressManager.GetServerAddress(EnvType.ProductionEnv) + url;
-        SOLRIVANTool.Instance.StartCoroutine(request.PostData(u, parmas, callBack));
+        string fullUrl = SOLRIVANServerAddressManager.GetServerAddress(EnvType.ProductionEnv) + url;
+        SOLRIVANTool.Instance.StartCoroutine(request.PostData(fullUrl, parmas, callBack));
     }
 
     public static void GetRequest(string url , HttpCallBack callBack) {
@@ -40,13 +40,13 @@ public class SOLRIVANNetworkRequestManager
             Dictionary<string, string> headers = new Dictionary<string, string>();
             headers["Content-Type"] = "application/json";
 
-            string chs = GenerateStringWithBussinessParams(parmas);
-            string signValue = SOLRIVANCommonParams.MD5FromString(chs);
+            string signText = GenerateStringWithBussinessParams(parmas);
+            string signValue = SOLRIVANCommonParams.MD5FromString(signText);
             Dictionary<string, object> bodyDic = SOLRIVANCommonParams.getBodyParamsWithSignValue(signValue, parmas);
             string jsonString = LitJson.JsonMapper.ToJson(bodyDic);
 
-            byte[] bt = System.Text.Encoding.UTF8.GetBytes(jsonString);
-            WWW www = new WWW(url, bt, headers);
+            byte[] body = System.Text.Encoding.UTF8.GetBytes(jsonString);
+            WWW www = new WWW(url, body, headers);
             yield return www;
 
             string responeText = www.text;
@@ -85,8 +85,8 @@ public class SOLRIVANNetworkRequestManager
 
     public static void UploadFile(string url, Dictionary<string, object> parmas, byte[] b, Action<string> callBack) {
         SOLRIVANNetworkRequestManager request = CreateManager();
-        string u = SOLRIVANServerAddressManager.GetServerAddress(EnvType.ProductionEnv) + url;
-        SOLRIVANTool.Instance.StartCoroutine(request.Upload(u, parmas,b, (string text) =>
+        string fullUrl = SOLRIVANServerAddressManager.GetServerAddress(EnvType.ProductionEnv) + url;
+        SOLRIVANTool.Instance.StartCoroutine(request.Upload(fullUrl, parmas,b, (string text) =>
         {
             callBack(text);
         }));

@@ -70,11 +70,11 @@ namespace AssemblyCSharp
             }
             else if (type == SOLRIVANNetworkRequestManager.ResultType.Success)
             {
-                JsonData r = JsonMapper.ToObject(responeText);
-                JsonData state = r["state"];
+                JsonData reply = JsonMapper.ToObject(responeText);
+                JsonData state = reply["state"];
                 JsonData scode = state["code"];
 
-                JsonData data = r["data"];
+                JsonData data = reply["data"];
                 //网络请求成功
                 if (scode.IsInt && scode.ToString() == "200")
                 {
@@ -84,11 +84,11 @@ namespace AssemblyCSharp
                 {
                     GameObject app = AppGlobal.Instance.gameObject;
                     app.SendMessage("SessionIdExpectionAlert");
-                    tempAction(ResultType.Failure, r);
+                    tempAction(ResultType.Failure, reply);
                 }
                 else
                 {
-                    tempAction(ResultType.Failure, r);
+                    tempAction(ResultType.Failure, reply);
                 }
             }
         }
@@ -101,10 +101,10 @@ namespace AssemblyCSharp
                 sp.Add("sessionId", sessionId);
 
             SOLRIVANNetworkRequestManager.UploadFile(url,sp,b,(string responeText) => {
-                JsonData r = JsonMapper.ToObject(responeText);
-                JsonData state = r["state"];
+                JsonData reply = JsonMapper.ToObject(responeText);
+                JsonData state = reply["state"];
                 JsonData scode = state["code"];
-                JsonData data = r["data"];
+                JsonData data = reply["data"];
                 //网络请求成功
                 if (scode.IsInt && scode.ToString() == "200")
                 {
@@ -112,7 +112,7 @@ namespace AssemblyCSharp
                 }
                 else
                 {
-                    callBack(ResultType.Failure, r);
+                    callBack(ResultType.Failure, reply);
                 }
             });
         }

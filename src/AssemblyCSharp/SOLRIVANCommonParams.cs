@@ -39,13 +39,13 @@ namespace AssemblyCSharp
 
         public static string MD5FromString(string text)
         {
-            MD5 z = MD5.Create();
-            byte[] bt = System.Text.Encoding.UTF8.GetBytes(text);
-            byte[] b = z.ComputeHash(bt);
+            MD5 md5 = MD5.Create();
+            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(text);
+            byte[] hash = md5.ComputeHash(bytes);
             StringBuilder sb = new StringBuilder();
-            for (int i = 0; i < b.Length; i++)
+            for (int i = 0; i < hash.Length; i++)
             {
-                sb.Append(b[i].ToString("x2"));
+                sb.Append(hash[i].ToString("x2"));
             }
             return sb.ToString();
         }
