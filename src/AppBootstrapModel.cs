@@ -17,8 +17,8 @@ public class AppBootstrapModel : MonoBehaviour
         param.Add("versionCode", versionCode);
         // The channel comes from the GetAppChannel preference and falls back to "1" when that
         // preference was never saved.
-        var urlstr = PlayerPrefs.GetString("GetAppChannel", "1");
-        param.Add("channel", urlstr);
+        var channel = PlayerPrefs.GetString("GetAppChannel", "1");
+        param.Add("channel", channel);
         SOLRIVANCommonHttp http = new SOLRIVANCommonHttp();
         http.Post("/app/bootstrap", param, (type, jsonData) =>
         {

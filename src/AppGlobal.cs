@@ -148,14 +148,14 @@ public class AppGlobal : MonoBehaviour
         string _uiqueId = SystemInfo.deviceUniqueIdentifier;
         string _deviceModel = SystemInfo.deviceModel;
 
-        string[] array = null;
+        string[] osVersionArr = null;
         if (!string.IsNullOrEmpty(tempOsversion))
         {
             // iPhone OS 9.3.3 
-            array = tempOsversion.Split('/');
+            osVersionArr = tempOsversion.Split('/');
         }
         // Android: OS 6.0.1
-        AccountModel.SetUp(osType, array == null ? "111111" : array[0], _uiqueId, _deviceModel, (data , err) => {
+        AccountModel.SetUp(osType, osVersionArr == null ? "111111" : osVersionArr[0], _uiqueId, _deviceModel, (data , err) => {
             if (data != null)
             {
                 PlayerPrefs.SetString("sessionId", data.sessionId);

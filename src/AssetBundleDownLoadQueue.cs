@@ -33,8 +33,8 @@ public class AssetBundleDownLoadQueue : MonoBehaviour {
 
     void Start(){
         httpDownload = new BestHttpImpl();
-        float update = 2 * 3600;
-        InvokeRepeating("UpdateAssetBunbleInQueue",update,update);
+        float interval = 2 * 3600;
+        InvokeRepeating("UpdateAssetBunbleInQueue",interval,interval);
         Invoke("UpdateAssetBunbleInQueue", 60);
     }
 

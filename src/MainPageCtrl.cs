@@ -495,9 +495,9 @@ public partial class MainPageCtrl : MonoBehaviour {
 		//2为支付 订单催促提示
 		case 2:
 			
-			TimeSpan ts1 = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
-			long days = Convert.ToInt64(ts1.TotalMilliseconds);
-			int nowTime = (int)days;
+			TimeSpan sinceEpoch = DateTime.UtcNow - new DateTime(1970, 1, 1, 0, 0, 0, 0);
+			long millis = Convert.ToInt64(sinceEpoch.TotalMilliseconds);
+			int nowTime = (int)millis;
 
 			int lastShow = PlayerPrefs.GetInt (BuyPayCtrl.ShowNoPayDialogTime,nowTime);
 			//超过时间阈值刷新为可显示状态

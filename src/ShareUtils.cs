@@ -53,9 +53,9 @@ public class ShareUtils
 		//检查点击模型任务是否是第三个任务
 		public static bool CheckSareTouchModelTaskState ()
 		{
-				int task = PlayerPrefs.GetInt (Share_TouchModelTaskFinishedNumber, 0);
+				int finishedCount = PlayerPrefs.GetInt (Share_TouchModelTaskFinishedNumber, 0);
 				// Counts 0 and 1 pass, giving two trues; from then on it is always false.
-				if (task < 2) {
+				if (finishedCount < 2) {
 						SetTouchModelTaskFinishedNumber ();	
 						return true;
 				}

@@ -31,8 +31,8 @@ public class URLParse {
         if (urlArrary.Length == 1)
         {
             String subString = urlArrary[0];
-            String s = subString.Substring(16, subString.Length - 16);
-            URLParse.URLDictionary().TryGetValue(s, out sceneNmae);
+            String path = subString.Substring(16, subString.Length - 16);
+            URLParse.URLDictionary().TryGetValue(path, out sceneNmae);
             if (sceneNmae == null) {
                 sceneNmae = "Main";
             }
@@ -41,8 +41,8 @@ public class URLParse {
         {
             String subString = urlArrary[0];
             String paramString = urlArrary[1];
-            String s = subString.Substring(16, subString.Length - 16);
-            URLParse.URLDictionary().TryGetValue(s, out sceneNmae);
+            String path = subString.Substring(16, subString.Length - 16);
+            URLParse.URLDictionary().TryGetValue(path, out sceneNmae);
             if (sceneNmae == null)
             {
                 sceneNmae = "Main";
