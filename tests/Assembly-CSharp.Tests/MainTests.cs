@@ -1,4 +1,4 @@
-// The start-up and Main scene jobs, from the player's start against the server stand-in.
+// Start-up and the Main scene, played from the player's start against the server stand-in.
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
