@@ -20,7 +20,7 @@ public class LogisticsItem : ScrollItem
     {
         if (data!=null)
         {
-            LogisticsTraceDto model = data as LogisticsTraceDto;
+            LogisticsTraceDto model = data;
             if (model!=null)
             {
                 if (!string.IsNullOrEmpty(model.scanDate))

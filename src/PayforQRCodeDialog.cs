@@ -21,7 +21,7 @@ public class PayforQRCodeDialog : MonoBehaviour
     public GameObject InitDialogAlert(Object prefab, string lastresult, string money, string number)
     {
         MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/Pay/PayBarCode"), false);
-        CanvasScaler canvasScaler = FindObjectOfType<CanvasScaler>() as CanvasScaler;
+        CanvasScaler canvasScaler = FindObjectOfType<CanvasScaler>();
         SetupDialog(canvasScaler, prefab, lastresult,money ,number);
         return contentGameObject;
     }

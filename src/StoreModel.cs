@@ -19,17 +19,17 @@ public class StoreModel : MonoBehaviour
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
                 StoreToyDetailBean toyDetail = SOLRIVANJsonUtils.Deserialize<StoreToyDetailBean>(jsonData);
-                callback(toyDetail, (ErrorBean)null);
+                callback(toyDetail, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {
                 ErrorBean error = SOLRIVANNetworkErrorManager.CreateErrorBean(jsonData);
-                callback((StoreToyDetailBean)null, error);
+                callback(null, error);
             }
             else
             {
                 ErrorBean error = new ErrorBean(500, "网络不通");
-                callback((StoreToyDetailBean)null, error);
+                callback(null, error);
             }
         });
     }
@@ -47,7 +47,7 @@ public class StoreModel : MonoBehaviour
         {
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
-                callback(true, (ErrorBean)null);
+                callback(true, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {
@@ -72,17 +72,17 @@ public class StoreModel : MonoBehaviour
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
                 string agrRe = (string)jsonData["str"];
-                callback(agrRe, (ErrorBean)null);
+                callback(agrRe, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {
                 ErrorBean error = SOLRIVANNetworkErrorManager.CreateErrorBean(jsonData);
-                callback((string)null, error);
+                callback(null, error);
             }
             else
             {
                 ErrorBean error = new ErrorBean(500, "网络不通");
-                callback((string)null, error);
+                callback(null, error);
             }
         });
     }
