@@ -31,7 +31,6 @@ public class LoginOtherAccount : MonoBehaviour {
     /// </summary>
     public void BackNextScene()
     {
-        Dictionary<string, object> dic = SceneStateCtrl.instance.getCurrentSceneData() as Dictionary<string, object>;
         string currentScenName = (string)SceneStateCtrl.instance.getCurrentSceneData();
         if ("CompleteAccountInfo_QRScanScene".Equals(currentScenName) || "LoginOtherAccount_QRScanScene".Equals(currentScenName))
         {

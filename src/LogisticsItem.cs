@@ -40,7 +40,6 @@ public class LogisticsItem : ScrollItem
                 mDesc.fontSize = 28;
                 mDate.color = new Color(0xfa / 255f, 0x89 / 255f, 0x59 / 255f, 1);
                 mTime.color = new Color(0xfa / 255f, 0x89 / 255f, 0x59 / 255f, 1);
-                mTime.color = new Color(0xfa / 255f, 0x89 / 255f, 0x59 / 255f, 1);
                 mDesc.color = new Color(0xfa / 255f, 0x89 / 255f, 0x59 / 255f, 1);
                 mLine.sprite = Resources.Load<Sprite>("UI/MyOrder/order_dresspoint_new");
 
@@ -55,7 +54,6 @@ public class LogisticsItem : ScrollItem
                 mDate.fontSize = 24;
                 mDesc.fontSize = 24;
                 mDate.color = new Color(0xbb / 255f, 0xc0 / 255f, 0xd1 / 255f, 1);
-                mTime.color = new Color(0xbb / 255f, 0xc0 / 255f, 0xd1 / 255f, 1);
                 mTime.color = new Color(0xbb / 255f, 0xc0 / 255f, 0xd1 / 255f, 1);
                 mDesc.color = new Color(0xbb / 255f, 0xc0 / 255f, 0xd1 / 255f, 1);
                 mLine.sprite = Resources.Load<Sprite>("UI/MyOrder/order_dresspoint_history");

@@ -60,7 +60,6 @@ public class ToolsUtils
 
 	public static void ScanBackSenec (int data)
 	{
-		Dictionary<string, object> current = SceneStateCtrl.instance.getCurrentSceneData () as Dictionary<string, object>;
 		// Scene data that is not a string casts to null and falls to the else branch.
 		string sceneFlag = SceneStateCtrl.instance.getCurrentSceneData () as string;
 		if ("CompleteAccountInfo_QRScanScene".Equals(sceneFlag)
