@@ -166,7 +166,7 @@ public class AccountManager : MonoBehaviour
                         {
                             // Only error code 5002003 reports false to the caller; other failures
                             // are just logged and the callback is not called.
-                            if (errorBean.errorCode == 5002003 && AuthSuccessAction != null)
+                            if (errorBean.errorCode == NetworkCode.UserNOtExist && AuthSuccessAction != null)
                             {
                                 AuthSuccessAction(false);
                                 SetSounds("Sounds/button005");
@@ -197,7 +197,7 @@ public class AccountManager : MonoBehaviour
                     {
                         // Here only error code 5002004 produces a false reply; other errors give
                         // no reply and no log.
-                        if (err.errorCode == 5002004 && AuthSuccessAction != null)
+                        if (err.errorCode == NetworkCode.AccountExist && AuthSuccessAction != null)
                         {
                             AuthSuccessAction(false);
                             SetSounds("Sounds/button005");

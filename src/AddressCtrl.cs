@@ -121,7 +121,7 @@ public class AddressCtrl : MonoBehaviour
             }
             else
             {
-                if (err.errorCode == 5002003)
+                if (err.errorCode == NetworkCode.UserNOtExist)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }
@@ -217,15 +217,15 @@ public class AddressCtrl : MonoBehaviour
             }
             else
             {
-                if (err.errorCode == 5002003)
+                if (err.errorCode == NetworkCode.UserNOtExist)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }
-                else if (err.errorCode == 50016003)
+                else if (err.errorCode == NetworkCode.NotFoundUserOrder)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }
-                else if (err.errorCode == 50016004)
+                else if (err.errorCode == NetworkCode.NotFoundUserAddress)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }

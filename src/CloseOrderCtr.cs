@@ -38,7 +38,7 @@ public class CloseOrderCtr : MonoBehaviour {
                     }
                     else
                     {
-                        if (err.errorCode == 5002003)
+                        if (err.errorCode == NetworkCode.UserNOtExist)
                         {
                             ToolsUtils.ShowHintMessage(err.errMsg);
                         }

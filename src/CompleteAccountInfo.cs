@@ -82,17 +82,17 @@ public class CompleteAccountInfo : MonoBehaviour {
             {
                 if (succ) {
                     ToolsUtils.ScanBackSenec(1);
-                } else if (err.errorCode == 5002003) {
+                } else if (err.errorCode == NetworkCode.UserNOtExist) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002005) {
+                } else if (err.errorCode == NetworkCode.PasswordErr) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002009) {
+                } else if (err.errorCode == NetworkCode.AccountAndPwdEmpty) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002013) {
+                } else if (err.errorCode == NetworkCode.QQNotModify) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002004) {
+                } else if (err.errorCode == NetworkCode.AccountExist) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5001003) {
+                } else if (err.errorCode == NetworkCode.SessionIdExcpetion) {
                     ShowHintMessage(err.errMsg);
                 }
             });
@@ -109,15 +109,15 @@ public class CompleteAccountInfo : MonoBehaviour {
 
                 if (succ) {
                     ToolsUtils.ScanBackSenec(1);
-                } else if (err.errorCode == 5002004) {
+                } else if (err.errorCode == NetworkCode.AccountExist) {
                     ShowHintMessage("这名字太受欢迎，换一个呗");
-                } else if (err.errorCode == 5002010) {
+                } else if (err.errorCode == NetworkCode.PasswordInconformity) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002007) {
+                } else if (err.errorCode == NetworkCode.AccountInconformity) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002008) {
+                } else if (err.errorCode == NetworkCode.PasswordCountInconformity) {
                     ShowHintMessage(err.errMsg);
-                } else if (err.errorCode == 5002009) {
+                } else if (err.errorCode == NetworkCode.AccountAndPwdEmpty) {
                     this.ShowHintMessage(err.errMsg);
                 }
             });

@@ -27,19 +27,19 @@ public class ForgetLoginCtr : MonoBehaviour {
             {
                 SceneStateCtrl.instance.Back(null);
             }
-            else if (errCode.errorCode == 5002005)
+            else if (errCode.errorCode == NetworkCode.PasswordErr)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }
-            else if (errCode.errorCode == 5002003)
+            else if (errCode.errorCode == NetworkCode.UserNOtExist)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }
-            else if (errCode.errorCode == 5002009)
+            else if (errCode.errorCode == NetworkCode.AccountAndPwdEmpty)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }
-            else if (errCode.errorCode == 5002013)
+            else if (errCode.errorCode == NetworkCode.NeedQQLogin)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }

@@ -45,11 +45,11 @@ public class ForgetPwdCtr : MonoBehaviour {
                 mHintAccount.text = data.ToString();
                 mForgetPwdModify.GetComponent<ForgetLoginCtr>().mAccount = account;
             }
-            else if (err.errorCode == 5002011)
+            else if (err.errorCode == NetworkCode.PasswordNoHint)
             {
                 ToolsUtils.ShowHintMessage("提示密码不存在");
             }
-            else if (err.errorCode == 5002003)
+            else if (err.errorCode == NetworkCode.UserNOtExist)
             {
                 ToolsUtils.ShowHintMessage("用户不存在");
             }

@@ -133,19 +133,19 @@ public class LoginOtherAccount : MonoBehaviour {
             {
                 ToolsUtils.ScanBackSenec(1);
             }
-            else if (errCode.errorCode == 5002005)
+            else if (errCode.errorCode == NetworkCode.PasswordErr)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }
-            else if (errCode.errorCode == 5002003)
+            else if (errCode.errorCode == NetworkCode.UserNOtExist)
             {
                 DialogAlert.Show(Resources.Load("Prefabs/SingleDialog"), "这个名字还没有注册喔\n 是否要只用这个名字注册新账号", this.OnCloseDialog);
             }
-            else if (errCode.errorCode == 5002009)
+            else if (errCode.errorCode == NetworkCode.AccountAndPwdEmpty)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }
-            else if (errCode.errorCode == 5002013)
+            else if (errCode.errorCode == NetworkCode.NeedQQLogin)
             {
                 ToolsUtils.ShowHintMessage(errCode.errMsg);
             }

@@ -66,11 +66,11 @@ public class ModifyPassword : MonoBehaviour {
                 PlayerPrefs.SetInt("UserHomeTab", 5);
                 PlayerPrefs.Save();
             }
-            else if (err.errorCode == 5002005)
+            else if (err.errorCode == NetworkCode.PasswordErr)
             {
                 ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (err.errorCode == 5002013)
+            else if (err.errorCode == NetworkCode.QQNotModify)
             {
                 ToolsUtils.ShowHintMessage(err.errMsg);
             }

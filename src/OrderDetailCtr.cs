@@ -58,7 +58,7 @@ public class OrderDetailCtr : MonoBehaviour {
             }
             else
             {
-                if (err.errorCode == 5002003)
+                if (err.errorCode == NetworkCode.UserNOtExist)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }
