@@ -43,7 +43,7 @@ public class ENTBuyToyCtrl : MonoBehaviour
 		var subData = data ["data"] as Dictionary<string,object>;
 		
 		if (type == (int)SceneState.BuyToy) {
-			PlayerPrefs.SetInt("ENTZoneIndex", 3);
+			PlayerPrefs.SetInt("ENTZoneIndex", (int)ENTZoneIndexType.MTMyOrder);
 			ipId = (int)subData ["ipId"];
 			skuId = (int)subData ["skuId"];
 			if(subData.ContainsKey("ipName")){
@@ -100,7 +100,7 @@ public class ENTBuyToyCtrl : MonoBehaviour
 		dict_data.Add("相关SKU",mSkuName);
 		UmengConn.UmengMutilStaticstic("Dplus_BuyToyId",dict_data);
 
-		PlayerPrefs.SetInt ("OrderManagerShowId", 0);
+		PlayerPrefs.SetInt ("OrderManagerShowId", (int)OrderType.BuyPay);
 		PlayerPrefs.Save ();
 		SceneStateCtrl.instance.ShowOrderManager (bean.id);
 	}
@@ -112,7 +112,7 @@ public class ENTBuyToyCtrl : MonoBehaviour
 		dict_data.Add("Dplus_EnterMallColumnId","查看更多");
 		UmengConn.UmengMutilStaticstic("Dplus_EnterMallColumnId",dict_data);
 
-		PlayerPrefs.SetInt ("ENTZoneIndex", 3);
+		PlayerPrefs.SetInt ("ENTZoneIndex", (int)ENTZoneIndexType.MTMyOrder);
 		SceneStateCtrl.instance.ShowENTZone (null);	
 	}
 }

@@ -39,11 +39,11 @@ public class OrderHisItem : ScrollItem
                 mPrices.text = storeGoodsBean.goodsToyPrice.ToString();
             }
             showPayStatue(storeOrderItemBean.orderStatus);
-            if (storeOrderItemBean.orderStatus == 1)
+            if (storeOrderItemBean.orderStatus == (int)C_OrderStatus.STATUS_1)
             {
                 mLogisticesStatue.text = "去付款";
 
-            }else if (storeOrderItemBean.orderStatus == 2)
+            }else if (storeOrderItemBean.orderStatus == (int)C_OrderStatus.STATUS_2)
             {
                 mLogisticesStatue.text = "去填写地址";
             }
@@ -62,27 +62,27 @@ public class OrderHisItem : ScrollItem
         if(mData is StoreOrderFormDto)
         {
             var orderItem = mData as StoreOrderFormDto;
-            if (orderItem.orderStatus == 1)
+            if (orderItem.orderStatus == (int)C_OrderStatus.STATUS_1)
             {
-                PlayerPrefs.SetInt("OrderManagerShowId", 0);
+                PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.BuyPay);
                 PlayerPrefs.Save();
                 SceneStateCtrl.instance.ShowOrderManager(orderItem);
             }
-            else if (orderItem.orderStatus == 2)
+            else if (orderItem.orderStatus == (int)C_OrderStatus.STATUS_2)
             {
-                PlayerPrefs.SetInt("OrderManagerShowId", 1);
+                PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.AddressPanel);
                 PlayerPrefs.Save();
                 SceneStateCtrl.instance.ShowOrderManager(orderItem.orderCode);
             }
             else if(orderItem.orderStatus == (int)C_OrderStatus.STATUS_8|| orderItem.orderStatus == (int)C_OrderStatus.STATUS_9 || orderItem.orderStatus == (int)C_OrderStatus.STATUS_10 ||orderItem.orderStatus == (int)C_OrderStatus.STATUS_11)
             {
-                PlayerPrefs.SetInt("OrderManagerShowId", 4);
+                PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.CancleOrder);
                 PlayerPrefs.Save();
                 SceneStateCtrl.instance.ShowOrderManager(orderItem.orderCode);
             }
             else
             {
-                PlayerPrefs.SetInt("OrderManagerShowId", 3);
+                PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.MyOrder);
                 PlayerPrefs.Save();
                 SceneStateCtrl.instance.ShowOrderManager(orderItem.orderCode);
             }

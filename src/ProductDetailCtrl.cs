@@ -93,7 +93,7 @@ public class ProductDetailCtrl : MonoBehaviour
 
     private void JumpToMoreToys()
     {
-        PlayerPrefs.SetInt("ENTZoneIndex", 3);
+        PlayerPrefs.SetInt("ENTZoneIndex", (int)ENTZoneIndexType.MTMyOrder);
         SceneStateCtrl.instance.ShowENTZone(null);
     }
 
@@ -146,7 +146,7 @@ public class ProductDetailCtrl : MonoBehaviour
         PlayerPrefs.DeleteKey("productDetailToySkuName");
         PlayerPrefs.DeleteKey("productDetailToyIpName");
 
-        PlayerPrefs.SetInt("OrderManagerShowId", 0);
+        PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.BuyPay);
         PlayerPrefs.Save();
 
         SceneStateCtrl.instance.ShowOrderManager(mDetailBean.detail.id);

@@ -53,7 +53,7 @@ public class UserHomeEmptyCtr : MonoBehaviour
 
     public void OnBuyToy()
     {
-        PlayerPrefs.SetInt("ENTZoneIndex", 3);
+        PlayerPrefs.SetInt("ENTZoneIndex", (int)ENTZoneIndexType.MTMyOrder);
         PlayerPrefs.Save();
         SceneStateCtrl.instance.ShowENTZone();
     }
