@@ -34,7 +34,7 @@ public class AddressItem : ScrollItem
 	{
 		base.OnSelected (selected);
 		if (selected) {
-			mName.color = new Color (1, 1, 1, 1);
+			mName.color = Color.white;
 		} else {
 			mName.color = new Color (0.46666667f, 0.47843137f, 0.5254902f, 1);
 		}

@@ -44,7 +44,7 @@ public class ExChangePowerDialog : MonoBehaviour {
         dialogAlert.mBtnText.text = btnText;
         mPowerCount = power;
         InitView(dialogAlert);
-        dialog.DOScale(new Vector3(1, 1, 1), 0.5f).SetLoops(1, LoopType.Yoyo);
+        dialog.DOScale(Vector3.one, 0.5f).SetLoops(1, LoopType.Yoyo);
     }
     private static void InitView(ExChangePowerDialog dialogAlert){
         mCoinCount = AccountManager.Instance.userInfo.goldCoins;
