@@ -40,8 +40,8 @@ public class BuyPayCtrl : MonoBehaviour
         {
             GetGoodsDetail();
         }
-        int tag = PlayerPrefs.GetInt("ParentPay", -1);
-        if (tag == 1)
+        int parentPay = PlayerPrefs.GetInt("ParentPay", -1);
+        if (parentPay == 1)
         {
             mPayforByWX.overrideSprite = Resources.Load("UI/WXPay/order_shoppay_btn", typeof(Sprite)) as Sprite; ;
             SetSounds("Sounds/Pay/PayParent");
@@ -136,8 +136,8 @@ public class BuyPayCtrl : MonoBehaviour
 
         // 友盟统计
         Dictionary<string, object> paramMap = new Dictionary<string, object>();
-        int tag = PlayerPrefs.GetInt("ParentPay", -1);
-        if (tag == 1)
+        int parentPay = PlayerPrefs.GetInt("ParentPay", -1);
+        if (parentPay == 1)
         {
             paramMap.Add("支付用户", "父母");
             UmengConn.UmengMutilStaticstic("Dplus_ClickPayId", paramMap);
@@ -255,12 +255,12 @@ public class BuyPayCtrl : MonoBehaviour
             SceneWarnBean warnBean = (SceneWarnBean)data;
             if (warnBean != null)
             {
-                OrderTipsInfo mOrderDetailDtos = warnBean.orderInfo;
-                if (mOrderDetailDtos != null)
+                OrderTipsInfo orderInfo = warnBean.orderInfo;
+                if (orderInfo != null)
                 {
-                    mOrderCode = mOrderDetailDtos.orderCode;
-                    StoreGoodsDto goods = mOrderDetailDtos.myOrderDetailDtos[0];
-                    showGoodsInfo(goods, mOrderDetailDtos.totalPrice);
+                    mOrderCode = orderInfo.orderCode;
+                    StoreGoodsDto goods = orderInfo.myOrderDetailDtos[0];
+                    showGoodsInfo(goods, orderInfo.totalPrice);
                 }
             }
             mCancle.gameObject.SetActive(true);
@@ -302,12 +302,12 @@ public class BuyPayCtrl : MonoBehaviour
     private void OnPayResp(string code)
     {
         Debug.Log("支付结果：" + code);       
-        int tag = PlayerPrefs.GetInt("ParentPay", -1);
+        int parentPay = PlayerPrefs.GetInt("ParentPay", -1);
         switch (int.Parse(code))
         {
             case 0:
                 Dictionary<string, object> paramMap = new Dictionary<string, object>();
-                if (tag == 1)
+                if (parentPay == 1)
                 {
                     paramMap.Add("支付用户", "父母");
                     UmengConn.UmengMutilStaticstic("Dplus_PaymentCompletedId", paramMap);
@@ -360,14 +360,14 @@ public class BuyPayCtrl : MonoBehaviour
     public void CancleOrder()
     {
         int userId = PlayerPrefs.GetInt("userId", -1);
-        OrderModel.CancleOrder(userId, mOrderCode, (flag, err) =>
+        OrderModel.CancleOrder(userId, mOrderCode, (cancelled, err) =>
         {
-            if (flag)
+            if (cancelled)
             {
                 mOrderCancle.SetActive(true);
                 this.gameObject.SetActive(false);
-                CloseOrderCtr mCancle = mOrderCancle.GetComponent<CloseOrderCtr>();
-                mCancle.SetOrderCode(mOrderCode);
+                CloseOrderCtr closeOrder = mOrderCancle.GetComponent<CloseOrderCtr>();
+                closeOrder.SetOrderCode(mOrderCode);
             }
             else
             {

@@ -83,13 +83,13 @@ public class PayforQRCodeDialog : MonoBehaviour
 
                 encoded.SetPixels32(color32);
                 encoded.Apply();
-                var temp_Color = new Texture2D(190, 190);
-                temp_Color.SetPixels(encoded.GetPixels(32, 32, 190, 190));
-                temp_Color.Apply();
+                var qrTexture = new Texture2D(190, 190);
+                qrTexture.SetPixels(encoded.GetPixels(32, 32, 190, 190));
+                qrTexture.Apply();
 
 
                 mQRCode = contentGameObject.GetComponent<PayforQRCodeDialog>().mQRCode;
-                mQRCode.texture = temp_Color;
+                mQRCode.texture = qrTexture;
         }
     }
 
