@@ -51,7 +51,7 @@ public class GuideCtrl : MonoBehaviour
     private bool mIsClickShopHasPlay = false;
     private bool mIsClickPKHasPlay = false;
     private bool mIsClickENTHasPlay = false;
-    private GameObject obj;
+    private GameObject mGuideAnimation;
     private List<string> mGuideType = new List<string> { GUIDE_TYPE_MODELClICK, GUIDE_TYPE_MODELROTATE, GUIDE_TYPE_VIEDO, GUIDE_TYPE_SHOWSKULIST, GUIDE_TYPE_IP, GUIDE_TYPE_SHOP, GUIDE_TYPE_ENT, GUIDE_TYPE_PK };
     void Start()
     {
@@ -190,9 +190,9 @@ public class GuideCtrl : MonoBehaviour
         InitView();
         for (int i = 0; i < mGuideType.Count; i++)
         {
-            var num = PlayerPrefs.GetInt(mGuideType[i], -1);
-            Transform mGameMain = null;
-            if (num == -1)
+            var guideState = PlayerPrefs.GetInt(mGuideType[i], -1);
+            Transform guideButton = null;
+            if (guideState == -1)
             {
                 switch (i)
                 {
@@ -230,9 +230,9 @@ public class GuideCtrl : MonoBehaviour
                         //Video
                         if (mVideoGuideBt != null)
                         {
-                            mGameMain = mVideoGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, 0, -60);
-                            obj.gameObject.SetActive(true);
+                            guideButton = mVideoGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, 0, -60);
+                            mGuideAnimation.gameObject.SetActive(true);
                             if (!mIsClickVideoHasPlay && PlayerPrefs.GetInt(GuideCtrl.ACTIONPANEL_IS_SHOW, -1) == 1)
                             {
                                 mIsClickVideoHasPlay = true;
@@ -244,9 +244,9 @@ public class GuideCtrl : MonoBehaviour
                         //ShowSKUlist
                         if (mShowSKUListGuideBt != null)
                         {
-                            mGameMain = mShowSKUListGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, 80, -60);
-                            obj.SetActive(true);
+                            guideButton = mShowSKUListGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, 80, -60);
+                            mGuideAnimation.SetActive(true);
                             if (!mIsClickSKUHasPlay)
                             {
                                 mIsClickSKUHasPlay = true;
@@ -258,9 +258,9 @@ public class GuideCtrl : MonoBehaviour
                         //ipShow
                         if (mIPGuideBt != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_SKUITEM, -1) != -1 && PlayerPrefs.GetInt(GUIDE_SKULIST_ISSHOW, -1) == -1 && PlayerPrefs.GetInt(GUIDE_IPLIST_ISSHOW, -1) == -1)
                         {
-                            mGameMain = mIPGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, 0, -40);
-                            obj.SetActive(true);
+                            guideButton = mIPGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, 0, -40);
+                            mGuideAnimation.SetActive(true);
                             if (!mIsClickIPHasPlay)
                             {
                                 mIsClickIPHasPlay = true;
@@ -272,9 +272,9 @@ public class GuideCtrl : MonoBehaviour
                         //ShopShow
                         if (mShopGuideBt != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_SKUITEM, -1) != -1 && PlayerPrefs.GetInt(GUIDE_TYPE_IPShOWLIST, -1) != -1)
                         {
-                            mGameMain = mShopGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, -60, -60);
-                            obj.gameObject.SetActive(true);
+                            guideButton = mShopGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, -60, -60);
+                            mGuideAnimation.gameObject.SetActive(true);
                             if (!mIsClickShopHasPlay)
                             {
                                 mIsClickShopHasPlay = true;
@@ -286,9 +286,9 @@ public class GuideCtrl : MonoBehaviour
                         //ENTShow
                         if (mENTGuideBt != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_SKUITEM, -1) != -1 && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_IPShOWLIST, -1) != -1 && PlayerPrefs.GetInt(GUIDE_SKULIST_ISSHOW, -1) == -1 && PlayerPrefs.GetInt(GUIDE_IPLIST_ISSHOW, -1) == -1)
                         {
-                            mGameMain = mENTGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, -40, -30);
-                            obj.gameObject.SetActive(true);
+                            guideButton = mENTGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, -40, -30);
+                            mGuideAnimation.gameObject.SetActive(true);
                             if (!mIsClickENTHasPlay)
                             {
                                 mIsClickENTHasPlay = true;
@@ -300,9 +300,9 @@ public class GuideCtrl : MonoBehaviour
                         //PKShow
                         if (mPKGuideBt != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_SKUITEM, -1) != -1 && PlayerPrefs.GetInt(GUIDE_TYPE_IPShOWLIST, -1) != -1)
                         {
-                            mGameMain = mPKGuideBt.transform;
-                            obj = PositionTools.ModifyTransformPrefabs(mGameMain, 70, -80);
-                            obj.gameObject.SetActive(true);
+                            guideButton = mPKGuideBt.transform;
+                            mGuideAnimation = PositionTools.ModifyTransformPrefabs(guideButton, 70, -80);
+                            mGuideAnimation.gameObject.SetActive(true);
                             if (!mIsClickPKHasPlay && PlayerPrefs.GetInt(ACTIONPANEL_IS_SHAPE, -1) == -1)
                             {
                                 mIsClickPKHasPlay = true;

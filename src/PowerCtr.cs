@@ -9,7 +9,7 @@ public class PowerCtr : MonoBehaviour {
 	private Image mTwoImg;
 	private Image mThreeImg;
 	private Image mForeImg;
-	private Material img;
+	private Material mGrayMaterial;
 	public OneVsOneCtr mCtrl;
 	void Start()
 	{
@@ -30,32 +30,32 @@ public class PowerCtr : MonoBehaviour {
 		mTwoImg = TwoHun.GetComponent<Image> ();
 		mThreeImg = ThreeHun.GetComponent<Image> ();
 		mForeImg = ForeHun.GetComponent<Image> ();
-		img = (Material)Resources.Load ("Materials/GrayGUI");
-		int[] num = { mLeftOnePower, mRightOnePower };
-		int min = this.min (num, 2);
+		mGrayMaterial = (Material)Resources.Load ("Materials/GrayGUI");
+		int[] powers = { mLeftOnePower, mRightOnePower };
+		int min = this.min (powers, 2);
 		if (min < 100) {
-			mOneImg.material = img;
-			mTwoImg.material = img;
-			mThreeImg.material = img;
-			mForeImg.material = img;
+			mOneImg.material = mGrayMaterial;
+			mTwoImg.material = mGrayMaterial;
+			mThreeImg.material = mGrayMaterial;
+			mForeImg.material = mGrayMaterial;
 			HasUnSelectAll ();
 		} else if (min >= 100 && min < 200) {
 			mOneImg.material = null;
-			mTwoImg.material = img;
-			mThreeImg.material = img;
-			mForeImg.material = img;
+			mTwoImg.material = mGrayMaterial;
+			mThreeImg.material = mGrayMaterial;
+			mForeImg.material = mGrayMaterial;
 			HasSelectOne ();
 		} else if (min >= 200 && min < 300) {
 			mOneImg.material = null;
 			mTwoImg.material = null;
-			mThreeImg.material = img;
-			mForeImg.material = img;
+			mThreeImg.material = mGrayMaterial;
+			mForeImg.material = mGrayMaterial;
 			HasSelectTwo ();
 		} else if (min >= 300 && min < 400) {
 			mOneImg.material = null;
 			mTwoImg.material = null;
 			mThreeImg.material = null;
-			mForeImg.material = img;
+			mForeImg.material = mGrayMaterial;
 			HasSelectThree ();
 		} else if (min >= 400) {
 			mOneImg.material = null;
@@ -85,12 +85,12 @@ public class PowerCtr : MonoBehaviour {
 				this.ForeHunClick(isOn);
 			});
 	}
-	private int min(int[] num,int n)
+	private int min(int[] values,int n)
 	{
-		int min = num [0];
+		int min = values [0];
 		for (int i = 0; i < n; i++) {
-			if (num [i] < min) {
-				min = num [i];
+			if (values [i] < min) {
+				min = values [i];
 			}
 		}
 

@@ -11,7 +11,7 @@ public class SignInCtr : MonoBehaviour {
     public Button signButton ;
 
     private SignInAdapter adapter = new SignInAdapter();
-    private SignInBean tempSignBean = null;
+    private SignInBean mSignBean = null;
 
     private bool hasClicked = false;
 	private enum signButtonClickType{
@@ -65,20 +65,20 @@ public class SignInCtr : MonoBehaviour {
             if(succ){
 				this.Invoke("PlaySound",1.0f);
                 this.ChangeSignButtonText();
-                if(tempSignBean == null){
+                if(mSignBean == null){
                     return;
                 }
-                var signRewardList = tempSignBean.rewardList;
-                tempSignBean.days += 1;
-                for(int i = 0; i < tempSignBean.days; i++){
+                var signRewardList = mSignBean.rewardList;
+                mSignBean.days += 1;
+                for(int i = 0; i < mSignBean.days; i++){
                     signRewardList[i].items[0].isSigned = true;
                 }
-				if(tempSignBean.days < signRewardList.Count){
-					signRewardList [tempSignBean.days - 1].items [0].isNextDay = false;
-					signRewardList [tempSignBean.days].items [0].isNextDay = true;
+				if(mSignBean.days < signRewardList.Count){
+					signRewardList [mSignBean.days - 1].items [0].isNextDay = false;
+					signRewardList [mSignBean.days].items [0].isNextDay = true;
 
 				}
-                adapter.setData(tempSignBean.rewardList);
+                adapter.setData(mSignBean.rewardList);
                 signScroller.Refresh();            
             }
         });
@@ -92,7 +92,7 @@ public class SignInCtr : MonoBehaviour {
 
             if (signBean != null)
             {
-                tempSignBean = signBean;
+                mSignBean = signBean;
                 if (signBean.isSigned)
                 {
                     this.ChangeSignButtonText();
