@@ -22,26 +22,26 @@ public class ForgetLoginCtr : MonoBehaviour {
     public void OnLogin() {
         string password = mPassword.text.ToString().Trim();
 
-        AccountManager.Instance.SwitchAccount(mAccount, password, "misafen", (bool success, AssemblyCSharp.ErrorBean errCode) => {
+        AccountManager.Instance.SwitchAccount(mAccount, password, "misafen", (bool success, AssemblyCSharp.ErrorBean err) => {
             if (success)
             {
                 SceneStateCtrl.instance.Back(null);
             }
-            else if (errCode.errorCode == NetworkCode.PasswordErr)
+            else if (err.errorCode == NetworkCode.PasswordErr)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == NetworkCode.UserNOtExist)
+            else if (err.errorCode == NetworkCode.UserNOtExist)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == NetworkCode.AccountAndPwdEmpty)
+            else if (err.errorCode == NetworkCode.AccountAndPwdEmpty)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == NetworkCode.NeedQQLogin)
+            else if (err.errorCode == NetworkCode.NeedQQLogin)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
         });
     }

@@ -42,9 +42,9 @@ public class Login : MonoBehaviour
     }
 
     // 初始化
-    private void SetUpCallBack(SetUpBean success) {
-        if (success != null) {
-            this.GetUserInfo(success.userId);
+    private void SetUpCallBack(SetUpBean setUp) {
+        if (setUp != null) {
+            this.GetUserInfo(setUp.userId);
             this.Invoke("EnteryMainScene", 2);
         }
     }

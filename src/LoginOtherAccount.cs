@@ -128,26 +128,26 @@ public class LoginOtherAccount : MonoBehaviour {
         if (AccountManager.Instance.userInfo != null) {
             AccountManager.Instance.userInfo.isQQLogin = false;
         }
-        AccountManager.Instance.SwitchAccount(_account, _password, "YOUR_QQ_APP_ID", (bool success, AssemblyCSharp.ErrorBean errCode) => {
+        AccountManager.Instance.SwitchAccount(_account, _password, "YOUR_QQ_APP_ID", (bool success, AssemblyCSharp.ErrorBean err) => {
             if (success)
             {
                 ToolsUtils.ScanBackSenec(1);
             }
-            else if (errCode.errorCode == NetworkCode.PasswordErr)
+            else if (err.errorCode == NetworkCode.PasswordErr)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == NetworkCode.UserNOtExist)
+            else if (err.errorCode == NetworkCode.UserNOtExist)
             {
                 DialogAlert.Show(Resources.Load("Prefabs/SingleDialog"), "这个名字还没有注册喔\n 是否要只用这个名字注册新账号", this.OnCloseDialog);
             }
-            else if (errCode.errorCode == NetworkCode.AccountAndPwdEmpty)
+            else if (err.errorCode == NetworkCode.AccountAndPwdEmpty)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == NetworkCode.NeedQQLogin)
+            else if (err.errorCode == NetworkCode.NeedQQLogin)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
         });
     }

@@ -49,15 +49,15 @@ public class SignInModel : BaseModel {
                         {
                             signBean.rewardList[i].items[0].isSigned = true;
                         }
-						int CountOfResidual = GetDays();
-                        if (signBean.rewardList.Count - CountOfResidual == 1)
+						int daysInMonth = GetDays();
+                        if (signBean.rewardList.Count - daysInMonth == 1)
                         {
                             signBean.rewardList.RemoveAt(signBean.rewardList.Count - 1);
-                        } else if(signBean.rewardList.Count - CountOfResidual == 2){
+                        } else if(signBean.rewardList.Count - daysInMonth == 2){
 							signBean.rewardList.RemoveAt(signBean.rewardList.Count - 1);
 							signBean.rewardList.RemoveAt(signBean.rewardList.Count - 1);
-						} else if(signBean.rewardList.Count - CountOfResidual == 3){
-							signBean.rewardList.RemoveRange(CountOfResidual, 3);
+						} else if(signBean.rewardList.Count - daysInMonth == 3){
+							signBean.rewardList.RemoveRange(daysInMonth, 3);
 						}
 						if(signBean.days < signBean.rewardList.Count){
 							signBean.rewardList [signBean.days].items [0].isNextDay = true;
