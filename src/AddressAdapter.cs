@@ -12,9 +12,9 @@ public class AddressAdapter : BaseScrollAdapter<AddressBean>
 
     public override ScrollItem getItem(Transform parent, int index)
     {
-        GameObject t = (GameObject)Resources.Load("Prefabs/NearAddressItem");
-        GameObject obj = GameTools.AddChild(parent, t);
-        return obj.GetComponent<ScrollItem>();
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/NearAddressItem");
+        GameObject itemObject = GameTools.AddChild(parent, prefab);
+        return itemObject.GetComponent<ScrollItem>();
     }
 
     public override Vector2 getItemSize(int index)

@@ -205,9 +205,9 @@ public class AddressCtrl : MonoBehaviour
             return;
         }
         int userId = PlayerPrefs.GetInt("userId", -1);
-        OrderModel.ConfirmOrderAddress(userId, mOrderCode, province, city, district, address, contact, name, mAddressId, (flag, err) =>
+        OrderModel.ConfirmOrderAddress(userId, mOrderCode, province, city, district, address, contact, name, mAddressId, (confirmed, err) =>
         {
-            if (flag)
+            if (confirmed)
             {
                 mOrderSuccessPanel.SetActive(true);
                 gameObject.SetActive(false);

@@ -130,8 +130,8 @@ public class AddressModel : BaseModel {
         {
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
-                bool giude = (bool)jsonData["flat"];
-                callBack(giude, null);
+                bool updated = (bool)jsonData["flat"];
+                callBack(updated, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {

@@ -57,7 +57,7 @@ public class AvatarsItem : ScrollItem
     {
         // Find only returns an active object with exactly this name; SendMessage then calls
         // SetHead with the url on each of its components.
-        GameObject obj = GameObject.Find("UserHomeCtr");
-        obj.SendMessage("SetHead", url);
+        GameObject userHome = GameObject.Find("UserHomeCtr");
+        userHome.SendMessage("SetHead", url);
     }
 }

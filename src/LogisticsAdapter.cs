@@ -6,20 +6,20 @@ public class LogisticsAdapter : BaseScrollAdapter<LogisticsTraceDto>
 {
     public override void onBindItem(ScrollItem item, int index)
     {
-        LogisticsTraceDto logit = _data[index];
-        item.initData(logit);
+        LogisticsTraceDto trace = _data[index];
+        item.initData(trace);
         if (item is LogisticsItem)
         {
             LogisticsItem logisticsItem = item as LogisticsItem;
-            logisticsItem.setStyleType(logit,_data.Count,index);
+            logisticsItem.setStyleType(trace,_data.Count,index);
         }
     }
 
     public override ScrollItem getItem(Transform parent, int index)
     {
-        GameObject t = (GameObject)Resources.Load("Prefabs/LogisticsItem");
-        GameObject obj = GameTools.AddChild(parent, t);
-        return obj.GetComponent<ScrollItem>();
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/LogisticsItem");
+        GameObject itemObject = GameTools.AddChild(parent, prefab);
+        return itemObject.GetComponent<ScrollItem>();
     }
 
     public override Vector2 getItemSize(int index)

@@ -16,13 +16,13 @@ public class MainSKUItem : ScrollItem
             nameTitle.text = goods.name;
             if (goods.owned)
             {
-                Texture2D loadText = Resources.Load("UI/Main/main_sku_activated_icon") as Texture2D;
-                activeImage.sprite = Sprite.Create(loadText, new Rect(0, 0, loadText.width, loadText.height), Vector2.zero);
+                Texture2D icon = Resources.Load("UI/Main/main_sku_activated_icon") as Texture2D;
+                activeImage.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), Vector2.zero);
             }
             else
             {
-                Texture2D loadText = Resources.Load("UI/Main/main_sku_locked_icon") as Texture2D;
-                activeImage.sprite = Sprite.Create(loadText, new Rect(0, 0, loadText.width, loadText.height), Vector2.zero);
+                Texture2D icon = Resources.Load("UI/Main/main_sku_locked_icon") as Texture2D;
+                activeImage.sprite = Sprite.Create(icon, new Rect(0, 0, icon.width, icon.height), Vector2.zero);
             }
         }
 

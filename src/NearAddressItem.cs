@@ -35,9 +35,9 @@ public class NearAddressItem : ScrollItem
         if (mData is AddressBean)
         {
             AddressBean info = mData as AddressBean;
-            GameObject obj = GameObject.Find("AddressPanel");
+            GameObject addressPanel = GameObject.Find("AddressPanel");
             if (mData != null)
-                obj.SendMessage("SetDetailAddress", info.address);
+                addressPanel.SendMessage("SetDetailAddress", info.address);
         }
     }
 

@@ -11,9 +11,9 @@ public class OrderFlowAdapter : BaseScrollAdapter<StoreToyDetailBean>
 
     public override ScrollItem getItem(Transform parent, int index)
     {
-        GameObject t = (GameObject)Resources.Load("Prefabs/ToyFlowItem");
-        GameObject obj = GameTools.AddChild(parent, t);
-        return obj.GetComponent<ScrollItem>();
+        GameObject prefab = (GameObject)Resources.Load("Prefabs/ToyFlowItem");
+        GameObject itemObject = GameTools.AddChild(parent, prefab);
+        return itemObject.GetComponent<ScrollItem>();
     }
 
     public override Vector2 getItemSize(int index)

@@ -41,11 +41,11 @@ public class ShoppingCartCtrl : MonoBehaviour
         OrderParamBean groupBean = new OrderParamBean();
         groupBean.storeGoodsToyId = 1;
         groupBean.goodsAmount = 1;
-        List<OrderParamBean> tempArr = new List<OrderParamBean>();
-        tempArr.Add(groupBean);
+        List<OrderParamBean> storeGoodsList = new List<OrderParamBean>();
+        storeGoodsList.Add(groupBean);
 
 #if UNITY_ANDROID
-        PayModel.CreateOrder(100,-1, 0.01M, tempArr, (string orderCode, ErrorBean error) =>
+        PayModel.CreateOrder(100,-1, 0.01M, storeGoodsList, (string orderCode, ErrorBean error) =>
         {
             Debug.Log("orderCode==" + orderCode);
         });

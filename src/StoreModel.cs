@@ -71,8 +71,8 @@ public class StoreModel : MonoBehaviour
         {
             if (type == SOLRIVANCommonHttp.ResultType.Success)
             {
-                string agrRe = (string)jsonData["str"];
-                callback(agrRe, null);
+                string agreement = (string)jsonData["str"];
+                callback(agreement, null);
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {

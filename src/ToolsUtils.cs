@@ -36,13 +36,13 @@ public class ToolsUtils
 		
 				try {
 				
-						int num = url.IndexOf ('?');
-						// With no '?', num is -1 and the whole string is parsed; a trailing '?'
+						int queryStart = url.IndexOf ('?');
+						// With no '?', queryStart is -1 and the whole string is parsed; a trailing '?'
 						// returns null.
-						if (num == url.Length - 1) {
+						if (queryStart == url.Length - 1) {
 								return null;
 						}
-						string str = url.Substring (num + 1);
+						string str = url.Substring (queryStart + 1);
 		
 						//匹配参数( 防止其他串串中包含?)
 						Regex regex = new Regex ("(^|&)?(\\w+)=([^&]+)(&|$)?");

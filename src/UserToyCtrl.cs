@@ -57,8 +57,8 @@ public class UserToyCtrl : MonoBehaviour
             Resources.Load("Prefabs/UserInfoEmptyPanle") as GameObject;
         // The panel is added as a child of this object, keeping the prefab's local layout and
         // taking this object's layer.
-        GameObject obj = GameTools.AddChild(transform, prefab);
-        UserHomeEmptyCtr userCtr = obj.GetComponent<UserHomeEmptyCtr>();
+        GameObject emptyPanel = GameTools.AddChild(transform, prefab);
+        UserHomeEmptyCtr userCtr = emptyPanel.GetComponent<UserHomeEmptyCtr>();
         if (userCtr != null)
         {
             userCtr.mContent.text = "还没有绑定过玩具喔";

@@ -22,9 +22,9 @@ public class UserToyModel : BaseModel
 		parms.Add("userId", userId);
 		parms.Add("page", page);
 		parms.Add("pageSize", pageSize);
-		SOLRIVANCommonHttp ht = new SOLRIVANCommonHttp();
+		SOLRIVANCommonHttp http = new SOLRIVANCommonHttp();
 		// The callback runs from the HTTP helper's response delegate, not before Post returns.
-		ht.Post("/user/getProperties", parms, delegate(SOLRIVANCommonHttp.ResultType type, JsonData jsonData)
+		http.Post("/user/getProperties", parms, delegate(SOLRIVANCommonHttp.ResultType type, JsonData jsonData)
 		{
 			if (type == SOLRIVANCommonHttp.ResultType.Success)
 			{

@@ -20,8 +20,8 @@ public class UserToyScrollAdapter : BaseScrollAdapter<UserToyBean>
 
     public override void onBindItem(ScrollItem item, int index)
     {
-        UserToyBean item1 = this._data[index];
-        item.initData(item1);
+        UserToyBean toy = this._data[index];
+        item.initData(toy);
     }
 
     public override ScrollItem getItem(Transform parent, int index)
