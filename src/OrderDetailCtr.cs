@@ -30,10 +30,10 @@ public class OrderDetailCtr : MonoBehaviour {
     private LogisticsAdapter adapter = new LogisticsAdapter();
 	// Use this for initialization
 	void Start () {
-        StoreOrderFormDto temp = SceneStateCtrl.instance.getCurrentSceneData() as StoreOrderFormDto;
-        if (temp != null && !string.IsNullOrEmpty(temp.orderCode))
+        StoreOrderFormDto orderForm = SceneStateCtrl.instance.getCurrentSceneData() as StoreOrderFormDto;
+        if (orderForm != null && !string.IsNullOrEmpty(orderForm.orderCode))
         {
-            mOrderCode = temp.orderCode;
+            mOrderCode = orderForm.orderCode;
         }
 
         InitTitleBar();
@@ -72,16 +72,16 @@ public class OrderDetailCtr : MonoBehaviour {
         {
             mLogisticsPanel.SetActive(true);
             mEmptyLogistics.SetActive(false);
-            List<LogisticsTraceDto> Datas = data.logistics;
-            Datas.Reverse();
-            adapter.setData(Datas);
+            List<LogisticsTraceDto> traces = data.logistics;
+            traces.Reverse();
+            adapter.setData(traces);
             if (hScroller != null)
             {
                 hScroller.SetAdapter(adapter);
             }
-            if (Datas != null)
+            if (traces != null)
             {
-                LogisticsTraceDto mLogistics = Datas[0];
+                LogisticsTraceDto mLogistics = traces[0];
                 if ("收件".Equals(mLogistics.scanType))
                 {
                     mStaueImg.sprite = Resources.Load("UI/MyOrder/order_address_yunshu", typeof(Sprite)) as Sprite;
