@@ -22,26 +22,26 @@ public class ForgetLoginCtr : MonoBehaviour {
     public void OnLogin() {
         string password = mPassword.text.ToString().Trim();
 
-        AccountManager.Instance.SwitchAccount(mAccount, password, "misafen", (bool success, AssemblyCSharp.ErrorBean errCode) => {
+        AccountManager.Instance.SwitchAccount(mAccount, password, "misafen", (bool success, AssemblyCSharp.ErrorBean err) => {
             if (success)
             {
                 SceneStateCtrl.instance.Back(null);
             }
-            else if (errCode.errorCode == 5002005)
+            else if (err.errorCode == NetworkCode.PasswordErr)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == 5002003)
+            else if (err.errorCode == NetworkCode.UserNOtExist)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == 5002009)
+            else if (err.errorCode == NetworkCode.AccountAndPwdEmpty)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
-            else if (errCode.errorCode == 5002013)
+            else if (err.errorCode == NetworkCode.NeedQQLogin)
             {
-                ToolsUtils.ShowHintMessage(errCode.errMsg);
+                ToolsUtils.ShowHintMessage(err.errMsg);
             }
         });
     }
