@@ -55,7 +55,7 @@ public class ENTMovieScrollAdapter : ENTBaseAdater<ENTVideoAlbumDtoBean>
 			float itemWidth = 360;
 			return new Vector2 (itemWidth, itemHeight);		
 		} else {
-			RectTransform rectT = (RectTransform)mScroller.GetComponent<RectTransform> ();
+			RectTransform rectT = mScroller.GetComponent<RectTransform> ();
 			float scrollHeight = rectT.rect.height;
 
 			float itemHeight = (scrollHeight - mScroller.itemPadding - mScroller.topMargin - mScroller.bottomMargin) / 2;

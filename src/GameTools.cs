@@ -8,7 +8,7 @@ public static class GameTools
 { 
     public static GameObject AddChild(Transform parent, GameObject prefab)
     {
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         if (go != null && parent != null)
         {
             Transform t = go.transform;
@@ -32,7 +32,7 @@ public static class GameTools
 
     public static  GameObject AddPrefabs(Transform parent, GameObject prefab, float PosX, float PosY)
     {
-        GameObject go = GameObject.Instantiate(prefab) as GameObject;
+        GameObject go = GameObject.Instantiate(prefab);
         if (go != null && parent != null)
         {
             // The position is set before parenting, but because SetParent keeps local values,

@@ -145,7 +145,7 @@ public class PlayMovieCtrl : MonoBehaviour {
 
             if (!mStopWebViewAnim)
             {
-                int newRight = (int)Mathf.Lerp((float)webViewRight, 25.0f * scale, 1.0f);
+                int newRight = (int)Mathf.Lerp(webViewRight, 25.0f * scale, 1.0f);
                 mWebView.insets = new UniWebViewEdgeInsets(webViewTop, webViewLeft, webViewBottom, newRight);
                 mFullScreenWebView.insets = new UniWebViewEdgeInsets(fullScreenTop, fullScreenLeft + webViewRight - (int)(35.0f * scale), fullScreenBottom, (int)(25.0f * scale));
                 mShowListButton.gameObject.SetActive(true);

@@ -46,21 +46,21 @@ public class RelatedContentModel:BaseModel
                 RelatedContentBean re = SOLRIVANJsonUtils.Deserialize<RelatedContentBean>(jsonData);
                 if (re != null)
                 {
-                    callback(re, (ErrorBean)null);
+                    callback(re, null);
                 }
                 else {
-                    callback((RelatedContentBean)null, (ErrorBean)null);
+                    callback(null, null);
                 }
             }
             else if (type == SOLRIVANCommonHttp.ResultType.Failure)
             {
                 ErrorBean error = SOLRIVANNetworkErrorManager.CreateErrorBean(jsonData);
-                callback((RelatedContentBean)null, error);
+                callback(null, error);
             }
             else
             {
                 ErrorBean error = new ErrorBean(500, "网络不通");
-                callback((RelatedContentBean)null, error);
+                callback(null, error);
             }
         });
     }

@@ -628,11 +628,11 @@ namespace MisaFen.UI
             {
                 // Padding is not included. Example: view height 600 and item height 100 give 8
                 // live lines.
-                _viewLines = Mathf.RoundToInt(_scrollViewSize.y / (float)(_itemHeight) + 2);
+                _viewLines = Mathf.RoundToInt(_scrollViewSize.y / _itemHeight + 2);
             }
             else
             {
-                _viewLines = Mathf.RoundToInt(_scrollViewSize.x / (float)(_itemWidth) + 2);
+                _viewLines = Mathf.RoundToInt(_scrollViewSize.x / _itemWidth + 2);
             }
         }
 
@@ -840,7 +840,7 @@ namespace MisaFen.UI
         protected int GetLineCount()
         {
             // Rounds up so that a partly filled line still counts: 10 items at 3 per line give 4.
-            return Mathf.CeilToInt((float)_itemCount / (float)perLineItemCount);
+            return Mathf.CeilToInt((float)_itemCount / perLineItemCount);
         }
 
         private void setContentOffset(Vector3 position)
