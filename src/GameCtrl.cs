@@ -99,9 +99,7 @@ public class GameCtrl : MonoBehaviour {
             newBean.name = gameBean.name;
             newBean.id = gameBean.id;
             newBean.url = gameBean.url;
-            PicsBean pics = new PicsBean();
-            pics = gameBean.pics;
-            newBean.pics = pics;
+            newBean.pics = gameBean.pics;
             newBean.isH5 = gameBean.isH5;
             newBean.packageName = gameBean.packageName;
             newBean.readyDownloadPic = gameBean.readyDownloadPic;

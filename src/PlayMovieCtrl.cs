@@ -521,8 +521,7 @@ public class PlayMovieCtrl : MonoBehaviour {
 			RelatedContentModel.ListRelContent(RelatedContentModel.contentType.contentAnimationType, mMovieBean.id, (RelatedContentBean listBean, ErrorBean errorBean) =>{
 				if(listBean != null && listBean.videoAlbums != null && listBean.videoAlbums.Count > 0)
 				{
-					ENTMovieBean bean = new ENTMovieBean();
-					bean = PlayMovieTool.SetupFirstMovieBean(mMovieBean);
+					ENTMovieBean bean = PlayMovieTool.SetupFirstMovieBean(mMovieBean);
 					mRelatedAnimationList.Add(bean);
 					mRelatedAnimationList.AddRange(listBean.videoAlbums);
 					
