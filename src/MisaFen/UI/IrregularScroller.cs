@@ -91,17 +91,17 @@ namespace MisaFen.UI
         //检测是否需要回收
         private bool CanRecycle(ScrollItem item, int index)
         {
-            bool a = false;
+            bool isBeyondView = false;
             if (isVertical())
             {
-                a = Mathf.Abs(_itemPositions[item.Index].y) > Mathf.Abs(_content.anchoredPosition.y) + _scrollViewSize.y;
+                isBeyondView = Mathf.Abs(_itemPositions[item.Index].y) > Mathf.Abs(_content.anchoredPosition.y) + _scrollViewSize.y;
             }
             else
             {
-                a = _itemPositions[item.Index].x > Mathf.Abs(_content.anchoredPosition.x) + _scrollViewSize.x;
+                isBeyondView = _itemPositions[item.Index].x > Mathf.Abs(_content.anchoredPosition.x) + _scrollViewSize.x;
             }
 
-            return (item.Index < index) || a;
+            return (item.Index < index) || isBeyondView;
         }
 
         /// <summary>
@@ -448,7 +448,7 @@ namespace MisaFen.UI
             index = index < 0 ? 0 : index;
 
             float max = 0f;
-            int _index = _itemPositions.Length - 1;
+            int tailIndex = _itemPositions.Length - 1;
             for (int i = _itemPositions.Length-1; i >=index; i--)
             {
                 if (isVertical())
@@ -457,7 +457,7 @@ namespace MisaFen.UI
                     if (max < Mathf.Abs(_itemPositions[i].y))
                     {
                         max = Mathf.Abs(_itemPositions[i].y);
-                        _index = i;
+                        tailIndex = i;
                     }
 
 
@@ -468,13 +468,13 @@ namespace MisaFen.UI
                     if (max < Mathf.Abs(_itemPositions[i].x))
                     {
                         max = Mathf.Abs(_itemPositions[i].x);
-                        _index = i;
+                        tailIndex = i;
                     }
 
                 }
                 
             }
-            return _index;
+            return tailIndex;
         }
         
     }

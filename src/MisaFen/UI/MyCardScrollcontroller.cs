@@ -7,14 +7,14 @@ public class MyCardScrollController : MonoBehaviour
     {
         public CardScroller scroller;
 
-        private ICardScrollAdapter adapter1 = new MyCardAdapter();
+        private ICardScrollAdapter adapter = new MyCardAdapter();
 
         // Use this for initialization
         void Start()
         {
 
             if (scroller != null)
-                scroller.SetAdapter(adapter1);
+                scroller.SetAdapter(adapter);
             
         }
     }

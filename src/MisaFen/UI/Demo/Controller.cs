@@ -16,8 +16,8 @@ public class Controller : MonoBehaviour
 
         public Button bt;
 
-        private IScrollAdapter adapter1 = new MyScrollAdapter();
-        private IScrollAdapter adapter2 = new MyIrregularScrollAdapter();
+        private IScrollAdapter scrollAdapter = new MyScrollAdapter();
+        private IScrollAdapter irregularScrollAdapter = new MyIrregularScrollAdapter();
 
         // Use this for initialization
         void Start()
@@ -25,13 +25,13 @@ public class Controller : MonoBehaviour
             var boundCanvas = GameObject.Find("Canvas").GetComponent<RectTransform>();
 
             if (vScroller != null)
-                vScroller.SetAdapter(adapter1);
+                vScroller.SetAdapter(scrollAdapter);
             if (hScroller != null)
-                hScroller.SetAdapter(adapter1);
+                hScroller.SetAdapter(scrollAdapter);
             if (hIreScroller != null)
-                hIreScroller.SetAdapter(adapter2);
+                hIreScroller.SetAdapter(irregularScrollAdapter);
             if (vIreScroller != null)
-                vIreScroller.SetAdapter(adapter2);
+                vIreScroller.SetAdapter(irregularScrollAdapter);
         }
 
         public void click()
