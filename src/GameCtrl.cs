@@ -208,11 +208,11 @@ public class GameCtrl : MonoBehaviour {
         rightPanelWidth = Mathf.CeilToInt(rightRect.rect.width);
 
         scale = mMainCanvas.transform.localScale.x;
-        float rightPanelX = leftContentPanel.position.x;
-        float rightpanelY = leftContentPanel.position.y;
+        float leftPanelX = leftContentPanel.position.x;
+        float leftPanelY = leftContentPanel.position.y;
 
-        webViewTop = PlayMovieTool.ConvertPixelToPoint(Screen.height - Mathf.CeilToInt(rightpanelY) + 10);
-        webViewLeft = PlayMovieTool.ConvertPixelToPoint(Mathf.CeilToInt(rightPanelX) + 10);
+        webViewTop = PlayMovieTool.ConvertPixelToPoint(Screen.height - Mathf.CeilToInt(leftPanelY) + 10);
+        webViewLeft = PlayMovieTool.ConvertPixelToPoint(Mathf.CeilToInt(leftPanelX) + 10);
         webViewBottom = PlayMovieTool.ConvertPixelToPoint(24f);
         webViewRight = PlayMovieTool.ConvertPixelToPoint(Mathf.CeilToInt(rightPanelWidth * scale) + Mathf.CeilToInt(14 * scale) + Mathf.CeilToInt(11 * scale));
 

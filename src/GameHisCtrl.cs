@@ -42,9 +42,9 @@ public class GameHisCtrl : MonoBehaviour
             }
             else
             {
-                GameObject mEmptyPn = Resources.Load("Prefabs/UserInfoEmptyPanle") as GameObject;
-                GameObject obj = GameTools.AddChild(transform, mEmptyPn);
-                UserHomeEmptyCtr userCtr = obj.GetComponent<UserHomeEmptyCtr>();
+                GameObject emptyPanel = Resources.Load("Prefabs/UserInfoEmptyPanle") as GameObject;
+                GameObject emptyItem = GameTools.AddChild(transform, emptyPanel);
+                UserHomeEmptyCtr userCtr = emptyItem.GetComponent<UserHomeEmptyCtr>();
                 if (userCtr != null)
                 {
                     userCtr.mContent.text = "还没有玩过游戏喔";
