@@ -145,7 +145,7 @@ public class PlayMovieCtrl : MonoBehaviour {
 
             if (!mStopWebViewAnim)
             {
-                int newRight = (int)Mathf.Lerp((float)webViewRight, 25.0f * scale, 1.0f);
+                int newRight = (int)Mathf.Lerp(webViewRight, 25.0f * scale, 1.0f);
                 mWebView.insets = new UniWebViewEdgeInsets(webViewTop, webViewLeft, webViewBottom, newRight);
                 mFullScreenWebView.insets = new UniWebViewEdgeInsets(fullScreenTop, fullScreenLeft + webViewRight - (int)(35.0f * scale), fullScreenBottom, (int)(25.0f * scale));
                 mShowListButton.gameObject.SetActive(true);
@@ -521,8 +521,7 @@ public class PlayMovieCtrl : MonoBehaviour {
 			RelatedContentModel.ListRelContent(RelatedContentModel.contentType.contentAnimationType, mMovieBean.id, (RelatedContentBean listBean, ErrorBean errorBean) =>{
 				if(listBean != null && listBean.videoAlbums != null && listBean.videoAlbums.Count > 0)
 				{
-					ENTMovieBean bean = new ENTMovieBean();
-					bean = PlayMovieTool.SetupFirstMovieBean(mMovieBean);
+					ENTMovieBean bean = PlayMovieTool.SetupFirstMovieBean(mMovieBean);
 					mRelatedAnimationList.Add(bean);
 					mRelatedAnimationList.AddRange(listBean.videoAlbums);
 					
