@@ -192,12 +192,12 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mLeftTwoAdd.SetActive(true);
 		mRightOneAdd.SetActive(true);
 		mRightTwoAdd.SetActive(true);
-		GameObject gameObject = GameTools.DyNamicLoadPrefabs(base.transform, "Prefabs/BottomPanle");
-		BottomPanleCtr component = gameObject.GetComponent<BottomPanleCtr>();
-		mBottomStartBattle = component.mStartBattle;
+		GameObject bottomPanel = GameTools.DyNamicLoadPrefabs(base.transform, "Prefabs/BottomPanle");
+		BottomPanleCtr bottom = bottomPanel.GetComponent<BottomPanleCtr>();
+		mBottomStartBattle = bottom.mStartBattle;
 		mBottomStartBattle.enabled = false;
-		mBottomEndBattle = component.mEndBattle;
-		mBottomInToBattle = component.mInToBattle;
+		mBottomEndBattle = bottom.mEndBattle;
+		mBottomInToBattle = bottom.mInToBattle;
 		mBottomEndBattle.onClick.AddListener(delegate
 		{
 			BattleEnd();
@@ -206,12 +206,12 @@ public class TwoVsTwoCtr : MonoBehaviour
 		{
 			StartBattleClick();
 		});
-		component.mBattleExpain.onClick.AddListener(delegate
+		bottom.mBattleExpain.onClick.AddListener(delegate
 		{
 			BattleExpain();
 		});
-		Button component2 = component.mNFCHint.GetComponent<Button>();
-		component2.onClick.AddListener(delegate
+		Button nfcHint = bottom.mNFCHint.GetComponent<Button>();
+		nfcHint.onClick.AddListener(delegate
 		{
 			HintNfc();
 		});
@@ -359,17 +359,17 @@ public class TwoVsTwoCtr : MonoBehaviour
 			return;
 		}
 		mSelectPower.SetActive(true);
-		TwoVsTwoPowerCtr component = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
-		component.OneHun.isOn = true;
-		component.TwoHun.isOn = false;
-		component.ThreeHun.isOn = false;
-		component.ForeHun.isOn = false;
-		component.SelectPower(_LeftOnePower, _LeftTwoPower, _RightOnePower, _RightTwoPower);
+		TwoVsTwoPowerCtr powerCtr = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
+		powerCtr.OneHun.isOn = true;
+		powerCtr.TwoHun.isOn = false;
+		powerCtr.ThreeHun.isOn = false;
+		powerCtr.ForeHun.isOn = false;
+		powerCtr.SelectPower(_LeftOnePower, _LeftTwoPower, _RightOnePower, _RightTwoPower);
 		if (mBottomStartBattle != null)
 		{
-			Image component2 = mBottomStartBattle.GetComponent<Image>();
-			component2.sprite = Resources.Load("UI/PK/pk_gamestrat_btn_available", typeof(Sprite)) as Sprite;
-			component2.material = null;
+			Image startImage = mBottomStartBattle.GetComponent<Image>();
+			startImage.sprite = Resources.Load("UI/PK/pk_gamestrat_btn_available", typeof(Sprite)) as Sprite;
+			startImage.material = null;
 			mBottomStartBattle.enabled = true;
 		}
 	}
@@ -678,15 +678,15 @@ public class TwoVsTwoCtr : MonoBehaviour
 
 	private void Recovery()
 	{
-		Image component = mBottomStartBattle.GetComponent<Image>();
+		Image startImage = mBottomStartBattle.GetComponent<Image>();
 		Material material = (Material)Resources.Load("Materials/GrayGUI");
-		component.material = material;
+		startImage.material = material;
 		mBottomStartBattle.enabled = false;
-		TwoVsTwoPowerCtr component2 = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
-		component2.OneHun.isOn = true;
-		component2.TwoHun.isOn = false;
-		component2.ThreeHun.isOn = false;
-		component2.ForeHun.isOn = false;
+		TwoVsTwoPowerCtr powerCtr = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
+		powerCtr.OneHun.isOn = true;
+		powerCtr.TwoHun.isOn = false;
+		powerCtr.ThreeHun.isOn = false;
+		powerCtr.ForeHun.isOn = false;
 	}
 
 	public void TwoStartBattle(int mPower)
@@ -769,32 +769,32 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mWin.SetActive(true);
 		mFailed.SetActive(true);
 		win = GameTools.DyNamicLoadPrefabs(mWin.transform, "Prefabs/TwoVsTwoResult");
-		TwoBattleResultCtr component = win.GetComponent<TwoBattleResultCtr>();
+		TwoBattleResultCtr winResult = win.GetComponent<TwoBattleResultCtr>();
 		failed = GameTools.ModifyTransformPrefabs(mFailed.transform, "Prefabs/TwoVsTwoResult", 0f, 50f);
-		TwoBattleResultCtr component2 = failed.GetComponent<TwoBattleResultCtr>();
-		int propertyId2 = (int)mLeftOneResult["mLeftOneProperty"];
-		int propertyId3 = (int)mLeftTwoResult["mLeftTwoProperty"];
-		int propertyId4 = (int)mRightOneResult["mRightOneProperty"];
-		int propertyId5 = (int)mRightTwoResult["mRightTwoProperty"];
-		if (propertyId2 == propertyId || propertyId3 == propertyId)
+		TwoBattleResultCtr failedResult = failed.GetComponent<TwoBattleResultCtr>();
+		int leftOnePropertyId = (int)mLeftOneResult["mLeftOneProperty"];
+		int leftTwoPropertyId = (int)mLeftTwoResult["mLeftTwoProperty"];
+		int rightOnePropertyId = (int)mRightOneResult["mRightOneProperty"];
+		int rightTwoPropertyId = (int)mRightTwoResult["mRightTwoProperty"];
+		if (leftOnePropertyId == propertyId || leftTwoPropertyId == propertyId)
 		{
-			component.mTopBg.sprite = Resources.Load("UI/PK/pk_win_2v2_1_bg", typeof(Sprite)) as Sprite;
-			ShowWinInfo(component, 0);
+			winResult.mTopBg.sprite = Resources.Load("UI/PK/pk_win_2v2_1_bg", typeof(Sprite)) as Sprite;
+			ShowWinInfo(winResult, 0);
 		}
 		else
 		{
-			component.mTopBg.sprite = Resources.Load("UI/PK/pk_lost_2v2_1_bg", typeof(Sprite)) as Sprite;
-			ShowWinInfo(component, 1);
+			winResult.mTopBg.sprite = Resources.Load("UI/PK/pk_lost_2v2_1_bg", typeof(Sprite)) as Sprite;
+			ShowWinInfo(winResult, 1);
 		}
-		if (propertyId4 == propertyId || propertyId5 == propertyId)
+		if (rightOnePropertyId == propertyId || rightTwoPropertyId == propertyId)
 		{
-			component2.mTopBg.sprite = Resources.Load("UI/PK/pk_win_2v2_1_bg", typeof(Sprite)) as Sprite;
-			ShowFailedInfo(component2, 0);
+			failedResult.mTopBg.sprite = Resources.Load("UI/PK/pk_win_2v2_1_bg", typeof(Sprite)) as Sprite;
+			ShowFailedInfo(failedResult, 0);
 		}
 		else
 		{
-			component2.mTopBg.sprite = Resources.Load("UI/PK/pk_lost_2v2_1_bg", typeof(Sprite)) as Sprite;
-			ShowFailedInfo(component2, 1);
+			failedResult.mTopBg.sprite = Resources.Load("UI/PK/pk_lost_2v2_1_bg", typeof(Sprite)) as Sprite;
+			ShowFailedInfo(failedResult, 1);
 		}
 	}
 
@@ -804,9 +804,9 @@ public class TwoVsTwoCtr : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = (bool)mLeftOneResult["mLeftOneActave"];
-		bool flag2 = (bool)mLeftTwoResult["mLeftTwoActave"];
-		if (flag)
+		bool leftOneActivated = (bool)mLeftOneResult["mLeftOneActave"];
+		bool leftTwoActivated = (bool)mLeftTwoResult["mLeftTwoActave"];
+		if (leftOneActivated)
 		{
 			UnityImageLoader.ImageLoader.GetInstance().Display(winResult.mTopAvatar, mLeftOneResult["LeftOneHead"].ToString());
 		}
@@ -814,7 +814,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		{
 			winResult.mTopAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 		}
-		if (flag2)
+		if (leftTwoActivated)
 		{
 			UnityImageLoader.ImageLoader.GetInstance().Display(winResult.mBottomAvatar, mLeftTwoResult["LeftTwoHead"].ToString());
 		}
@@ -824,8 +824,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		winResult.mTopNickName.text = mLeftOneResult["LeftOneNickName"].ToString();
 		winResult.mBottmNickName.text = mLeftTwoResult["LeftTwoNickName"].ToString();
-		int num = (int)mLeftOneResult["LeftOneWin"];
-		int num2 = (int)mLeftTwoResult["LeftTwoWin"];
+		int leftOneWins = (int)mLeftOneResult["LeftOneWin"];
+		int leftTwoWins = (int)mLeftTwoResult["LeftTwoWin"];
 		winResult.mTopCurPower.text = mLeftOneResult["LeftOneCurPower"].ToString();
 		winResult.mBottmCurPower.text = mLeftTwoResult["LeftTwoCurPower"].ToString();
 		winResult.mTopPower.text = mPower.ToString();
@@ -836,8 +836,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 			winResult.mBottmAddStatue.text = "+";
 			winResult.mTopStatue.sprite = Resources.Load("UI/PK/pk_hunli_up", typeof(Sprite)) as Sprite;
 			winResult.mBottomStatue.sprite = Resources.Load("UI/PK/pk_hunli_up", typeof(Sprite)) as Sprite;
-			winResult.mTopWinCount.text = (num + 1).ToString();
-			winResult.mBottmWinCount.text = (num2 + 1).ToString();
+			winResult.mTopWinCount.text = (leftOneWins + 1).ToString();
+			winResult.mBottmWinCount.text = (leftTwoWins + 1).ToString();
 		}
 		else
 		{
@@ -845,8 +845,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 			winResult.mBottmAddStatue.text = "-";
 			winResult.mTopStatue.sprite = Resources.Load("UI/PK/pk_hunli_down", typeof(Sprite)) as Sprite;
 			winResult.mBottomStatue.sprite = Resources.Load("UI/PK/pk_hunli_down", typeof(Sprite)) as Sprite;
-			winResult.mTopWinCount.text = num.ToString();
-			winResult.mBottmWinCount.text = num2.ToString();
+			winResult.mTopWinCount.text = leftOneWins.ToString();
+			winResult.mBottmWinCount.text = leftTwoWins.ToString();
 		}
 	}
 
@@ -856,9 +856,9 @@ public class TwoVsTwoCtr : MonoBehaviour
 		{
 			return;
 		}
-		bool flag = (bool)mRightOneResult["mRightOneActave"];
-		bool flag2 = (bool)mRightTwoResult["mRightTwoActave"];
-		if (flag)
+		bool rightOneActivated = (bool)mRightOneResult["mRightOneActave"];
+		bool rightTwoActivated = (bool)mRightTwoResult["mRightTwoActave"];
+		if (rightOneActivated)
 		{
 			UnityImageLoader.ImageLoader.GetInstance().Display(failedResult.mTopAvatar, mRightOneResult["RightOneHead"].ToString());
 		}
@@ -866,7 +866,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		{
 			failedResult.mTopAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 		}
-		if (flag2)
+		if (rightTwoActivated)
 		{
 			UnityImageLoader.ImageLoader.GetInstance().Display(failedResult.mBottomAvatar, mRightTwoResult["RightTwoHead"].ToString());
 		}
@@ -876,8 +876,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		failedResult.mTopNickName.text = mRightOneResult["RightOneNickName"].ToString();
 		failedResult.mBottmNickName.text = mRightTwoResult["RightTwoNickName"].ToString();
-		int num = (int)mRightOneResult["RightOneWin"];
-		int num2 = (int)mRightTwoResult["RightTwoWin"];
+		int rightOneWins = (int)mRightOneResult["RightOneWin"];
+		int rightTwoWins = (int)mRightTwoResult["RightTwoWin"];
 		failedResult.mTopCurPower.text = mRightOneResult["RightOneCurPower"].ToString();
 		failedResult.mBottmCurPower.text = mRightTwoResult["RightTwoCurPower"].ToString();
 		failedResult.mTopPower.text = mPower.ToString();
@@ -888,8 +888,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 			failedResult.mBottmAddStatue.text = "+";
 			failedResult.mTopStatue.sprite = Resources.Load("UI/PK/pk_hunli_up", typeof(Sprite)) as Sprite;
 			failedResult.mBottomStatue.sprite = Resources.Load("UI/PK/pk_hunli_up", typeof(Sprite)) as Sprite;
-			failedResult.mTopWinCount.text = (num + 1).ToString();
-			failedResult.mBottmWinCount.text = (num2 + 1).ToString();
+			failedResult.mTopWinCount.text = (rightOneWins + 1).ToString();
+			failedResult.mBottmWinCount.text = (rightTwoWins + 1).ToString();
 		}
 		else
 		{
@@ -897,8 +897,8 @@ public class TwoVsTwoCtr : MonoBehaviour
 			failedResult.mBottmAddStatue.text = "-";
 			failedResult.mTopStatue.sprite = Resources.Load("UI/PK/pk_hunli_down", typeof(Sprite)) as Sprite;
 			failedResult.mBottomStatue.sprite = Resources.Load("UI/PK/pk_hunli_down", typeof(Sprite)) as Sprite;
-			failedResult.mTopWinCount.text = num.ToString();
-			failedResult.mBottmWinCount.text = num2.ToString();
+			failedResult.mTopWinCount.text = rightOneWins.ToString();
+			failedResult.mBottmWinCount.text = rightTwoWins.ToString();
 		}
 	}
 
@@ -917,9 +917,9 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mRightTwoAdd.SetActive(true);
 		mBottomInToBattle.gameObject.SetActive(false);
 		mBottomStartBattle.gameObject.SetActive(true);
-		Image component = mBottomStartBattle.GetComponent<Image>();
+		Image startImage = mBottomStartBattle.GetComponent<Image>();
 		Material material = (Material)Resources.Load("Materials/GrayGUI");
-		component.material = material;
+		startImage.material = material;
 		mBottomStartBattle.enabled = false;
 		mLeftOneProperty = -1;
 		mLeftTwoProperty = -1;
@@ -962,11 +962,11 @@ public class TwoVsTwoCtr : MonoBehaviour
 			UnityEngine.Object.Destroy(failed);
 		}
 		Destory();
-		TwoVsTwoPowerCtr component2 = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
-		component2.OneHun.isOn = true;
-		component2.TwoHun.isOn = false;
-		component2.ThreeHun.isOn = false;
-		component2.ForeHun.isOn = false;
+		TwoVsTwoPowerCtr powerCtr = mSelectPower.GetComponent<TwoVsTwoPowerCtr>();
+		powerCtr.OneHun.isOn = true;
+		powerCtr.TwoHun.isOn = false;
+		powerCtr.ThreeHun.isOn = false;
+		powerCtr.ForeHun.isOn = false;
 	}
 
 	private void Destory()
