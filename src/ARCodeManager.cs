@@ -77,7 +77,7 @@ public class ARCodeManager : MonoBehaviour
 
                     trans.localPosition = Vector3.zero;
                     trans.localScale = Vector3.one;
-                    PlayerPrefs.SetInt("KeyMainStartARMode", (int)1);
+                    PlayerPrefs.SetInt("KeyMainStartARMode", 1);
 
                 }
                 else

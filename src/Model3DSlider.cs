@@ -64,7 +64,7 @@ public partial class Model3DSlider : MonoBehaviour
 								Vector2 movePosition = Input.GetTouch (0).position;
 								// Measured from the start point: start x 100, finger at 130 gives
 								// 30, so rotation applies; at 120 it is 20 and nothing turns.
-								float distance =Mathf.Abs(movePosition.x - (float)startFingerPos.x);
+								float distance =Mathf.Abs(movePosition.x - startFingerPos.x);
 								if (distance > 25) {
 										if (!mMoved) {
 												NotificationCenter.DefaultCenter ().PostNotification (this, "PicSliderMoveStart");

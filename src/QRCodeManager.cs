@@ -129,7 +129,7 @@ public class QRCodeManager : MonoBehaviour
                 if(listBean.isForceStop){
 
                     GameObject prefab = Resources.Load("Prefabs/ARError") as GameObject;
-                    GameObject go = Instantiate(prefab) as GameObject;
+                    GameObject go = Instantiate(prefab);
                     Transform tf = go.transform;
                     ARError error = go.GetComponent<ARError>();
 

@@ -392,7 +392,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mRightTwoAdd.SetActive(false);
 		mRightTwoLoad = GameTools.ModifyTransformPrefabs(mRightTwoPanel.transform, "Prefabs/VSToyInfo", -12f, -15f);
 		ResultToyInfoCtr component = mRightTwoLoad.GetComponent<ResultToyInfoCtr>();
-		if ((bool)component)
+		if (component)
 		{
 			RightTwoToyInfo = new StartBattleTeamsDto();
 			_RightTwoPower = GyroBean.GetInstance().soulPower;
@@ -437,7 +437,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mRightOneAdd.SetActive(false);
 		mRightOneLoad = GameTools.ModifyTransformPrefabs(mRightOnePanel.transform, "Prefabs/VSToyInfo", -25f, -15f);
 		ResultToyInfoCtr component = mRightOneLoad.GetComponent<ResultToyInfoCtr>();
-		if ((bool)component)
+		if (component)
 		{
 			RightOneToyInfo = new StartBattleTeamsDto();
 			_RightOnePower = GyroBean.GetInstance().soulPower;
@@ -482,7 +482,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mLeftTwoAdd.SetActive(false);
 		mLeftTwoLoad = GameTools.ModifyTransformPrefabs(mLeftTwoPanel.transform, "Prefabs/VSToyInfo", -12f, -15f);
 		ResultToyInfoCtr component = mLeftTwoLoad.GetComponent<ResultToyInfoCtr>();
-		if ((bool)component)
+		if (component)
 		{
 			LeftTwoToyInfo = new StartBattleTeamsDto();
 			_LeftTwoPower = GyroBean.GetInstance().soulPower;
@@ -527,7 +527,7 @@ public class TwoVsTwoCtr : MonoBehaviour
 		mLeftOneAdd.SetActive(false);
 		mLeftOneLoad = GameTools.DyNamicLoadPrefabs(mLeftOnePanel.transform, "Prefabs/VSToyInfo");
 		ResultToyInfoCtr component = mLeftOneLoad.GetComponent<ResultToyInfoCtr>();
-		if ((bool)component)
+		if (component)
 		{
 			LeftOneToyInfo = new StartBattleTeamsDto();
 			_LeftOnePower = GyroBean.GetInstance().soulPower;
