@@ -324,12 +324,11 @@ public class TwoVsTwoCtr : MonoBehaviour
 
 	private void SetToyInfoData(int type)
 	{
-		int num = type;
-		if (num != 1)
+		if (type != 1)
 		{
-			if (num != 2)
+			if (type != 2)
 			{
-				switch (num)
+				switch (type)
 				{
 				case 3:
 					RightOneInfo();
