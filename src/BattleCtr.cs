@@ -100,11 +100,11 @@ public class BattleCtr : MonoBehaviour
             }
             else
             {
-                if (err.errorCode == 50061001)
+                if (err.errorCode == NetworkCode.ToyNotGyro)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }
-                else if (err.errorCode == 50061007)
+                else if (err.errorCode == NetworkCode.ToyPlaying)
                 {
                     ToolsUtils.ShowHintMessage(err.errMsg);
                 }

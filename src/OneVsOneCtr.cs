@@ -96,9 +96,9 @@ public class OneVsOneCtr : MonoBehaviour {
 						isNfc = true;
 						ScanFinish(data);
 					}else{
-						if(err.errorCode == 50061001){
+						if(err.errorCode == NetworkCode.ToyNotGyro){
 							ToolsUtils.ShowHintMessage(err.errMsg);
-						}else if(err.errorCode == 50061007){
+						}else if(err.errorCode == NetworkCode.ToyPlaying){
 							ToolsUtils.ShowHintMessage(err.errMsg);
 						}
 					}
@@ -444,11 +444,11 @@ public class OneVsOneCtr : MonoBehaviour {
 			if(data != null){
 				ShowBattleResult(data.propertyId);
 			} else {
-				if(err.errorCode == 50061001){
+				if(err.errorCode == NetworkCode.ToyNotGyro){
 					ToolsUtils.ShowHintMessage(err.errMsg);
-				}else if(err.errorCode == 50061004){
+				}else if(err.errorCode == NetworkCode.NotCurrentBattleToy){
 					ToolsUtils.ShowHintMessage(err.errMsg);
-				}else if(err.errorCode == 50061006){
+				}else if(err.errorCode == NetworkCode.GameOver){
 					ToolsUtils.ShowHintMessage(err.errMsg);
 				}
 			}

@@ -160,11 +160,11 @@ public class TwoVsTwoCtr : MonoBehaviour
 							isNfc = true;
 							ScanFinish(data);
 						}
-						else if (err.errorCode == 50061001)
+						else if (err.errorCode == NetworkCode.ToyNotGyro)
 						{
 							ToolsUtils.ShowHintMessage(err.errMsg);
 						}
-						else if (err.errorCode == 50061007)
+						else if (err.errorCode == NetworkCode.ToyPlaying)
 						{
 							ToolsUtils.ShowHintMessage(err.errMsg);
 						}
@@ -732,15 +732,15 @@ public class TwoVsTwoCtr : MonoBehaviour
 			{
 				ShowBattleResult(data.propertyId);
 			}
-			else if (err.errorCode == 50061001)
+			else if (err.errorCode == NetworkCode.ToyNotGyro)
 			{
 				ToolsUtils.ShowHintMessage(err.errMsg);
 			}
-			else if (err.errorCode == 50061004)
+			else if (err.errorCode == NetworkCode.NotCurrentBattleToy)
 			{
 				ToolsUtils.ShowHintMessage(err.errMsg);
 			}
-			else if (err.errorCode == 50061006)
+			else if (err.errorCode == NetworkCode.GameOver)
 			{
 				ToolsUtils.ShowHintMessage(err.errMsg);
 			}
