@@ -56,8 +56,8 @@ public class ARCodeManager : MonoBehaviour
             {
                 if (listBean.isForceStop)     //返回强制关闭
                 {
-                    var obj = Resources.Load("Prefabs/ARError");
-                    GameObject go = Instantiate(obj) as GameObject;
+                    var prefab = Resources.Load("Prefabs/ARError");
+                    GameObject go = Instantiate(prefab) as GameObject;
                     Transform trans = go.transform;
 
                     //添加回调方法

@@ -40,8 +40,8 @@ public class ARPredictToyView : MonoBehaviour
         //播放声效 SoundEff
         MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/ErrorCorrectionTryOtherToy"), false);
         //调用识别玩具的方法
-        var obj = GameObject.Find("MainPageCtr");
-        obj.SendMessage("OtherClickFromPredict");
+        var mainPage = GameObject.Find("MainPageCtr");
+        mainPage.SendMessage("OtherClickFromPredict");
     }
 
     //退出界面
@@ -52,8 +52,8 @@ public class ARPredictToyView : MonoBehaviour
 
     private void JumpToScan()
     {
-        var obj = GameObject.Find("MainPageCtr");
-        obj.SendMessage("JumpToScan");
+        var mainPage = GameObject.Find("MainPageCtr");
+        mainPage.SendMessage("JumpToScan");
     }
 
 

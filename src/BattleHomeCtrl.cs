@@ -118,8 +118,8 @@ public class BattleHomeCtrl : MonoBehaviour
         mNoModelPn.SetActive(true);
         mNoBottomPn.SetActive(true);
         //显示绑定陀螺的新手引导
-        int guide1 = PlayerPrefs.GetInt (GuideCtrl.GUIDE_TYPE_BINDTOY, -1);
-        if (guide1 == -1 && mBindToy != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_GOTOPK,-1) == 1) {
+        int bindToyGuide = PlayerPrefs.GetInt (GuideCtrl.GUIDE_TYPE_BINDTOY, -1);
+        if (bindToyGuide == -1 && mBindToy != null && PlayerPrefs.GetInt(GuideCtrl.GUIDE_TYPE_GOTOPK,-1) == 1) {
             GameObject temp = PositionTools.ModifyTransformPrefabs (mBindToy.gameObject.transform);
             temp.SetActive (true);
             MusicPlayer.Play(Resources.Load<AudioClip>("Sounds/NewerGuide/GuideBattleBinding"),false);

@@ -84,44 +84,44 @@ public class BattlePKRankItem : MisaFen.UI.ScrollItem
 
             int userId = PlayerPrefs.GetInt("userId", -1);
             Image mItemBg = this.GetComponent<Image>();
-            Text child = null;
+            Text rankingText = null;
             if (mRanking != null)
             {
-                 child = mRanking.gameObject.GetComponent<Text>();
+                 rankingText = mRanking.gameObject.GetComponent<Text>();
             }
 
             if (mBattleRankBean.ranking > 99)
             {
-                child.fontSize = 14;
+                rankingText.fontSize = 14;
             }
             else
             {
-                child.fontSize = 26;
+                rankingText.fontSize = 26;
             }
 
-            Text childOne = mPlayerName.gameObject.GetComponent<Text>();
-            Text childTwo = mPower.gameObject.GetComponent<Text>();
+            Text nameText = mPlayerName.gameObject.GetComponent<Text>();
+            Text powerText = mPower.gameObject.GetComponent<Text>();
 
             if (userId == mBattleRankBean.userId)
             {
                 mItemBg.color = new Color(0, 151 / 255f, 221 / 255f, 0.6f);
-                if (child != null)
+                if (rankingText != null)
                 {
-                    child.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
+                    rankingText.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
                 }
 
-                childOne.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
-                childTwo.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
+                nameText.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
+                powerText.color = new Color(255 / 255f, 249 / 255f, 147 / 255f, 1);
             }
             else
             {
                 mItemBg.color = Color.clear;
-                if (child != null)
+                if (rankingText != null)
                 {
-                    child.color = new Color(1f, 1f, 1f, 1);
+                    rankingText.color = new Color(1f, 1f, 1f, 1);
                 }
-                childOne.color = new Color(1f, 1f, 1f, 1);
-                childTwo.color = new Color(1f, 1f, 1f, 1);
+                nameText.color = new Color(1f, 1f, 1f, 1);
+                powerText.color = new Color(1f, 1f, 1f, 1);
             }
 
             mPlayerName.text = mBattleRankBean.nickName;

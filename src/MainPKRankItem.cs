@@ -23,10 +23,10 @@ public class MainPKRankItem : ScrollItem
     {
         if (data is BattleRankBean)
         {
-            BattleRankBean rankList = data as BattleRankBean;
-            mRankText.text = rankList.ranking.ToString();
-            mNameText.text = rankList.nickName;
-            mSoulPowerText.text = rankList.soulPower.ToString();
+            BattleRankBean rank = data as BattleRankBean;
+            mRankText.text = rank.ranking.ToString();
+            mNameText.text = rank.nickName;
+            mSoulPowerText.text = rank.soulPower.ToString();
 
             mRankText.gameObject.SetActive(false);
             if (Index == 0)
