@@ -390,28 +390,28 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		mRightTwoAdd.SetActive(false);
 		mRightTwoLoad = GameTools.ModifyTransformPrefabs(mRightTwoPanel.transform, "Prefabs/VSToyInfo", -12f, -15f);
-		ResultToyInfoCtr component = mRightTwoLoad.GetComponent<ResultToyInfoCtr>();
-		if (component)
+		ResultToyInfoCtr info = mRightTwoLoad.GetComponent<ResultToyInfoCtr>();
+		if (info)
 		{
 			RightTwoToyInfo = new StartBattleTeamsDto();
 			_RightTwoPower = GyroBean.GetInstance().soulPower;
 			RightTwoToyInfo.propertyId = GyroBean.GetInstance().propertyId;
 			RightTwoToyInfo.userId = GyroBean.GetInstance().userId;
 			mRightData.Add(RightTwoToyInfo);
-			component.mNickName.text = GyroBean.GetInstance().nickName;
+			info.mNickName.text = GyroBean.GetInstance().nickName;
 			if (GyroBean.GetInstance().activate)
 			{
-				UnityImageLoader.ImageLoader.GetInstance().Display(component.mUserAvatar, GyroBean.GetInstance().avatarUrl);
+				UnityImageLoader.ImageLoader.GetInstance().Display(info.mUserAvatar, GyroBean.GetInstance().avatarUrl);
 			}
 			else
 			{
-				component.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
+				info.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 			}
-			UnityImageLoader.ImageLoader.GetInstance().Display(component.mToyPic, GyroBean.GetInstance().pic);
-			component.mToyName.text = GyroBean.GetInstance().goodsName;
-			component.mPower.text = GyroBean.GetInstance().soulPower.ToString();
+			UnityImageLoader.ImageLoader.GetInstance().Display(info.mToyPic, GyroBean.GetInstance().pic);
+			info.mToyName.text = GyroBean.GetInstance().goodsName;
+			info.mPower.text = GyroBean.GetInstance().soulPower.ToString();
 			SaveRightTwoInfo();
-			component.mCancle.onClick.AddListener(delegate
+			info.mCancle.onClick.AddListener(delegate
 			{
 				HideRightTwoToyInfo();
 			});
@@ -435,28 +435,28 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		mRightOneAdd.SetActive(false);
 		mRightOneLoad = GameTools.ModifyTransformPrefabs(mRightOnePanel.transform, "Prefabs/VSToyInfo", -25f, -15f);
-		ResultToyInfoCtr component = mRightOneLoad.GetComponent<ResultToyInfoCtr>();
-		if (component)
+		ResultToyInfoCtr info = mRightOneLoad.GetComponent<ResultToyInfoCtr>();
+		if (info)
 		{
 			RightOneToyInfo = new StartBattleTeamsDto();
 			_RightOnePower = GyroBean.GetInstance().soulPower;
 			RightOneToyInfo.propertyId = GyroBean.GetInstance().propertyId;
 			RightOneToyInfo.userId = GyroBean.GetInstance().userId;
 			mRightData.Add(RightOneToyInfo);
-			component.mNickName.text = GyroBean.GetInstance().nickName;
+			info.mNickName.text = GyroBean.GetInstance().nickName;
 			if (GyroBean.GetInstance().activate)
 			{
-				UnityImageLoader.ImageLoader.GetInstance().Display(component.mUserAvatar, GyroBean.GetInstance().avatarUrl);
+				UnityImageLoader.ImageLoader.GetInstance().Display(info.mUserAvatar, GyroBean.GetInstance().avatarUrl);
 			}
 			else
 			{
-				component.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
+				info.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 			}
-			UnityImageLoader.ImageLoader.GetInstance().Display(component.mToyPic, GyroBean.GetInstance().pic);
-			component.mToyName.text = GyroBean.GetInstance().goodsName;
-			component.mPower.text = GyroBean.GetInstance().soulPower.ToString();
+			UnityImageLoader.ImageLoader.GetInstance().Display(info.mToyPic, GyroBean.GetInstance().pic);
+			info.mToyName.text = GyroBean.GetInstance().goodsName;
+			info.mPower.text = GyroBean.GetInstance().soulPower.ToString();
 			SaveRightOneInfo();
-			component.mCancle.onClick.AddListener(delegate
+			info.mCancle.onClick.AddListener(delegate
 			{
 				HideRightOneToyInfo();
 			});
@@ -480,28 +480,28 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		mLeftTwoAdd.SetActive(false);
 		mLeftTwoLoad = GameTools.ModifyTransformPrefabs(mLeftTwoPanel.transform, "Prefabs/VSToyInfo", -12f, -15f);
-		ResultToyInfoCtr component = mLeftTwoLoad.GetComponent<ResultToyInfoCtr>();
-		if (component)
+		ResultToyInfoCtr info = mLeftTwoLoad.GetComponent<ResultToyInfoCtr>();
+		if (info)
 		{
 			LeftTwoToyInfo = new StartBattleTeamsDto();
 			_LeftTwoPower = GyroBean.GetInstance().soulPower;
 			LeftTwoToyInfo.propertyId = GyroBean.GetInstance().propertyId;
 			LeftTwoToyInfo.userId = GyroBean.GetInstance().userId;
 			mLeftData.Add(LeftTwoToyInfo);
-			component.mNickName.text = GyroBean.GetInstance().nickName;
+			info.mNickName.text = GyroBean.GetInstance().nickName;
 			if (GyroBean.GetInstance().activate)
 			{
-				UnityImageLoader.ImageLoader.GetInstance().Display(component.mUserAvatar, GyroBean.GetInstance().avatarUrl);
+				UnityImageLoader.ImageLoader.GetInstance().Display(info.mUserAvatar, GyroBean.GetInstance().avatarUrl);
 			}
 			else
 			{
-				component.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
+				info.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 			}
-			UnityImageLoader.ImageLoader.GetInstance().Display(component.mToyPic, GyroBean.GetInstance().pic);
-			component.mToyName.text = GyroBean.GetInstance().goodsName;
-			component.mPower.text = GyroBean.GetInstance().soulPower.ToString();
+			UnityImageLoader.ImageLoader.GetInstance().Display(info.mToyPic, GyroBean.GetInstance().pic);
+			info.mToyName.text = GyroBean.GetInstance().goodsName;
+			info.mPower.text = GyroBean.GetInstance().soulPower.ToString();
 			SaveLeftTwoInfo();
-			component.mCancle.onClick.AddListener(delegate
+			info.mCancle.onClick.AddListener(delegate
 			{
 				HideLeftTwoToyInfo();
 			});
@@ -525,28 +525,28 @@ public class TwoVsTwoCtr : MonoBehaviour
 		}
 		mLeftOneAdd.SetActive(false);
 		mLeftOneLoad = GameTools.DyNamicLoadPrefabs(mLeftOnePanel.transform, "Prefabs/VSToyInfo");
-		ResultToyInfoCtr component = mLeftOneLoad.GetComponent<ResultToyInfoCtr>();
-		if (component)
+		ResultToyInfoCtr info = mLeftOneLoad.GetComponent<ResultToyInfoCtr>();
+		if (info)
 		{
 			LeftOneToyInfo = new StartBattleTeamsDto();
 			_LeftOnePower = GyroBean.GetInstance().soulPower;
 			LeftOneToyInfo.propertyId = GyroBean.GetInstance().propertyId;
 			LeftOneToyInfo.userId = GyroBean.GetInstance().userId;
 			mLeftData.Add(LeftOneToyInfo);
-			component.mNickName.text = GyroBean.GetInstance().nickName;
+			info.mNickName.text = GyroBean.GetInstance().nickName;
 			if (GyroBean.GetInstance().activate)
 			{
-				UnityImageLoader.ImageLoader.GetInstance().Display(component.mUserAvatar, GyroBean.GetInstance().avatarUrl);
+				UnityImageLoader.ImageLoader.GetInstance().Display(info.mUserAvatar, GyroBean.GetInstance().avatarUrl);
 			}
 			else
 			{
-				component.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
+				info.mUserAvatar.sprite = Resources.Load("UI/PK/pk_avatar_null", typeof(Sprite)) as Sprite;
 			}
-			UnityImageLoader.ImageLoader.GetInstance().Display(component.mToyPic, GyroBean.GetInstance().pic);
-			component.mToyName.text = GyroBean.GetInstance().goodsName;
-			component.mPower.text = GyroBean.GetInstance().soulPower.ToString();
+			UnityImageLoader.ImageLoader.GetInstance().Display(info.mToyPic, GyroBean.GetInstance().pic);
+			info.mToyName.text = GyroBean.GetInstance().goodsName;
+			info.mPower.text = GyroBean.GetInstance().soulPower.ToString();
 			SaveLeftOneInfo();
-			component.mCancle.onClick.AddListener(delegate
+			info.mCancle.onClick.AddListener(delegate
 			{
 				HideLeftOneToyInfo();
 			});
