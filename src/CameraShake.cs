@@ -5,7 +5,7 @@
  */
 using UnityEngine;
 
-public partial class CameraShake : MonoBehaviour
+public class CameraShake : MonoBehaviour
 {
 	public Transform camTransform;
 

@@ -6,7 +6,7 @@
 using UnityEngine;
 
 
-public partial class HandMove : MonoBehaviour {
+public class HandMove : MonoBehaviour {
 	private float moveSpeed;
 	private Vector3 world;
 	void Update(){

@@ -11,7 +11,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public partial class Model3DSlider : MonoBehaviour
+public class Model3DSlider : MonoBehaviour
 {
 	public bool mIsDeformation = true;
 	private Animator anm;

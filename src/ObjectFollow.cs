@@ -5,7 +5,7 @@
 using UnityEngine;
 
 
-public partial class ObjectFollow : MonoBehaviour {
+public class ObjectFollow : MonoBehaviour {
 
 	public Transform target;
 	public float smoothing = 5f;
