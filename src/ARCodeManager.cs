@@ -56,8 +56,8 @@ public class ARCodeManager : MonoBehaviour
             {
                 if (listBean.isForceStop)     //返回强制关闭
                 {
-                    var obj = Resources.Load("Prefabs/ARError");
-                    GameObject go = Instantiate(obj) as GameObject;
+                    var prefab = Resources.Load("Prefabs/ARError");
+                    GameObject go = Instantiate(prefab) as GameObject;
                     Transform trans = go.transform;
 
                     //添加回调方法
@@ -77,7 +77,7 @@ public class ARCodeManager : MonoBehaviour
 
                     trans.localPosition = Vector3.zero;
                     trans.localScale = Vector3.one;
-                    PlayerPrefs.SetInt("KeyMainStartARMode", (int)1);
+                    PlayerPrefs.SetInt("KeyMainStartARMode", 1);
 
                 }
                 else
