@@ -99,8 +99,8 @@ public class ConfigData
         for (int i = 0; i < XmlElementRead.GetElementCount(); i++)
         {
             XmlElementRead.ReadElementByIndex(i);
-            int pid = (int)XmlElementRead.ReadInt("pid");
-            string pName = (string)XmlElementRead.ReadString("name");
+            int pid = XmlElementRead.ReadInt("pid");
+            string pName = XmlElementRead.ReadString("name");
             // A repeated pid in RootConfig replaces the earlier entry.
             productsConfig[pid] = new CProduct();
             productsConfig[pid].name = pName;
@@ -114,8 +114,8 @@ public class ConfigData
             XmlElementRead.ReadElementByIndex(i);
             CVideoItem info = new CVideoItem();
 
-            int type = (int)XmlElementRead.ReadInt("type");
-            int pid = (int)XmlElementRead.ReadInt("pid");
+            int type = XmlElementRead.ReadInt("type");
+            int pid = XmlElementRead.ReadInt("pid");
 
             // Videos are grouped per product by type. The sorted dictionary yields types in
             // ascending order when iterated, and videos within one type keep their file order.
@@ -130,7 +130,7 @@ public class ConfigData
             }
 
             info.name = XmlElementRead.ReadString("name");
-            info.id = (int)XmlElementRead.ReadInt("id");
+            info.id = XmlElementRead.ReadInt("id");
             info.url = XmlElementRead.ReadString("url");
             vList.Add(info);
         }
@@ -142,17 +142,17 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             CAnimation info = new CAnimation();
-            info.pid = (int)XmlElementRead.ReadInt("pid");
-            info.name = (string)XmlElementRead.ReadString("name");
-            info.language = (string)XmlElementRead.ReadString("language");
-            info.mark = (string)XmlElementRead.ReadString("mark");
-            info.type = (string)XmlElementRead.ReadString("type");
-            info.year = (int)XmlElementRead.ReadInt("year");
-            info.desc = (string)XmlElementRead.ReadString("desc");
-            info.count = (int)XmlElementRead.ReadInt("count");
-            info.area = (string)XmlElementRead.ReadString("area");
+            info.pid = XmlElementRead.ReadInt("pid");
+            info.name = XmlElementRead.ReadString("name");
+            info.language = XmlElementRead.ReadString("language");
+            info.mark = XmlElementRead.ReadString("mark");
+            info.type = XmlElementRead.ReadString("type");
+            info.year = XmlElementRead.ReadInt("year");
+            info.desc = XmlElementRead.ReadString("desc");
+            info.count = XmlElementRead.ReadInt("count");
+            info.area = XmlElementRead.ReadString("area");
 
-            int pid = (int)XmlElementRead.ReadInt("pid");
+            int pid = XmlElementRead.ReadInt("pid");
             // Each product holds one animation record, so a later row for the same pid replaces
             // it.
             productsConfig[pid].m_anim = info;
@@ -164,16 +164,16 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             CGameItem info = new CGameItem();
-            info.gid = (int)XmlElementRead.ReadInt("gid");
-            info.name = (string)XmlElementRead.ReadString("name");
-            info.androidUrl = (string)XmlElementRead.ReadString("androidUrl");
+            info.gid = XmlElementRead.ReadInt("gid");
+            info.name = XmlElementRead.ReadString("name");
+            info.androidUrl = XmlElementRead.ReadString("androidUrl");
             info.iosUrl = XmlElementRead.ReadString("iosUrl");
-            info.pkgName = (string)XmlElementRead.ReadString("pkgName");
-            info.sDesc = (string)XmlElementRead.ReadString("sDesc");
-            info.lDesc = (string)XmlElementRead.ReadString("lDesc");
-            info.size = (string)XmlElementRead.ReadString("size");
-            int type = (int)XmlElementRead.ReadInt("type");
-            int pId = (int)XmlElementRead.ReadInt("pid");
+            info.pkgName = XmlElementRead.ReadString("pkgName");
+            info.sDesc = XmlElementRead.ReadString("sDesc");
+            info.lDesc = XmlElementRead.ReadString("lDesc");
+            info.size = XmlElementRead.ReadString("size");
+            int type = XmlElementRead.ReadInt("type");
+            int pId = XmlElementRead.ReadInt("pid");
             // Type 1 rows go to gamesConfig and type 2 rows to arGamesConfig, while a type 3 row
             // becomes the single ptGame, the last such row winning; rows of any other type are
             // read but discarded.
@@ -196,10 +196,10 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             CShopItem info = new CShopItem();
-            info.id = (string)XmlElementRead.ReadString("itemId");
-            info.url = (string)XmlElementRead.ReadString("url");
+            info.id = XmlElementRead.ReadString("itemId");
+            info.url = XmlElementRead.ReadString("url");
 
-            int pid = (int)XmlElementRead.ReadInt("pid");
+            int pid = XmlElementRead.ReadInt("pid");
             // One shop item per product; a later row for the same pid replaces it.
             productsConfig[pid].pShopItem = info;
         }
@@ -215,8 +215,8 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             CLevel info = new CLevel();
-            info.level = (int)XmlElementRead.ReadInt("level");
-            info.exp = (int)XmlElementRead.ReadInt("exp");
+            info.level = XmlElementRead.ReadInt("level");
+            info.exp = XmlElementRead.ReadInt("exp");
             // Rows are appended in file order, and GetLevelByExp searches them in that order.
             levelConfig.Add(info);
         }
@@ -244,13 +244,13 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             dRewardInfo = new CTaskReward();
-            dRewardInfo.type = (int)XmlElementRead.ReadInt("type");
-            dRewardInfo.name = (string)XmlElementRead.ReadString("name");
-            dRewardInfo.vExp = (int)XmlElementRead.ReadInt("vExp");
-            dRewardInfo.vScore = (int)XmlElementRead.ReadInt("vScore");
-            dRewardInfo.nExp = (int)XmlElementRead.ReadInt("nExp");
-            dRewardInfo.nScore = (int)XmlElementRead.ReadInt("nScore");
-            dRewardInfo.maxCnt = (int)XmlElementRead.ReadInt("count");
+            dRewardInfo.type = XmlElementRead.ReadInt("type");
+            dRewardInfo.name = XmlElementRead.ReadString("name");
+            dRewardInfo.vExp = XmlElementRead.ReadInt("vExp");
+            dRewardInfo.vScore = XmlElementRead.ReadInt("vScore");
+            dRewardInfo.nExp = XmlElementRead.ReadInt("nExp");
+            dRewardInfo.nScore = XmlElementRead.ReadInt("nScore");
+            dRewardInfo.maxCnt = XmlElementRead.ReadInt("count");
             // Dictionary.Add throws ArgumentException on a repeated type, so each daily task type
             // must appear once in the file.
             dailyTaskConfig.Add(dRewardInfo.type, dRewardInfo);
@@ -262,12 +262,12 @@ public class ConfigData
         {
             XmlElementRead.ReadElementByIndex(i);
             onceRewardInfo = new CTaskReward();
-            onceRewardInfo.type = (int)XmlElementRead.ReadInt("type");
-            onceRewardInfo.name = (string)XmlElementRead.ReadString("name");
-            onceRewardInfo.vExp = (int)XmlElementRead.ReadInt("vExp");
-            onceRewardInfo.vScore = (int)XmlElementRead.ReadInt("vScore");
-            onceRewardInfo.nExp = (int)XmlElementRead.ReadInt("nExp");
-            onceRewardInfo.nScore = (int)XmlElementRead.ReadInt("nScore");
+            onceRewardInfo.type = XmlElementRead.ReadInt("type");
+            onceRewardInfo.name = XmlElementRead.ReadString("name");
+            onceRewardInfo.vExp = XmlElementRead.ReadInt("vExp");
+            onceRewardInfo.vScore = XmlElementRead.ReadInt("vScore");
+            onceRewardInfo.nExp = XmlElementRead.ReadInt("nExp");
+            onceRewardInfo.nScore = XmlElementRead.ReadInt("nScore");
             // As with daily tasks, a repeated type throws ArgumentException.
             onceTaskConfig.Add(onceRewardInfo.type, onceRewardInfo);
         }
