@@ -44,7 +44,7 @@ public class ScoreManager : MonoBehaviour {
 
 	public void GameEndState(bool i){
 		this.mGameIsRun = i;
-		int n = (int) PlayerPrefs.GetInt ("score", 0); // 查看数据表是否有值，如果有替换，如果没有返回0，表明第一次游戏的情况保留正确。
+		int n = PlayerPrefs.GetInt ("score", 0); // 查看数据表是否有值，如果有替换，如果没有返回0，表明第一次游戏的情况保留正确。
 		mTpoint.GetComponent<Text> ().text = "命中：" + n;
 
 		GetComponent<Text> ().text = string.Empty;

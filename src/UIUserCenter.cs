@@ -1107,7 +1107,7 @@ public class UIUserCenter : UIBaseWindow
         userName.text = GameData.name;
         birthday.text = GameData.birthday;
         level.text = GameData.level.ToString();
-        exp.value = (float)(GameData.exp >= GameData.nextLvExp ? 1 : ((float)(GameData.exp - GameData.lastExp) / (float)(GameData.nextLvExp - GameData.lastExp)))  ;
+        exp.value = GameData.exp >= GameData.nextLvExp ? 1 : ((float)(GameData.exp - GameData.lastExp) / (float)(GameData.nextLvExp - GameData.lastExp));
         headIcon.mainTexture = Resources.Load<Texture>("Texture/HeadIcon/D_touxiang" + (GameData.icon + 1));
 
         string[] adrCode = GameData.address.Split('-');
