@@ -44,8 +44,7 @@ public class GameItem : MonoBehaviour {
 			};
 		}else{
 			GameUtility.FindDeepChild<UILabel>(btn,"Label").text = "游戏下载";
-			string url = string.Empty;
-			url = gi.androidUrl;
+			string url = gi.androidUrl;
 			if (url == string.Empty) {
 				UIEventListener.Get (btn).onClick = (go) => {
 					UIManager.ShowTip ("产品正在开发中，敬请期待！");

@@ -933,11 +933,10 @@ public class UIUserCenter : UIBaseWindow
 	void ShowBirthdayEdit()
 	{
 
-		GameObject tmp = birthEditPanel;
 		editBox.SetActive(true);
 		nameEditPanel.gameObject.SetActive(false);
 		iconEditPanel.SetActive(false);
-		tmp.SetActive(true);
+		birthEditPanel.SetActive(true);
 		adrEditPanel.SetActive(false);
 		FadeInOutUtility.FadeIn(birthEditPanel);
 
