@@ -26,7 +26,7 @@ public class GameManager : MonoBehaviour
     {
         DontDestroyOnLoad(gameObject);
         // A value of -1 is Unity's SleepTimeout.NeverSleep, so the screen stays on.
-        Screen.sleepTimeout = -1;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
         Application.targetFrameRate = GameDefine.GameFrameRate;
         // All Debug output is switched off from here, so the OnDestroy logs print nothing.
         Debug.logger.logEnabled = false;
@@ -46,7 +46,7 @@ public class GameManager : MonoBehaviour
             PlayerPrefs.DeleteAll();
             PlayerPrefs.SetString("account", account);
             PlayerPrefs.SetString("password", password);
-            PlayerPrefs.SetString("Version", "1.5.1");
+            PlayerPrefs.SetString("Version", ConfigData.version);
             Umeng.Analytics.Event("change_version");
         }
     }
@@ -89,18 +89,18 @@ public class GameManager : MonoBehaviour
         // returns false and stores 1.5.1, so a later version finds the key.
         if (PlayerPrefs.HasKey("Version"))
         {
-            if (!"1.5.1".Equals(PlayerPrefs.GetString("Version")))
+            if (!ConfigData.version.Equals(PlayerPrefs.GetString("Version")))
             {
                 return true;
             }
             else
             {
-                PlayerPrefs.SetString("Version", "1.5.1");
+                PlayerPrefs.SetString("Version", ConfigData.version);
             }
         }
         else
         {
-            PlayerPrefs.SetString("Version", "1.5.1");
+            PlayerPrefs.SetString("Version", ConfigData.version);
         }
         return false;
     }

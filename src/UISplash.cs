@@ -13,7 +13,7 @@ public class UISplash : UIBaseWindow
 	{
 		if (Application.internetReachability != NetworkReachability.NotReachable)
 		{
-			Message.Send(MsgType.CG_CHECK_NEED_UPDATE, new SpObject(SpObject.ArgType.Table, "version", "1.5.1"), NetCommonCallBack.Net_CallBack_Check_Need_Update);
+			Message.Send(MsgType.CG_CHECK_NEED_UPDATE, new SpObject(SpObject.ArgType.Table, "version", ConfigData.version), NetCommonCallBack.Net_CallBack_Check_Need_Update);
 		}
 	}
 	//激活窗口
