@@ -23,8 +23,8 @@ public class AnimItem : MonoBehaviour
             string key = productID + "lastVideoPlay";
             if (PlayerPrefs.HasKey(key))
             {
-                var temp = PlayerPrefs.GetString(key).Split('&');
-                UIManager.GetInstance().GetGameWindowScript<UIAnim>(WindowID.WindowID_Anim).FillContent(productID, int.Parse(temp[0]), int.Parse(temp[1]));
+                var lastPlay = PlayerPrefs.GetString(key).Split('&');
+                UIManager.GetInstance().GetGameWindowScript<UIAnim>(WindowID.WindowID_Anim).FillContent(productID, int.Parse(lastPlay[0]), int.Parse(lastPlay[1]));
             }
             else
             {

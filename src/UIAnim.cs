@@ -146,16 +146,16 @@ public class UIAnim : UIBaseWindow
 
         UIEventListener.Get(btnLeft).onClick = (GameObject go) =>
         {
-            var temp = wrap.centeredObject.GetComponent<VideoItem>().id;
-            temp = temp - 2 >= 1 ? temp - 2 : 1;
-            wrap.CenterOn(vitemList[temp - 1].transform);
+            var targetId = wrap.centeredObject.GetComponent<VideoItem>().id;
+            targetId = targetId - 2 >= 1 ? targetId - 2 : 1;
+            wrap.CenterOn(vitemList[targetId - 1].transform);
         };
 
         UIEventListener.Get(btnRight).onClick = (GameObject go) =>
         {
-            var temp = wrap.centeredObject.GetComponent<VideoItem>().id;
-            temp = temp + 2 <= vitemList.Count ? temp + 2 : vitemList.Count;
-            wrap.CenterOn(vitemList[temp - 1].transform);
+            var targetId = wrap.centeredObject.GetComponent<VideoItem>().id;
+            targetId = targetId + 2 <= vitemList.Count ? targetId + 2 : vitemList.Count;
+            wrap.CenterOn(vitemList[targetId - 1].transform);
         };
 
         UIEventListener.Get(GameUtility.FindDeepChild(gameObject, "content/btnBuy").gameObject).onClick = (GameObject go) =>
@@ -286,9 +286,9 @@ public class UIAnim : UIBaseWindow
 
                 UIEventListener.Get(tabs[i].clder).onClick = (GameObject go) =>
                 {
-                    int temp = go.GetComponentInParent<AnimTabItem>().type;
-                    if (curType == temp) return;
-                    curType = temp;
+                    int tabType = go.GetComponentInParent<AnimTabItem>().type;
+                    if (curType == tabType) return;
+                    curType = tabType;
 
                     for (int j = 0; j < tabs.Count; j++)
                     {
@@ -315,9 +315,9 @@ public class UIAnim : UIBaseWindow
 
             for (int i = 0; i < videoList.Count; i++)
             {
-                var temp = videoList[i];
+                var video = videoList[i];
                 var videoItem = NGUITools.AddChild(wrap.gameObject, itemTemplate);
-                videoItem.GetComponent<VideoItem>().Init(temp.id, temp.name);
+                videoItem.GetComponent<VideoItem>().Init(video.id, video.name);
 
                 UIEventListener.Get(videoItem).onClick = (GameObject go) =>
                 {
@@ -373,12 +373,12 @@ public class UIAnim : UIBaseWindow
 
         if (curPid == pid) return;
 
-        var temp = Resources.Load<Texture>("Texture/Products/" + pid + "/background");
+        var background = Resources.Load<Texture>("Texture/Products/" + pid + "/background");
 
-        if (temp != null)
-            bg.mainTexture = temp;
+        if (background != null)
+            bg.mainTexture = background;
 
-        cBg.mainTexture = temp;
+        cBg.mainTexture = background;
 
         StopCoroutine("FillItem");
         StartCoroutine("FillItem", new object[] { pid, lastType, lastPlayID, autoPlay });
@@ -387,10 +387,10 @@ public class UIAnim : UIBaseWindow
     void CheckCenter(GameObject co)
     {
         var vitem = co.GetComponent<VideoItem>();
-        int somehow = Mathf.Clamp(vitem.id, 3, vitemList.Count - 2);
-        if (vitem.id != somehow)
+        int clampedId = Mathf.Clamp(vitem.id, 3, vitemList.Count - 2);
+        if (vitem.id != clampedId)
         {
-            wrap.CenterOn(vitemList[somehow - 1].transform);
+            wrap.CenterOn(vitemList[clampedId - 1].transform);
         }
 
         if (vitem.id <= 3)

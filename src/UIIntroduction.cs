@@ -75,20 +75,20 @@ public class UIIntroduction : UIBaseWindow {
 			title.height= usd.height;
 		}
 
-		int size = 1;
+		int number = 1;
 		while (true) {
-			if(size%5 == 0)	yield return 0;
+			if(number%5 == 0)	yield return 0;
 
-			Texture tre = Resources.Load<Texture> (path + size);
-			if (tre == null)	break;
+			Texture picture = Resources.Load<Texture> (path + number);
+			if (picture == null)	break;
 			
 			GameObject nitem = NGUITools.AddChild (grid.gameObject, intrTemplate);
-			GameUtility.FindDeepChild<UITexture> (nitem, "Texture").mainTexture = tre;
+			GameUtility.FindDeepChild<UITexture> (nitem, "Texture").mainTexture = picture;
 			intrList.Add (nitem);
 			grid.Reposition ();
-			size++;
+			number++;
 		}
-		if (size != 1) {
+		if (number != 1) {
 			none.SetActive(false);
 		} else {
 			none.SetActive(true);

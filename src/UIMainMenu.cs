@@ -123,9 +123,9 @@ public class UIMainMenu : UIBaseWindow
     void Update()
     {
         if (Input.touchCount == 1 && Input.GetTouch(0).phase == TouchPhase.Moved) {
-                var speed2 = -Input.GetAxis("Mouse X") * thetaSpeed * Time.deltaTime;
-				speed2 = Mathf.Clamp(speed2, -limitedSpeed, limitedSpeed);
-                offsetX = Mathf.Lerp(offsetX, speed2, Mathf.Clamp01(Time.deltaTime * smooth*10f));
+                var speed = -Input.GetAxis("Mouse X") * thetaSpeed * Time.deltaTime;
+				speed = Mathf.Clamp(speed, -limitedSpeed, limitedSpeed);
+                offsetX = Mathf.Lerp(offsetX, speed, Mathf.Clamp01(Time.deltaTime * smooth*10f));
         }
         else {
             offsetX = Mathf.Lerp(offsetX, 0, Mathf.Clamp01(Time.deltaTime * smooth));
@@ -324,10 +324,10 @@ public class UIMainMenu : UIBaseWindow
 				if (bd.buttons [1] != null) {
 					UIEventListener.Get (bd.buttons [1]).onClick = (go) => {
 						UIManager.GetInstance ().ShowWindow (WindowID.WindowID_Anim, null);
-                        var str = bd.pid + "lastVideoPlay";
-                        if (PlayerPrefs.HasKey(str))
+                        var key = bd.pid + "lastVideoPlay";
+                        if (PlayerPrefs.HasKey(key))
                         {
-                            var last = PlayerPrefs.GetString(str).Split('&');
+                            var last = PlayerPrefs.GetString(key).Split('&');
                             UIManager.GetInstance().GetGameWindowScript<UIAnim>(WindowID.WindowID_Anim).FillContent(bd.pid,
                                 int.Parse(last[0]), int.Parse(last[1]), false);
                         }
@@ -580,10 +580,10 @@ public class UIMainMenu : UIBaseWindow
         public string pName;
         public int pid;
         public List<GameObject> buttons = new List<GameObject>();
-        public static Building ToBuilding(GameObject go, string type){
+        public static Building ToBuilding(GameObject go, string productName){
             var bd = new Building();
-            bd.pName = type;
-            bd.pid = ConfigData.instance.pidDic[type];
+            bd.pName = productName;
+            bd.pid = ConfigData.instance.pidDic[productName];
             bd.gameObject = go;
             for (int i = 1; i <= 4; i++)
             {

@@ -41,18 +41,18 @@ public class UISplash : UIBaseWindow
 	
 	IEnumerator WaitToClose()
 	{
-		float it = 0;
-		int sit = 0;
+		float elapsed = 0;
+		int splashIndex = 0;
 		bool preLoad = false;
 		spTexture.mainTexture = splashs[0];
 		
 		
 		while (true)
 		{
-			it += Time.deltaTime;
-			if (it > time)
+			elapsed += Time.deltaTime;
+			if (elapsed > time)
 			{	
-				it = 0;
+				elapsed = 0;
 				if (!preLoad)
 				{
 					preLoad = true;
@@ -61,11 +61,11 @@ public class UISplash : UIBaseWindow
 					sm.bgmSound.loop = true;
 					sm.bgmSound.clip = sm.GetBgmAudioClip(SoundManager.BgmType.BGM_UI_MAIN);
 				}
-				if (++sit > splashs.Length - 1)
+				if (++splashIndex > splashs.Length - 1)
 				{
 					break;
 				}
-				spTexture.mainTexture = splashs[sit];
+				spTexture.mainTexture = splashs[splashIndex];
 			}
 			yield return 0;
 		}
