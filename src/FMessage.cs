@@ -46,11 +46,11 @@ public class FMessage : IMessage
     {
         // This reads the virtual properties rather than the fields, so a subclass that overrides
         // Name, Body or Type changes this text too.
-        string __msg = "Notification Name: " + Name;
-        __msg += "\nBody:" + ((Body == null) ? "null" : Body.ToString());
-        __msg += "\nType:" + ((Type == null) ? "null" : Type);
+        string msg = "Notification Name: " + Name;
+        msg += "\nBody:" + ((Body == null) ? "null" : Body.ToString());
+        msg += "\nType:" + ((Type == null) ? "null" : Type);
  
-        return __msg;
+        return msg;
     }
  
     /// <summary>

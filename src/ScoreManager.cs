@@ -23,9 +23,9 @@ public class ScoreManager : MonoBehaviour {
 		GetComponent<Text> ().text = string.Empty;
 	}
 
-	private void setScore(int mScores){
+	private void setScore(int points){
 		this.gameObject.SetActive (true);	// 开启分数组件成功显示 --> 统计分数
-		mScore += mScores;
+		mScore += points;
 		// Adding -5 to a score of 3 leaves 0, not -2.
 		mScore = mScore < 0 ? 0 : mScore;	// 不能为负数
 		mScoreTxt.text = "命中：+" + mScore;
@@ -40,12 +40,12 @@ public class ScoreManager : MonoBehaviour {
 	/// <summary>
 	/// Games the end state.设置游戏结束状态代表
 	/// </summary>
-	/// <param name="i">If set to <c>true</c> i.</param>
+	/// <param name="gameIsRun">If set to <c>true</c> gameIsRun.</param>
 
-	public void GameEndState(bool i){
-		this.mGameIsRun = i;
-		int n = PlayerPrefs.GetInt ("score", 0); // 查看数据表是否有值，如果有替换，如果没有返回0，表明第一次游戏的情况保留正确。
-		mTpoint.GetComponent<Text> ().text = "命中：" + n;
+	public void GameEndState(bool gameIsRun){
+		this.mGameIsRun = gameIsRun;
+		int savedScore = PlayerPrefs.GetInt ("score", 0); // 查看数据表是否有值，如果有替换，如果没有返回0，表明第一次游戏的情况保留正确。
+		mTpoint.GetComponent<Text> ().text = "命中：" + savedScore;
 
 		GetComponent<Text> ().text = string.Empty;
 	}

@@ -8,7 +8,7 @@ public class UICinema : UIBaseWindow
 {
     private UITexture frontBg, backBg;
     private TweenAlpha ta;
-    private Texture targetText;
+    private Texture targetTexture;
     private EnhancelScrollView enScrollView;
 
     public override void ShowWindow()
@@ -47,23 +47,23 @@ public class UICinema : UIBaseWindow
     public override void ResetWindow()
     {
         base.ResetWindow();
-        if (targetText != null)
+        if (targetTexture != null)
         {
             ta.enabled = false;
-            frontBg.mainTexture = targetText;
+            frontBg.mainTexture = targetTexture;
             frontBg.alpha = 1;
             backBg.mainTexture = null;
         }
         else
         {
-            targetText = frontBg.mainTexture;
+            targetTexture = frontBg.mainTexture;
         }
     }
 
-    public void SetBG(Texture text)
+    public void SetBG(Texture texture)
     {
-        if (targetText == text) return;
-        targetText = text;
+        if (targetTexture == texture) return;
+        targetTexture = texture;
         if (ta.enabled)
         {
             ta.SetOnFinished(StartChangeBG);
@@ -87,7 +87,7 @@ public class UICinema : UIBaseWindow
 
         yield return null;
 
-        frontBg.mainTexture = targetText;
+        frontBg.mainTexture = targetTexture;
         ta.ResetToBeginning();
         ta.PlayForward();
 

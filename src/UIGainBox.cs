@@ -74,10 +74,10 @@ public class UIGainBox : UIBaseWindow {
 	public void PushReward(string src,int type,int number,bool showDelay = false){
 		if(curMsg != null || showDelay){
 			if(msgQueue.Count != 0){
-				GainBoxMsg tmp = msgQueue.Peek();
-				if(tmp.type == type){
-					tmp.number += number;
-					tmp.tarNum += number;
+				GainBoxMsg next = msgQueue.Peek();
+				if(next.type == type){
+					next.number += number;
+					next.tarNum += number;
 				}else{
 					msgQueue.Enqueue (new GainBoxMsg(src,type,number));
 				}

@@ -50,9 +50,9 @@ public class UIUserCenter : UIBaseWindow
     List<Transform> monthList = new List<Transform>();                  //月列表
     List<Transform> dayList = new List<Transform>();                    //日列表
     List<Transform> curEditList = new List<Transform>();                //当前编辑列表
-    bool fStart;                                                        //初始化判断
-    bool sStart;                                                        //初始化判断
-    bool tStart;                                                        //初始化判断
+    bool yearStart;                                                     //初始化判断
+    bool monthStart;                                                    //初始化判断
+    bool dayStart;                                                      //初始化判断
 
     GameObject adrEditPanel;                    //地址编辑界面
     Transform pView;                            //省ScrollView
@@ -216,13 +216,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.transform.parent.parent.gameObject.SetActive(false);
                 gyear.GetComponentInParent<UIScrollView>().ResetPosition();
 
-                if (fStart)
+                if (yearStart)
                 {
                     gyear.Recenter();
                 }
                 else
                 {
-                    fStart = true;
+                    yearStart = true;
                 }
 
                 if (year.text != string.Empty)
@@ -248,13 +248,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.transform.parent.parent.gameObject.SetActive(false);
                 gmonth.GetComponentInParent<UIScrollView>().ResetPosition();
 
-                if (sStart)
+                if (monthStart)
                 {
                     gmonth.Recenter();
                 }
                 else
                 {
-                    sStart = true;
+                    monthStart = true;
                 }
 
                 if (month.text != string.Empty)
@@ -322,13 +322,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.GetComponentInParent<UIScrollView>().ResetPosition();
                 
 
-                if (tStart)
+                if (dayStart)
                 {                    
                     gday.Recenter();
                 }
                 else
                 {
-                    tStart = true;
+                    dayStart = true;
                 }
 
                 
