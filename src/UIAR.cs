@@ -190,9 +190,9 @@ public class UIAR : UIBaseWindow
 
             UIEventListener.Get(selectItem).onClick = (go) =>
                 {
-                    foreach (var obj in selections)
+                    foreach (var selection in selections)
                     {
-                        obj.SetActive(false);
+                        selection.SetActive(false);
                     }
                     go.SetActive(true);
                     imgCoc.CenterOn(imgList[go.GetComponent<UIListItem>().index]);
@@ -255,9 +255,9 @@ public class UIAR : UIBaseWindow
 
     private void OnCenter(GameObject centeredObj)
     {
-        foreach (var obj in selections)
+        foreach (var selection in selections)
         {
-            obj.SetActive(false);
+            selection.SetActive(false);
         }
         selections[centeredObj.GetComponent<UIListItem>().index].SetActive(true);
     }

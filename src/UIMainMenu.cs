@@ -245,17 +245,17 @@ public class UIMainMenu : UIBaseWindow
 		};
 		tpCredit.GetComponent<UIWidget>().onChange += InitTweenFrom;
 
-        var dic = ConfigData.instance.productsConfig;
+        var products = ConfigData.instance.productsConfig;
 
-		subableBds.Add (btnTop, Building.ToBuilding(btnTop.transform.parent.gameObject, dic[9].name));
-		subableBds.Add (btnEBoy, Building.ToBuilding(btnEBoy.transform.parent.gameObject, dic[5].name));
-		subableBds.Add (btnGCar, Building.ToBuilding(btnGCar.transform.parent.gameObject, dic[1].name));
-		subableBds.Add (btnMiracle, Building.ToBuilding(btnMiracle.transform.parent.gameObject, dic[2].name));
-		subableBds.Add (btnDHelper, Building.ToBuilding(btnDHelper.transform.parent.gameObject, dic[4].name));
-		subableBds.Add (btnAR, Building.ToBuilding(btnAR.transform.parent.gameObject, dic[3].name));
+		subableBds.Add (btnTop, Building.ToBuilding(btnTop.transform.parent.gameObject, products[9].name));
+		subableBds.Add (btnEBoy, Building.ToBuilding(btnEBoy.transform.parent.gameObject, products[5].name));
+		subableBds.Add (btnGCar, Building.ToBuilding(btnGCar.transform.parent.gameObject, products[1].name));
+		subableBds.Add (btnMiracle, Building.ToBuilding(btnMiracle.transform.parent.gameObject, products[2].name));
+		subableBds.Add (btnDHelper, Building.ToBuilding(btnDHelper.transform.parent.gameObject, products[4].name));
+		subableBds.Add (btnAR, Building.ToBuilding(btnAR.transform.parent.gameObject, products[3].name));
 
-		subableBds.Add (btnJumpRabbit, Building.ToBuilding(btnJumpRabbit.transform.parent.gameObject, dic[11].name));
-		subableBds.Add (btnHunter, Building.ToBuilding(btnHunter.transform.parent.gameObject, dic[12].name));
+		subableBds.Add (btnJumpRabbit, Building.ToBuilding(btnJumpRabbit.transform.parent.gameObject, products[11].name));
+		subableBds.Add (btnHunter, Building.ToBuilding(btnHunter.transform.parent.gameObject, products[12].name));
 
 		customMat = customAtlas.GetComponent<UIAtlas> ().spriteMaterial;
 

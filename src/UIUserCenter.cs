@@ -837,18 +837,18 @@ public class UIUserCenter : UIBaseWindow
                         curDic.Add(tmpList[i], pItem.transform);
                         nowList.Add(pItem.transform);
 
-                        UIEventListener.Get(pItem).onClick = delegate(GameObject obj)
+                        UIEventListener.Get(pItem).onClick = delegate(GameObject item)
                         {
                             StopCoroutine("SetPlaceStartPos");
-                            curLabel.text = obj.GetComponent<EditListItem>().text;
+                            curLabel.text = item.GetComponent<EditListItem>().text;
 
                             if (nextLabel != null)
                             {
                                 nextLabel.text = ConfigData.instance.china[province.text][city.text].subNames[0];
                             }
 
-                            obj.GetComponentInParent<UICenterOnChild>().CenterOn(obj.transform);
-                            GameUtility.FindDeepChild(obj, "clicked").gameObject.SetActive(true);
+                            item.GetComponentInParent<UICenterOnChild>().CenterOn(item.transform);
+                            GameUtility.FindDeepChild(item, "clicked").gameObject.SetActive(true);
                             curView.gameObject.SetActive(false);
                         };
                     }
