@@ -50,9 +50,9 @@ public class UIUserCenter : UIBaseWindow
     List<Transform> monthList = new List<Transform>();                  //月列表
     List<Transform> dayList = new List<Transform>();                    //日列表
     List<Transform> curEditList = new List<Transform>();                //当前编辑列表
-    bool fStart;                                                        //初始化判断
-    bool sStart;                                                        //初始化判断
-    bool tStart;                                                        //初始化判断
+    bool yearStart;                                                     //初始化判断
+    bool monthStart;                                                    //初始化判断
+    bool dayStart;                                                      //初始化判断
 
     GameObject adrEditPanel;                    //地址编辑界面
     Transform pView;                            //省ScrollView
@@ -216,13 +216,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.transform.parent.parent.gameObject.SetActive(false);
                 gyear.GetComponentInParent<UIScrollView>().ResetPosition();
 
-                if (fStart)
+                if (yearStart)
                 {
                     gyear.Recenter();
                 }
                 else
                 {
-                    fStart = true;
+                    yearStart = true;
                 }
 
                 if (year.text != string.Empty)
@@ -248,13 +248,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.transform.parent.parent.gameObject.SetActive(false);
                 gmonth.GetComponentInParent<UIScrollView>().ResetPosition();
 
-                if (sStart)
+                if (monthStart)
                 {
                     gmonth.Recenter();
                 }
                 else
                 {
-                    sStart = true;
+                    monthStart = true;
                 }
 
                 if (month.text != string.Empty)
@@ -322,13 +322,13 @@ public class UIUserCenter : UIBaseWindow
                 gday.GetComponentInParent<UIScrollView>().ResetPosition();
                 
 
-                if (tStart)
+                if (dayStart)
                 {                    
                     gday.Recenter();
                 }
                 else
                 {
-                    tStart = true;
+                    dayStart = true;
                 }
 
                 
@@ -837,18 +837,18 @@ public class UIUserCenter : UIBaseWindow
                         curDic.Add(tmpList[i], pItem.transform);
                         nowList.Add(pItem.transform);
 
-                        UIEventListener.Get(pItem).onClick = delegate(GameObject obj)
+                        UIEventListener.Get(pItem).onClick = delegate(GameObject item)
                         {
                             StopCoroutine("SetPlaceStartPos");
-                            curLabel.text = obj.GetComponent<EditListItem>().text;
+                            curLabel.text = item.GetComponent<EditListItem>().text;
 
                             if (nextLabel != null)
                             {
                                 nextLabel.text = ConfigData.instance.china[province.text][city.text].subNames[0];
                             }
 
-                            obj.GetComponentInParent<UICenterOnChild>().CenterOn(obj.transform);
-                            GameUtility.FindDeepChild(obj, "clicked").gameObject.SetActive(true);
+                            item.GetComponentInParent<UICenterOnChild>().CenterOn(item.transform);
+                            GameUtility.FindDeepChild(item, "clicked").gameObject.SetActive(true);
                             curView.gameObject.SetActive(false);
                         };
                     }
@@ -933,11 +933,10 @@ public class UIUserCenter : UIBaseWindow
 	void ShowBirthdayEdit()
 	{
 
-		GameObject tmp = birthEditPanel;
 		editBox.SetActive(true);
 		nameEditPanel.gameObject.SetActive(false);
 		iconEditPanel.SetActive(false);
-		tmp.SetActive(true);
+		birthEditPanel.SetActive(true);
 		adrEditPanel.SetActive(false);
 		FadeInOutUtility.FadeIn(birthEditPanel);
 
@@ -1107,7 +1106,7 @@ public class UIUserCenter : UIBaseWindow
         userName.text = GameData.name;
         birthday.text = GameData.birthday;
         level.text = GameData.level.ToString();
-        exp.value = (float)(GameData.exp >= GameData.nextLvExp ? 1 : ((float)(GameData.exp - GameData.lastExp) / (float)(GameData.nextLvExp - GameData.lastExp)))  ;
+        exp.value = GameData.exp >= GameData.nextLvExp ? 1 : ((float)(GameData.exp - GameData.lastExp) / (float)(GameData.nextLvExp - GameData.lastExp));
         headIcon.mainTexture = Resources.Load<Texture>("Texture/HeadIcon/D_touxiang" + (GameData.icon + 1));
 
         string[] adrCode = GameData.address.Split('-');
