@@ -1,4 +1,4 @@
-// The Account group's jobs, played as a user plays them from Main and User Home: logging in, registering and completing
+// Accounts, played as a user plays them from Main and User Home: logging in, registering and completing
 // accounts (by name or by QQ), passwords, the account panels, User Home's tabs, avatars and toys, the monthly sign-in,
 // the soul-power exchange, the power tiers and the newcomer guide; with the input checks and server answers they branch on.
 using System;

@@ -1,4 +1,4 @@
-// The store jobs: Main's SKU bar and buy button, the BuyToy and ProductDetail scenes, the OrderManager panels (pay,
+// The store: Main's SKU bar and buy button, the BuyToy and ProductDetail scenes, the OrderManager panels (pay,
 // address, success, detail, cancelled), my orders in User Home and the scanned page; against the server stand-in.
 using System;
 using System.Collections.Generic;
