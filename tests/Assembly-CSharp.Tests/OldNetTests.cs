@@ -1,4 +1,4 @@
-// The old version's socket jobs from LoginScene: the update check, auto-login, log in and register, the profile, its edits
+// The old version's socket messages from LoginScene: the update check, auto-login, log in and register, the profile, its edits
 // and log out, and the daily tasks and download flag that the film and game windows report, with their rewards.
 using System;
 using System.Collections.Generic;
