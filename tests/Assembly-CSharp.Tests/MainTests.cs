@@ -207,6 +207,8 @@ namespace Tests
         public void DeepLinksOpenTheirScenes()
         {
             StartMain();
+            // ENTZone opens the games tab only once the games switch has come with /app/bootstrap.
+            Assert.True(Engine.RunUntil(() => AppBootstrapManager.Instance.bootstrapData != null, 10f));
             NewSceneStack();
             var links = new Dictionary<string, string>
             {
