@@ -12,7 +12,7 @@ public class TwoVsTwoPowerCtr : MonoBehaviour
     Image mTwoImg;
     Image mThreeImg;
     Image mForeImg;
-    Material img;
+    Material mGrayMaterial;
 
     public TwoVsTwoCtr mCtrl;
 
@@ -37,31 +37,31 @@ public class TwoVsTwoPowerCtr : MonoBehaviour
         mThreeImg = ThreeHun.GetComponent<Image>();
         mForeImg = ForeHun.GetComponent<Image>();
 
-        img = (Material)Resources.Load("Materials/GrayGUI");
-        int[] list = { mLeftOnePower, mLeftTwoPower, mRightOnePower, mRightTwoPower };
-        int result = min(list, 4);
+        mGrayMaterial = (Material)Resources.Load("Materials/GrayGUI");
+        int[] powers = { mLeftOnePower, mLeftTwoPower, mRightOnePower, mRightTwoPower };
+        int result = min(powers, 4);
         if (result < 100)
         {
-            mOneImg.material = img;
-            mTwoImg.material = img;
-            mThreeImg.material = img;
-            mForeImg.material = img;
+            mOneImg.material = mGrayMaterial;
+            mTwoImg.material = mGrayMaterial;
+            mThreeImg.material = mGrayMaterial;
+            mForeImg.material = mGrayMaterial;
             HasUnSelectAll();
         }
         else if (result >= 100 && result < 200)
         {
             mOneImg.material = null;
-            mTwoImg.material = img;
-            mThreeImg.material = img;
-            mForeImg.material = img;
+            mTwoImg.material = mGrayMaterial;
+            mThreeImg.material = mGrayMaterial;
+            mForeImg.material = mGrayMaterial;
             HasSelectOne();
         }
         else if (result >= 200 && result < 300)
         {
             mOneImg.material = null;
             mTwoImg.material = null;
-            mThreeImg.material = img;
-            mForeImg.material = img;
+            mThreeImg.material = mGrayMaterial;
+            mForeImg.material = mGrayMaterial;
             HasSelectTwo();
         }
         else if (result >= 300 && result < 400)
@@ -69,7 +69,7 @@ public class TwoVsTwoPowerCtr : MonoBehaviour
             mOneImg.material = null;
             mTwoImg.material = null;
             mThreeImg.material = null;
-            mForeImg.material = img;
+            mForeImg.material = mGrayMaterial;
             HasSelectThree();
         }
         else if (result >= 400)
@@ -101,13 +101,13 @@ public class TwoVsTwoPowerCtr : MonoBehaviour
     }
 
 
-    int min(int[] num, int n)
+    int min(int[] values, int n)
     {
-        int min = num[0];
+        int min = values[0];
         for (int i = 0; i < n; i++)
         {
-            if (num[i] < min)
-                min = num[i];
+            if (values[i] < min)
+                min = values[i];
         }
 
 
