@@ -238,8 +238,7 @@ public class OneVsOneCtr : MonoBehaviour {
 		if (mBottomStartBattle != null) {
 			Image imageBg = mBottomStartBattle.GetComponent<Image> ();
 			imageBg.sprite = Resources.Load("UI/PK/pk_gamestrat_btn_available",typeof(Sprite)) as Sprite;
-			Image material = mBottomStartBattle.GetComponent<Image> ();
-			material.material = null;
+			imageBg.material = null;
 			mBottomStartBattle.enabled = true;
 		}
 	}
@@ -432,8 +431,7 @@ public class OneVsOneCtr : MonoBehaviour {
 			if (mBottomStartBattle != null) {
 				Image imageBg = mBottomStartBattle.GetComponent<Image> ();
 				imageBg.sprite = Resources.Load("UI/PK/pk_gamestrat_btn_available",typeof(Sprite)) as Sprite;
-				Image material = mBottomStartBattle.GetComponent<Image> ();
-				material.material = null;
+				imageBg.material = null;
 				mBottomStartBattle.enabled = true;
 			}
 		}
