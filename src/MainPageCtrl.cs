@@ -981,7 +981,7 @@ public partial class MainPageCtrl : MonoBehaviour {
 		dict.Add ("相关IP", mIPInfo.name);
 		dict.Add ("相关SKU", mSkuInfo.name);
 		UmengConn.UmengMutilStaticstic ("Dplus_BuyToyId",dict);
-		PlayerPrefs.SetInt ("OrderManagerShowId", 0);
+		PlayerPrefs.SetInt ("OrderManagerShowId", (int)OrderType.BuyPay);
 		PlayerPrefs.Save ();
 		SceneStateCtrl.instance.ShowOrderManager(mSkuInfo.toyId);
 	}

@@ -100,7 +100,7 @@ public class SceneWarnDialog : MonoBehaviour
             logData.Add("来源入口", "弹窗提示");
             logData.Add("订单状态", "待付款");
             UmengConn.UmengMutilStaticstic("Dplus_ClickOrderId", logData);
-            PlayerPrefs.SetInt("OrderManagerShowId", 0);
+            PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.BuyPay);
             PlayerPrefs.Save();
             SceneStateCtrl.instance.ShowOrderManager(mSceneWarnBean);
             Dismiss();
@@ -115,7 +115,7 @@ public class SceneWarnDialog : MonoBehaviour
             logData.Add("来源入口", "弹窗提示");
             logData.Add("订单状态", "待填地址");
             UmengConn.UmengMutilStaticstic("Dplus_ClickOrderId", logData);
-            PlayerPrefs.SetInt("OrderManagerShowId", 1);
+            PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.AddressPanel);
             PlayerPrefs.Save();
              SceneStateCtrl.instance.ShowOrderManager(mSceneWarnBean.orderInfo.orderCode);
 
