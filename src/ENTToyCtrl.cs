@@ -146,7 +146,7 @@ public class ENTToyCtrl : MonoBehaviour
         }
         else
         {    
-            PlayerPrefs.SetInt ("OrderManagerShowId", 0);
+            PlayerPrefs.SetInt ("OrderManagerShowId", (int)OrderType.BuyPay);
             PlayerPrefs.Save ();
             SceneStateCtrl.instance.ShowOrderManager(bean.id);
            
@@ -162,7 +162,7 @@ public class ENTToyCtrl : MonoBehaviour
             if (bean != null && bean.list != null && bean.count>0)
             {
                 StoreOrderFormDto orderDto = bean.list[0];
-                PlayerPrefs.SetInt ("OrderManagerShowId", 0);
+                PlayerPrefs.SetInt ("OrderManagerShowId", (int)OrderType.BuyPay);
                 PlayerPrefs.Save ();
                 SceneStateCtrl.instance.ShowOrderManager(orderDto);
             }
