@@ -429,7 +429,7 @@ public class QRCodeManager : MonoBehaviour
 		dic.Add("来源入口", "扫T码");
 		UmengConn.UmengMutilStaticstic("Dplus_ClickToyDetailsId",dic);
 
-        PlayerPrefs.SetInt("OrderManagerShowId", 0);
+        PlayerPrefs.SetInt("OrderManagerShowId", (int)OrderType.BuyPay);
         PlayerPrefs.Save();
         SceneStateCtrl.instance.ShowOrderManager(this.m_resultBean.toyId);
     }
